@@ -510,6 +510,8 @@ namespace talvevik.jalratix.mobile.android
                 {
                     if (item.id == pushNote_EventId)
                     {
+                        foreach (var action in DataServiceLayer.GetMonitoringActions(-1) ?? new AMonitoringAction[0])
+                            if (action.id == pushNote_ActionId) { pnovn = action.openViewName; pnourl = action.openUrl; }
                         break;
                     }
                 }

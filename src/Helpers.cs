@@ -7,7 +7,7 @@ using System.Threading;
 using Android.Webkit;
 using Java.Text;
 using talvevik.jalratix.mobile.android.DataSource;
-using talvevik.jalratix.mobile.android.DataSource.AndroidDeviceIdentifier;
+using static talvevik.jalratix.mobile.android.DataSource.AndroidDeviceIdentifier;
 using talvevik.jalratix.mobile.android.Screensactions;
 using Android.Net;
 using Android.Content;

@@ -4,7 +4,6 @@ using Android.App;
 using talvevik.jalratix.mobile.android.DataSource;
 using talvevik.jalratix.mobile.android.Screensactions;
 using talvevik.jalratix.mobile.android.WebServiceAuthentification;
-using talvevik.model;
 
 namespace talvevik.jalratix.mobile.android.Screensactions {
 

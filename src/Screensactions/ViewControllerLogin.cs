@@ -482,7 +482,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 					// view is passed on to the navigation controller.
 					if (Intent.GetIntExtra("PushNote_Amonitoringid", -1) > -1)
 					{
-						this.AppDelegate.OnPushNotificationRead(Intent.GetIntExtra("PushNote_Amonitoringid", -1), TalvevikConstants.PushNotificationActionButton.Open);
+						this.AppDelegate.OnPushNotificationRead(Intent.GetIntExtra("PushNote_Amonitoringid", -1));
 
 						this.AppDelegate.GetPushNotificationTarget(Intent.GetStringExtra("PushNote_ActionId"), Intent.GetStringExtra("PushNote_EventId"), out var viewName, out var viewUrl);
 						changeActivityIntent.PutExtra("PushNote_Open_View_Name", viewName);

@@ -237,7 +237,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 					    (StoreAction.Instance.EditAMonitoringAction != null))
 					{
 						AMonitoringAction[] monitoringActions =
-							talvevik.jalratix.mobile.android.DataServiceLayer.GetMonitoringActions (
+							this.DataServiceLayer.GetMonitoringActions (
 								-1);
 						if (monitoringActions != null)
 						{
@@ -303,7 +303,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 								false))
 							{
 								AMonitoringAction[] actions =
-									talvevik.jalratix.mobile.android.DataServiceLayer.GetMonitoringActions (
+									this.DataServiceLayer.GetMonitoringActions (
 									-1);
 								if (actions != null)
 								{
@@ -337,7 +337,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 									/*"OK"*/
 									GetString (
 										Resource.String.buttonPositiv), 
-									(s_al, eva) =>
+									(s_al2, eva) =>
 								{
 									return;
 								});
@@ -363,7 +363,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		private void RefreshData ()
 		{
 			AMonitoringAction[] actions =
-				talvevik.jalratix.mobile.android.DataServiceLayer.GetMonitoringActions (
+				this.DataServiceLayer.GetMonitoringActions (
 					-1);
 			if (actions != null)
 			{

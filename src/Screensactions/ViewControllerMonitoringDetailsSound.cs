@@ -12,7 +12,6 @@ using Android.Graphics.Drawables;
 using Android.Views.Animations;
 using Android.Media;
 using Android.Content.PM;
-using talvevik.jalratix.mobile.android.Helpers;
 using talvevik.jalratix.mobile.android.DataSource;
 
 namespace talvevik.jalratix.mobile.android.Screensactions
@@ -133,9 +132,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
             // When the stored tone yields no title (for example no tone has been chosen yet), the
             // title of the system default notification sound is shown instead.
-            _changedRingtoneName.Text = string.IsNullOrEmpty(StoreAction.Instance.StoreSound.GetRingtoneTitle())
-                ? RingtoneManager.GetDefaultUri(RingtoneType.Notification).GetRingtoneTitle()
-                : StoreAction.Instance.StoreSound.GetRingtoneTitle();
+            _changedRingtoneName.Text = string.IsNullOrEmpty(Helpers.GetRingtoneTitle(StoreAction.Instance.StoreSound))
+                ? Helpers.GetRingtoneTitle(RingtoneManager.GetDefaultUri(RingtoneType.Notification))
+                : Helpers.GetRingtoneTitle(StoreAction.Instance.StoreSound);
 
             // Sound counts as on for any nonzero stored volume, although this screen only ever
             // writes 0 or 100.

@@ -11,7 +11,6 @@ using Android.Graphics;
 using System.IO;
 using Android.Content.Res;
 
-using talvevik.jalratix.mobile.android.WebServiceJALRATIX;
 using talvevik.jalratix.mobile.android.WebServiceTimer;
 using talvevik.jalratix.mobile.android.DeviceUtils.Comparer;
 using Android.Views.Animations;

@@ -14,10 +14,8 @@ using Java.Lang;
 using Java.Util;
 using talvevik.jalratix.mobile.android;
 using talvevik.jalratix.mobile.android.DataSource;
-using talvevik.jalratix.mobile.android.Native;
 using talvevik.jalratix.mobile.android.Screensactions;
 using talvevik.jalratix.mobile.android.WebServiceAuthentification;
-using talvevik.model;
 
 namespace talvevik.jalratix.mobile.android.Screensactions
 {

@@ -575,7 +575,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 					this.CancelProgress ();
 
 					string deviceId = DataSource.GlobalSettings.PushDeviceIdentifier;
-					AndroidDeviceIdentifier id = Helpers.StringToAndroidDeviceIdentifier (deviceId);
+					DataSource.AndroidDeviceIdentifier.DeviceIdentifier id = Helpers.StringToAndroidDeviceIdentifier (deviceId);
 
 					var dialog = new AlertDialog.Builder (this).Create ();
 					string title = string.Empty;
