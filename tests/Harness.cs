@@ -23,7 +23,7 @@ namespace Tests
         readonly List<string> _serverLines = new List<string>();
         readonly bool _ownsData;
 
-        public TestApp(string dataFolder = null, string serverArgs = "")
+        public TestApp(string dataFolder = null, string serverArgs = "", string imei = null)
         {
             _ownsData = dataFolder == null;
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "talvevik-" + Guid.NewGuid().ToString("N"));
@@ -41,12 +41,12 @@ namespace Tests
                 while ((line = _server.StandardOutput.ReadLine()) != null)
                     lock (_serverLines) _serverLines.Add(line);
             }) { IsBackground = true }.Start();
-            Device = Boot(DataFolder);
+            Device = Boot(DataFolder, imei);
         }
 
-        public static Device Boot(string dataFolder)
+        public static Device Boot(string dataFolder, string imei = null)
         {
-            var device = new Device(dataFolder);
+            var device = imei != null ? new Device(dataFolder, imei) : new Device(dataFolder);
             device.Boot(new AppDelegate(IntPtr.Zero, JniHandleOwnership.DoNotTransfer), typeof(Main));
             return device;
         }
@@ -60,16 +60,17 @@ namespace Tests
             return Device.Show();
         }
 
-        // Waits for a line of the server stand-in that contains the text.
-        public void ExpectServer(string text)
+        // Waits for a line of the server stand-in that contains the text; returns the first such line.
+        public string ExpectServer(string text)
         {
             var end = DateTime.UtcNow.AddMilliseconds(Timeout);
             while (DateTime.UtcNow < end)
             {
-                lock (_serverLines) if (_serverLines.Exists(l => l.Contains(text))) return;
+                lock (_serverLines) { string line = _serverLines.Find(l => l.Contains(text)); if (line != null) return line; }
                 Thread.Sleep(100);
             }
             lock (_serverLines) Assert.Contains(text, string.Join("\n", _serverLines));
+            return null;
         }
 
         public void Server(string command) { _server.StandardInput.WriteLine(command); }
@@ -99,6 +100,9 @@ namespace Tests
 
         public void Dispose()
         {
+            // The data layer's worker would outlive the device and its Application.Context.
+            var dsl = ((AppDelegate)Device.Application).DataServiceLayer;
+            if (dsl != null) dsl.Stop(false);
             Device.Shutdown();
             try { _server.Kill(); } catch (InvalidOperationException) { }
             if (_ownsData) try { Directory.Delete(DataFolder, true); } catch (IOException) { }

@@ -1,17 +1,93 @@
+using Android.App;
+using Android.Preferences;
+using talvevik.jalratix.mobile.android.DataSource;
 using Xunit;
 
 namespace Tests
 {
     public class LaunchTests
     {
+        // Job 1: first start shows server setup (WidgetServices started), sign-in leads to tabs; launching a running app just closes Main.
         [Fact]
         public void FirstStartShowsServerSetupAndSignInLeadsToTabs()
         {
             using (var app = new TestApp())
             {
-                Assert.Contains("textViewUrl EditText", app.Expect("screen: ViewControllerUrl"));
+                var screen = app.Expect("screen: ViewControllerUrl");
+                Assert.Contains("textViewUrl EditText", screen);
+                Assert.Contains("widget: textview_badge=", screen);
                 app.SignIn();
                 app.ExpectServer("login: admin");
+                Assert.Contains("screen: TalvevikNavigationController", app.Run("start Main"));
+            }
+        }
+
+        // Job 2: an empty field and a wrong address are refused; an address without scheme and slash is stored normalised
+        // and offered in the stored-address list of server setup (reached by the sign-in's change-server link).
+        [Fact]
+        public void ServerSetupRefusesBadAddressesAndOffersTheStoredOne()
+        {
+            using (var app = new TestApp())
+            {
+                app.EnterServer("");
+                Assert.Contains("labelError TextView \"Please enter a server address.\"", app.Expect("labelError"));
+                app.EnterServer("http://127.0.0.1:1/");
+                var screen = app.Expect("labelError TextView \"Cannot connect to the server.\"");
+                Assert.Contains("relativeLayout_imageviewChangeUrl RelativeLayout", screen);
+                app.EnterServer(app.Url.Substring("http://".Length).TrimEnd('/'));
+                app.Expect("screen: ViewControllerLogin");
+
+                app.Run("tap LayoutLoginChangeUrl");
+                app.Run("type textViewUrl 127.0.0.1:1");
+                Assert.Contains("0: " + app.Url + " |", app.Run("tap textViewUrl"));
+                Assert.Contains("textViewUrl EditText \"" + app.Url + "\"", app.Run("item list 0"));
+                app.Run("tap imageViewUrlOKButton");
+                app.Expect("labelError TextView \"Connection succeeded.\"");
+                Assert.Contains("screen: ViewControllerLogin", app.Run("back"));
+            }
+        }
+
+        // Job 3: wrong password, show password, remember-me: the next start signs in by itself.
+        [Fact]
+        public void SignInRejectsWrongPasswordAndRemembersCredentials()
+        {
+            using (var app = new TestApp())
+            {
+                app.EnterServer(app.Url);
+                app.Expect("screen: ViewControllerLogin");
+                app.Login("admin", "wrong");
+                app.Expect("label_loginError TextView \"Sign-in failed. Check user name and password.\"");
+                app.ExpectServer("login failed: admin");
+                app.Run("type EditTextFieldPassword admin123");
+                Assert.Contains("EditTextFieldPassword EditText \"admin123\"", app.Run("tap CheckboxShowPassword"));
+                Assert.DoesNotContain("admin123", app.Run("tap CheckboxShowPassword"));
+                app.Run("tap SwitchRememberMe");
+                app.Run("tap ImageviewLoginButton");
+                app.Expect("screen: TalvevikNavigationController");
+
+                var phone = TestApp.Boot(app.DataFolder);
+                try
+                {
+                    Assert.True(phone.WaitFor("screen: TalvevikNavigationController", TestApp.Timeout), phone.Show());
+                }
+                finally { phone.Shutdown(); }
+            }
+        }
+
+        // Job 3: the first sign-in of a user without custom data moves the old quick-tableau prefs to the server and drops them.
+        [Fact]
+        public void FirstSignInMovesOldQuickTableauPrefsToCustomData()
+        {
+            using (var app = new TestApp())
+            {
+                var prefs = PreferenceManager.GetDefaultSharedPreferences(Application.Context);
+                prefs.Edit().PutString(Prefs.STANDARDUSERDEFAULTS_FIRSTTABLEAUGROUPNAME, "Garden").PutString(Prefs.STANDARDUSERDEFAULTS_FIRSTTABLEAUID, "Gate")
+                    .PutString("RecentTableaus", "Ground floor\\Overview").Commit();
+                app.SignIn("tech", "tech123");
+                app.ExpectServer("custom data saved: tech (2 strings)");
+                app.Expect("tabs: 0:Gate");
+                Assert.False(prefs.Contains(Prefs.STANDARDUSERDEFAULTS_FIRSTTABLEAUID));
+                Assert.False(prefs.Contains("RecentTableaus"));
             }
         }
     }

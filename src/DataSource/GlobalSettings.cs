@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Android.App;
 using Android.Content;
-using Java.Util;
 using static talvevik.jalratix.mobile.android.DataSource.AndroidDeviceIdentifier;
 
 namespace talvevik.jalratix.mobile.android.DataSource
@@ -64,9 +63,9 @@ namespace talvevik.jalratix.mobile.android.DataSource
             return Servers.GetString("Urls", string.Empty).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).ToList();
         }
 
-        public static Vector getUrls()
+        public static Java.Util.Vector getUrls()
         {
-            Vector urls = new Vector();
+            var urls = new Java.Util.Vector();
             foreach (string url in StoredUrls())
             {
                 urls.Add(new Java.Lang.String(url));

@@ -150,7 +150,7 @@ namespace talvevik.jalratix.mobile.android.DataSource
             action.volume = StoreSoundVolume;
             action.vibrate = StoreVibration;
             action.openViewName = StoreMonitoringActionOpenView ? StoreViewName : null;
-            action.openUrl = StoreMonitoringActionOpenUrl && StoreUrl.Length > 0 ? StoreUrl : null;
+            action.openUrl = StoreMonitoringActionOpenUrl ? StoreUrl : null;
             action.openTableau = StoreMonitoringActionOpenTableau ? new TableauUri(StoreTableauGroup, StoreTableauId).ToString() : null;
 
             if (!Dsl.AddOrReplaceMonitoringAction(action, -1) ||

@@ -183,7 +183,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         {
             get
             {
-                return true;
+                // Swiping moves between tabs, so only as a tab's child (not as a picker).
+                return Parent != null;
             }
         }
 
@@ -528,10 +529,10 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                                 {
                                     if (s.tableauId == enumerator.Current.TableauId)
                                     {
-                                        // An empty name falls back to the tableau id, for both the
-                                        // label and the tap path.
+                                        // An empty name falls back to the tableau id for the
+                                        // label; the tap path always uses the id.
                                         text = (s.Name != string.Empty ? s.Name : s.tableauId);
-                                        path = (s.Name != string.Empty ? t.name + "\\" + s.Name : t.name + "\\" + s.tableauId);
+                                        path = t.name + "\\" + s.tableauId;
                                         isAppQuick = (s.type == "AppQuick");
                                         break;
                                     }

@@ -434,33 +434,33 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 								// failed transfer leaves the local keys in place and the migration
 								// is attempted again at the next login.
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_FIRSTTABLEAUGROUPNAME))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FIRSTTABLEAUGROUPNAME);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FIRSTTABLEAUGROUPNAME).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_FIRSTTABLEAUID))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FIRSTTABLEAUID);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FIRSTTABLEAUID).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_SECONDTABLEAUGROUPNAME))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_SECONDTABLEAUGROUPNAME);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_SECONDTABLEAUGROUPNAME).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_SECONDTABLEAUID))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_SECONDTABLEAUID);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_SECONDTABLEAUID).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_THIRDTABLEAUGROUPNAME))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_THIRDTABLEAUGROUPNAME);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_THIRDTABLEAUGROUPNAME).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_THIRDTABLEAUID))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_THIRDTABLEAUID);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_THIRDTABLEAUID).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_TOURTHTABLEAUGROUPNAME))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_TOURTHTABLEAUGROUPNAME);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_TOURTHTABLEAUGROUPNAME).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_FOURTHTABLEAUID))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FOURTHTABLEAUID);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FOURTHTABLEAUID).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_FIFTHTABLEAUGROUPNAME))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FIFTHTABLEAUGROUPNAME);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FIFTHTABLEAUGROUPNAME).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_FIFTHTABLEAUID))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FIFTHTABLEAUID);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FIFTHTABLEAUID).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_SIXTHTABLEAUGROUPNAME))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_SIXTHTABLEAUGROUPNAME);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_SIXTHTABLEAUGROUPNAME).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_SIXTHTABLEAUID))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_SIXTHTABLEAUID);
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_SIXTHTABLEAUID).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains("RecentTableaus"))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove("RecentTableaus");
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove("RecentTableaus").Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains("RecentTableausQuick"))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove("RecentTableausQuick");
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove("RecentTableausQuick").Commit();
 								//otherwise it is still transfered during the next login transfer
 							}
 						}

@@ -502,8 +502,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
                 new System.Threading.Thread(new System.Threading.ThreadStart(() =>
                 {
-                    // An empty text does nothing, but the progress dialog started above is then
-                    // never cancelled on this path.
+                    // An empty text changes nothing; only the progress dialog is closed.
                     if (!String.IsNullOrEmpty(monitoringeventedittext.Text))
                     {
                         // The rename is sent as a clone so that _me keeps the old Description if
@@ -529,6 +528,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                             });
                         }
                     }
+                    else
+                        this.AppDelegate.RunOnUiThreadAsync(() => base.CancelProgress());
                 })).Start();
             });
             alertDialog.SetButton2(GetString(Resource.String.view_controller_monitoring_cancel), (s, ev) =>

@@ -165,7 +165,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
                 StoreAction.Instance.StoreMonitoringActionOpenView = false;
                 StoreAction.Instance.StoreMonitoringActionOpenTableau = false;
-                StoreAction.Instance.StoreMonitoringActionOpenUrl = true;
+                StoreAction.Instance.StoreMonitoringActionOpenUrl = false;
 
                 StoreAction.Instance.StoreViewName = string.Empty;
                 StoreAction.Instance.StoreUrl = string.Empty;

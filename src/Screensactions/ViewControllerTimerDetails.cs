@@ -215,8 +215,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                             }
                         }
 
-                        // The note is shown without closing the screen, and setup carries on after
-                        // it.
+                        // The note is shown without closing the screen; the set-up below stops
+                        // without a timer.
                         if (this._te == null)
                         {
                             AlertDialog alert2 = new AlertDialog.Builder(this).Create();
@@ -225,6 +225,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                         alert2.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
                         alert2.Show();
                     }
+                }
+
+                if (this._te == null)
+                {
+                    return;
                 }
 
                 this._time_name = this.FindViewById<TextView>(Resource.Id.textViewTimer);
@@ -465,7 +470,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             AlertDialog alert = new AlertDialog.Builder(this).Create();
             alert.SetTitle(this.GetString(Resource.String.SetTimerName));
             alert.SetView(timeredittext);
-            alert.SetButton(this.GetString(Resource.String.Failed), (s, ev) =>
+            alert.SetButton(this.GetString(Resource.String.OK), (s, ev) =>
                 {                    
                     // The name is read when the button is pressed, not when the dialog opens.
                     this.UpdateTimerName(timeredittext.Text);
@@ -559,7 +564,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
             // Adapter notifications are posted to the UI thread because RefreshData is also
             // reached from the rename worker thread.
-            this.AppDelegate.RunOnUiThreadAsync(() => { this._listadapter.NotifyDataSetChanged(); });
+            this.AppDelegate.RunOnUiThreadAsync(() => { this._listadapter?.NotifyDataSetChanged(); });
         }
 
         /// <summary>

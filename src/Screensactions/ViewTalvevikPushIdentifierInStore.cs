@@ -108,6 +108,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			// instead of being replaced.
 			_tableItems.Clear ();
 			_tableItems.Add (new ViewTalvevikPushIdentifierInStore_TableItem () { Headertext = "GCM Tokens" });
+			foreach (var identifier in DataSource.GlobalSettings.PushDeviceIdentifierStore)
+				_tableItems.Add (new ViewTalvevikPushIdentifierInStore_TableItem { Firsttext = identifier.DeviceToken, Secoundtext = identifier.LastGCMRegistered.ToString () });
 			_tableItems.Add (new ViewTalvevikPushIdentifierInStore_TableItem{ Footertext = string.Format ("Registered on GCM {0}", DataSource.GlobalSettings.PushDeviceIdentifierStore.Length) });
 			// The adapter is notified through the UI thread after the list has changed.
 			this.AppDelegate.RunOnUiThreadAsync (() => {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 
 using Android.App;
 using Android.Content.PM;
@@ -135,36 +134,24 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		private void Note_OnListItemClick (object sender, AdapterView.ItemClickEventArgs e)
 		{
 			var note = _notes [e.Position];
-			ShowProgress (GetString (Resource.String.Common_WaitMessage), false);
-			new Thread (() => {
-				AppDelegate.OnPushNotificationRead (note.amonitoringid);
-				AppDelegate.GetPushNotificationTarget (note.actionId, note.eventId, out var viewName, out var viewUrl);
-				RunOnUiThread (() => {
-					CancelProgress ();
-					var navigation = AppDelegate.CurrentNavigationController;
-					if (navigation != null && (!string.IsNullOrEmpty (viewName) || !string.IsNullOrEmpty (viewUrl))) {
-						SetResult (Result.Ok);
-						Finish ();
-						navigation.OpenInitialTab (false, viewName, viewUrl);
-					}
-				});
-			}).Start ();
+			// On the UI thread, as sign-in does: OnPushNotificationRead also updates the badges.
+			AppDelegate.OnPushNotificationRead (note.amonitoringid);
+			AppDelegate.GetPushNotificationTarget (note.actionId, note.eventId, out var viewName, out var viewUrl);
+			var navigation = AppDelegate.CurrentNavigationController;
+			if (navigation != null && (!string.IsNullOrEmpty (viewName) || !string.IsNullOrEmpty (viewUrl))) {
+				SetResult (Result.Ok);
+				Finish ();
+				navigation.OpenInitialTab (false, viewName, viewUrl);
+			}
 		}
 
 		private void Note_OnListItemLongClick (object sender, AdapterView.ItemLongClickEventArgs e)
 		{
 			var amonitoringid = _notes [e.Position].amonitoringid;
-			ShowProgress (GetString (Resource.String.Common_WaitMessage), false);
-			new Thread (() => {
-				bool removed = AppDelegate.RemovePushNotificationInStore (new int[] { amonitoringid }, true);
-				AppDelegate.UpdateViewsAfterPushNoteProcessed ();
-				RunOnUiThread (() => {
-					CancelProgress ();
-					if (!removed) {
-						Toast.MakeText (this, GetString (Resource.String.Common_Error_Webserver), ToastLength.Long).Show ();
-					}
-				});
-			}).Start ();
+			if (!AppDelegate.RemovePushNotificationInStore (new int[] { amonitoringid }, true)) {
+				Toast.MakeText (this, GetString (Resource.String.Common_Error_Webserver), ToastLength.Long).Show ();
+			}
+			AppDelegate.UpdateViewsAfterPushNoteProcessed ();
 		}
 
 		/// <summary>

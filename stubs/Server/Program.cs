@@ -58,6 +58,7 @@ namespace TalvevikServer
                 string[] cmd = line.Trim().Split(new[] { ' ' }, 2);
                 if (cmd[0] == "fire" && cmd.Length == 2) _services.Fire(cmd[1].Trim());
                 else if (cmd[0] == "expire") _services.ExpireSessions();
+                else if (cmd[0] == "delete" && cmd.Length == 2) _services.Delete(cmd[1].Trim());
                 else if (cmd[0] != "") Console.WriteLine("unknown command: " + line);
             }
             Thread.Sleep(Timeout.Infinite);
@@ -121,7 +122,8 @@ namespace TalvevikServer
             }
             string newSession = null;
             bool fault;
-            string xml = _services.Handle(Encoding.UTF8.GetString(body), session, out newSession, out fault);
+            string service = Regex.Match(path, @"(\w+)1\.asmx$").Groups[1].Value;
+            string xml = _services.Handle(service, Encoding.UTF8.GetString(body), session, out newSession, out fault);
             byte[] content = Encoding.UTF8.GetBytes(xml);
             Write(stream, string.Format("HTTP/1.1 {0}\r\nContent-Type: text/xml; charset=utf-8\r\nContent-Length: {1}\r\n{2}\r\n",
                 fault ? "500 Internal Server Error" : "200 OK", content.Length,

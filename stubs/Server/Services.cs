@@ -34,8 +34,11 @@ namespace TalvevikServer
             }
         }
 
-        /// Answers one SOAP request envelope; fault tells whether the answer is a SOAP fault.
-        public string Handle(string request, string session, out string newSession, out bool fault)
+        // The web services of plugins; one answers only when the server's status lists its plugin.
+        static readonly string[] PluginServices = { "Timer", "MacroServer", "MonitoringServer" };
+
+        /// Answers one SOAP request envelope to a service; fault tells whether the answer is a SOAP fault.
+        public string Handle(string service, string request, string session, out string newSession, out bool fault)
         {
             newSession = null;
             fault = false;
@@ -46,6 +49,10 @@ namespace TalvevikServer
                 string op = call.Name.LocalName;
                 lock (this)
                 {
+                    if (PluginServices.Contains(service) && !_data.Element(Ns + "Status").Descendants(Ns + "name").Any(n => n.Value == service))
+                    {
+                        throw new Fault("NotSupportedException", "The server has no " + service + " plugin.");
+                    }
                     object result = Call(op, call, session, ref newSession);
                     body = new XElement(Ns + (op + "Response"), result == null ? null : new XElement(Ns + (op + "Result"), result));
                 }
@@ -124,6 +131,9 @@ namespace TalvevikServer
                 case "GetMonitoringEvents":
                     return List("MonitoringEvents");
                 case "AddOrReplaceMonitoringEvent":
+                    // An event the server no longer has (deleted meanwhile) is not replaced.
+                    string eventId = (string)p.Element(Ns + "monitoringEvent").Element(Ns + "id");
+                    if (!string.IsNullOrEmpty(eventId)) Get("MonitoringEvents", "MonitoringEvent", eventId);
                     Console.WriteLine("monitoring event saved: " + Describe(Save("MonitoringEvents", "MonitoringEvent", p.Element(Ns + "monitoringEvent"))));
                     return true;
                 case "DeleteMonitoringEvent":
@@ -168,13 +178,14 @@ namespace TalvevikServer
                 case "RegisterForMonitoringEventPushNotifications":
                 case "DeregisterFromMonitoringEventPushNotifications":
                     XElement listeners = Get("Devices", "Device", arg("deviceType") + "/" + arg("deviceId")).Element(Ns + "Listeners");
-                    listeners.Elements().Where(l => (string)l.Element(Ns + "eventId") == arg("eventId")).Remove();
                     if (op.StartsWith("Register"))
                     {
                         Get("MonitoringEvents", "MonitoringEvent", arg("eventId"));
                         Get("MonitoringActions", "AMonitoringAction", arg("actionId"));
-                        listeners.Add(new XElement(Ns + "MonitoringEventPushListener", new XElement(Ns + "eventId", arg("eventId")), new XElement(Ns + "actionId", arg("actionId"))));
                     }
+                    listeners.Elements().Where(l => (string)l.Element(Ns + "eventId") == arg("eventId")).Remove();
+                    if (op.StartsWith("Register"))
+                        listeners.Add(new XElement(Ns + "MonitoringEventPushListener", new XElement(Ns + "eventId", arg("eventId")), new XElement(Ns + "actionId", arg("actionId"))));
                     Console.WriteLine(("push " + (op.StartsWith("Register") ? "registered" : "deregistered") + ": {0}/{1} event {2} " + (op.StartsWith("Register") ? "action {3}" : "")).TrimEnd(), arg("deviceType"), arg("deviceId"), arg("eventId"), arg("actionId"));
                     return true;
                 case "GetPendingNotifications":
@@ -192,6 +203,9 @@ namespace TalvevikServer
                 case "GetTimerEvents":
                     return List("TimerEvents");
                 case "AddOrReplaceTimer":
+                    // A timer the server no longer has (deleted meanwhile) is not replaced.
+                    string timerId = (string)p.Element(Ns + "timerEvent").Element(Ns + "id");
+                    if (!string.IsNullOrEmpty(timerId)) Get("TimerEvents", "TimerEvent", timerId);
                     Console.WriteLine("timer saved: " + Describe(Save("TimerEvents", "TimerEvent", p.Element(Ns + "timerEvent"))));
                     return true;
                 case "DeleteTimer":
@@ -245,6 +259,19 @@ namespace TalvevikServer
             {
                 Console.WriteLine("sessions expired: " + _sessions.Count);
                 _sessions.Clear();
+            }
+        }
+
+        /// stdin `delete timer ID`, `delete macro NAME` or `delete event ID`: removes it, as another client of the server would.
+        public void Delete(string what)
+        {
+            string[] w = what.Split(new[] { ' ' }, 2);
+            string list = w[0] == "timer" ? "TimerEvents" : w[0] == "macro" ? "Macros" : w[0] == "event" ? "MonitoringEvents" : null;
+            lock (this)
+            {
+                XElement item = list != null && w.Length == 2 ? Find(list, w[1].Trim()) : null;
+                if (item != null) item.Remove();
+                Console.WriteLine(item != null ? w[0] + " deleted: " + w[1].Trim() : "nothing to delete: " + what);
             }
         }
 

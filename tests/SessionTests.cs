@@ -1,0 +1,66 @@
+using Xunit;
+
+namespace Tests
+{
+    public class SessionTests
+    {
+        static void SignInRemembered(TestApp app)
+        {
+            app.EnterServer(app.Url);
+            app.Expect("screen: ViewControllerLogin");
+            app.Run("tap SwitchRememberMe");
+            app.Login("admin", "admin123");
+            app.Expect("screen: TalvevikNavigationController");
+            app.Run("tab 7");
+        }
+
+        // Job 5: the server ends the session; the next call's fault shows a toast, returns to sign-in, which signs in again.
+        [Fact]
+        public void LostSessionShowsToastAndSignsInAgain()
+        {
+            using (var app = new TestApp())
+            {
+                SignInRemembered(app);
+                app.Run("tap slide_menue_timers");
+                app.Expect("screen: ViewControllerTimer");
+                app.Server("expire");
+                app.ExpectServer("sessions expired: 1");
+                app.Run("tap View_TALVEVIK_Timer_ToggleButton:1");
+                app.Expect("toast: The session has timed out.");
+                app.Expect("screen: TalvevikNavigationController");
+            }
+        }
+
+        // Job 23: logout (after No keeps the session) signs out and returns to sign-in without signing in by itself;
+        // signing in with remember-me off forgets the credentials for the next start.
+        [Fact]
+        public void LogoutReturnsToSignInWithoutSigningInAgain()
+        {
+            using (var app = new TestApp())
+            {
+                SignInRemembered(app);
+                Assert.Contains("Do you want to sign out?", app.Run("tap slide_menue_logout"));
+                Assert.Contains("screen: TalvevikNavigationController", app.Run("button 2"));
+                app.Run("tap slide_menue_logout");
+                app.Run("button 1");
+                app.ExpectServer("logout: admin");
+                app.Expect("screen: ViewControllerLogin");
+                var screen = app.Run("show");
+                Assert.Contains("screen: ViewControllerLogin", screen);
+                Assert.Contains("SwitchRememberMe ToggleButton [x]", screen);
+                Assert.DoesNotContain("progress:", screen);
+
+                app.Run("tap SwitchRememberMe");
+                app.Run("tap ImageviewLoginButton");
+                app.Expect("screen: TalvevikNavigationController");
+                var phone = TestApp.Boot(app.DataFolder);
+                try
+                {
+                    Assert.True(phone.WaitFor("screen: ViewControllerLogin", TestApp.Timeout), phone.Show());
+                    Assert.Contains("EditTextFieldUsername EditText hint", phone.Show());
+                }
+                finally { phone.Shutdown(); }
+            }
+        }
+    }
+}
