@@ -1,7 +1,6 @@
 using System.Threading;
 using Android.App;
 using Android.Content;
-using Android.OS;
 using Firebase.Iid;
 using talvevik.jalratix.mobile.android.DataSource;
 
@@ -12,26 +11,13 @@ namespace talvevik.jalratix.mobile.android
     /// AppDelegate.PushRegistered.
     /// </summary>
     [BroadcastReceiver]
-    public class GCMExpiryReceiver : BroadcastReceiver
+    public class GCMExpiryReceiver : RepeatingAlarmReceiver
     {
         private const long EXPIRYMSEC = 7 * AlarmManager.IntervalDay;
 
-        public void SetAlarm(Context context)
+        protected override long Interval
         {
-            AlarmManager alarmManager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-            alarmManager.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + AlarmManager.IntervalDay,
-                                             AlarmManager.IntervalDay, GetAlarmIntent(context));
-        }
-
-        public void CancelAlarm(Context context)
-        {
-            AlarmManager alarmManager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-            alarmManager.Cancel(GetAlarmIntent(context));
-        }
-
-        private static PendingIntent GetAlarmIntent(Context context)
-        {
-            return PendingIntent.GetBroadcast(context, 0, new Intent(context, typeof(GCMExpiryReceiver)), 0);
+            get { return AlarmManager.IntervalDay; }
         }
 
         public override void OnReceive(Context context, Intent intent)

@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content;
-using Android.OS;
 
 namespace talvevik.jalratix.mobile.android
 {
@@ -8,24 +7,11 @@ namespace talvevik.jalratix.mobile.android
     /// Alarm every 15 minutes: syncs the pending notifications, in case a cloud message was lost.
     /// </summary>
     [BroadcastReceiver]
-    public class GCMHEARTBEATReceiver : BroadcastReceiver
+    public class GCMHEARTBEATReceiver : RepeatingAlarmReceiver
     {
-        public void SetAlarm(Context context)
+        protected override long Interval
         {
-            AlarmManager alarmManager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-            alarmManager.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + AlarmManager.IntervalFifteenMinutes,
-                                             AlarmManager.IntervalFifteenMinutes, GetAlarmIntent(context));
-        }
-
-        public void CancelAlarm(Context context)
-        {
-            AlarmManager alarmManager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-            alarmManager.Cancel(GetAlarmIntent(context));
-        }
-
-        private static PendingIntent GetAlarmIntent(Context context)
-        {
-            return PendingIntent.GetBroadcast(context, 0, new Intent(context, typeof(GCMHEARTBEATReceiver)), 0);
+            get { return AlarmManager.IntervalFifteenMinutes; }
         }
 
         public override void OnReceive(Context context, Intent intent)

@@ -78,9 +78,23 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			base.OnCreate (bundle);
 			RequestWindowFeature (WindowFeatures.CustomTitle);
 			SetContentView (Resource.Layout.ViewControllerMacro);
-			Window.SetFeatureInt (WindowFeatures.CustomTitle, Resource.Layout.TitleBar);
-			var imageback = FindViewById<ImageView> (Resource.Id.backarrow);
-			FindViewById<RelativeLayout> (Resource.Id.custom_title_container_relative_layout).Touch += (sender, args) => {
+			SetBackTitleBar (this, Resource.String.MacroScreenTitle);
+
+			var listView = FindViewById<ListView> (Resource.Id.ListView_Macro);
+			_listadapter = new ViewControllerMacroScreenAdapter (this, _tableItems);
+			listView.Adapter = _listadapter;
+			listView.ItemClick += Macro_OnListItemClick;
+		}
+
+		/// <summary>
+		/// Fills the TitleBar custom title (also ViewTalvevikPushNotificationNotAck's): the text, and
+		/// the back arrow, which darkens while touched and closes the screen on release.
+		/// </summary>
+		internal static void SetBackTitleBar (Activity activity, int titleId)
+		{
+			activity.Window.SetFeatureInt (WindowFeatures.CustomTitle, Resource.Layout.TitleBar);
+			var imageback = activity.FindViewById<ImageView> (Resource.Id.backarrow);
+			activity.FindViewById<RelativeLayout> (Resource.Id.custom_title_container_relative_layout).Touch += (sender, args) => {
 				switch (args.Event.Action) {
 				case MotionEventActions.Down:
 					imageback.SetColorFilter (Color.LightSlateGray, PorterDuff.Mode.Multiply);
@@ -88,7 +102,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 					break;
 				case MotionEventActions.Up:
 					imageback.ClearColorFilter ();
-					Finish ();
+					activity.Finish ();
 					break;
 				case MotionEventActions.Cancel:
 				case MotionEventActions.Move:
@@ -96,12 +110,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 					break;
 				}
 			};
-			FindViewById<TextView> (Resource.Id.custom_title).Text = GetString (Resource.String.MacroScreenTitle);
-
-			var listView = FindViewById<ListView> (Resource.Id.ListView_Macro);
-			_listadapter = new ViewControllerMacroScreenAdapter (this, _tableItems);
-			listView.Adapter = _listadapter;
-			listView.ItemClick += Macro_OnListItemClick;
+			activity.FindViewById<TextView> (Resource.Id.custom_title).Text = activity.GetString (titleId);
 		}
 
 		protected override void OnResume ()

@@ -4,7 +4,6 @@ using System.Linq;
 
 using Android.App;
 using Android.Content.PM;
-using Android.Graphics;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
@@ -86,25 +85,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			base.OnCreate (bundle);
 			RequestWindowFeature (WindowFeatures.CustomTitle);
 			SetContentView (Resource.Layout.ViewTalvevikPushNotificationNotAck);
-			Window.SetFeatureInt (WindowFeatures.CustomTitle, Resource.Layout.TitleBar);
-			var imageback = FindViewById<ImageView> (Resource.Id.backarrow);
-			FindViewById<RelativeLayout> (Resource.Id.custom_title_container_relative_layout).Touch += (sender, args) => {
-				switch (args.Event.Action) {
-				case MotionEventActions.Down:
-					imageback.SetColorFilter (Color.LightSlateGray, PorterDuff.Mode.Multiply);
-					imageback.PlaySoundEffect (SoundEffects.Click);
-					break;
-				case MotionEventActions.Up:
-					imageback.ClearColorFilter ();
-					Finish ();
-					break;
-				case MotionEventActions.Cancel:
-				case MotionEventActions.Move:
-					imageback.ClearColorFilter ();
-					break;
-				}
-			};
-			FindViewById<TextView> (Resource.Id.custom_title).Text = GetString (Resource.String.ActivitylabelPushNotificationNotAck);
+			ViewControllerMacro.SetBackTitleBar (this, Resource.String.ActivitylabelPushNotificationNotAck);
 
 			var listView = FindViewById<ListView> (Resource.Id.listView_TalvevikPushNotificationNotAck);
 			_listadapter = new ViewTalvevikPushNotificationNotAckScreenAdapter (this, _notes);

@@ -14,12 +14,11 @@ using StandIn;
 
 namespace Android.App
 {
-	public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+	public enum Result { Canceled = 0, Ok = -1 }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActivityAttribute : Attribute
 	{
-		public string Label { get; set; }
 		public bool MainLauncher { get; set; }
 		public string Icon { get; set; }
 		public string Theme { get; set; }
@@ -29,38 +28,23 @@ namespace Android.App
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ApplicationAttribute : Attribute
-	{
-		public string Label { get; set; }
-		public string Icon { get; set; }
-		public string Theme { get; set; }
-	}
+	public sealed class ApplicationAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ServiceAttribute : Attribute
-	{
-		public bool Enabled { get; set; }
-		public bool Exported { get; set; }
-		public string Name { get; set; }
-		public string Permission { get; set; }
-	}
+	public sealed class ServiceAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class IntentFilterAttribute : Attribute
 	{
 		public IntentFilterAttribute(string[] actions) { Actions = actions; }
 		public string[] Actions { get; private set; }
-		public string[] Categories { get; set; }
-		public int Priority { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class MetaDataAttribute : Attribute
 	{
-		public MetaDataAttribute(string name) { Name = name; }
-		public string Name { get; private set; }
+		public MetaDataAttribute(string name) { }
 		public string Resource { get; set; }
-		public string Value { get; set; }
 	}
 
 	public class Application : ContextWrapper
@@ -82,8 +66,7 @@ namespace Android.App
 		internal Activity ResultTo;
 		internal int RequestCode = -1;
 		internal Result ResultCode = Result.Canceled;
-		internal Intent ResultData;
-		internal readonly List<Tuple<int, Result, Intent>> PendingResults = new List<Tuple<int, Result, Intent>>();
+		internal readonly List<KeyValuePair<int, Result>> PendingResults = new List<KeyValuePair<int, Result>>();
 		Window _window;
 
 		public Intent Intent { get; set; }
@@ -93,7 +76,6 @@ namespace Android.App
 		public Window Window { get { return _window ?? (_window = new Window(this)); } }
 		public LayoutInflater LayoutInflater { get { return new LayoutInflater(this); } }
 		public IWindowManager WindowManager { get { return new WindowManager(); } }
-		public bool IsFinishing { get { return Finishing; } }
 		public View CurrentFocus { get { return Window.CurrentFocus; } }
 		internal bool NoHistory
 		{
@@ -129,7 +111,7 @@ namespace Android.App
 
 		public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e)
 		{
-			if (keyCode != Keycode.Back || !e.IsTracking || e.IsCanceled) return false;
+			if (keyCode != Keycode.Back || !e.IsTracking) return false;
 			OnBackPressed();
 			return true;
 		}
@@ -175,8 +157,7 @@ namespace Android.App
 			device.Ui.Post(() => device.FinishNow(this));
 		}
 
-		public void SetResult(Result resultCode) { SetResult(resultCode, null); }
-		public void SetResult(Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
+		public void SetResult(Result resultCode) { ResultCode = resultCode; }
 
 		// Moves the activity through its lifecycle callbacks up or down to the target state.
 		internal void MoveTo(Life target)
@@ -220,7 +201,7 @@ namespace Android.App
 			{
 				var r = PendingResults[0];
 				PendingResults.RemoveAt(0);
-				OnActivityResult(r.Item1, r.Item2, r.Item3);
+				OnActivityResult(r.Key, r.Value, null);
 			}
 		}
 	}
@@ -250,7 +231,6 @@ namespace Android.App
 		{
 			base.SetContentView(view);
 			TabHost = FindViewById<TabHost>(Android.Resource.Id.TabHost);
-			if (TabHost == null) throw new Exception("RuntimeException: Your content must have a TabHost whose id attribute is 'android.R.id.tabhost'");
 			TabHost.Setup(LocalActivityManager);
 		}
 	}
@@ -271,17 +251,10 @@ namespace Android.App
 			return _records.TryGetValue(id, out a) ? a : null;
 		}
 
-		public Activity CurrentActivity { get { return Current; } }
-
 		public Window StartActivity(string id, Intent intent)
 		{
 			Activity a;
-			if (_records.TryGetValue(id, out a) && !a.Intent.FilterEquals(intent))
-			{
-				a.MoveTo(Activity.Life.Destroyed);
-				a = null;
-			}
-			if (a == null)
+			if (!_records.TryGetValue(id, out a))
 			{
 				a = StandIn.Device.Create<Activity>(intent.ComponentType);
 				a.Attach(intent, _owner, null, -1);
@@ -300,8 +273,8 @@ namespace Android.App
 		internal void DispatchDestroy() { foreach (var a in Activities) a.MoveTo(Activity.Life.Destroyed); _records.Clear(); Current = null; }
 	}
 
-	public enum StartCommandResult { NotSticky = 2, Sticky = 1, RedeliverIntent = 3 }
-	[Flags] public enum StartCommandFlags { None = 0, Redelivery = 1, Retry = 2 }
+	public enum StartCommandResult { NotSticky = 2, Sticky = 1 }
+	[Flags] public enum StartCommandFlags { None = 0 }
 
 	public abstract class Service : ContextWrapper
 	{
@@ -318,7 +291,6 @@ namespace Android.App
 		readonly Queue<Intent> _queue = new Queue<Intent>();
 		bool _working;
 
-		protected IntentService() { }
 		protected IntentService(string name) { }
 
 		protected abstract void OnHandleIntent(Intent intent);
@@ -356,17 +328,15 @@ namespace Android.App
 		}
 	}
 
-	public interface IDialogInterface { void Cancel(); void Dismiss(); }
-
 	public class DialogClickEventArgs : EventArgs
 	{
 		public DialogClickEventArgs(int which) { Which = which; }
 		public int Which { get; private set; }
 	}
 
-	public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
+	public enum DialogButtonType { Positive = -1, Negative = -2 }
 
-	public class Dialog : Java.Lang.Object, IDialogInterface
+	public class Dialog : Java.Lang.Object
 	{
 		internal readonly Activity Owner;
 		internal string TitleText;
@@ -406,8 +376,8 @@ namespace Android.App
 		internal View View, CustomTitle;
 		internal string[] Items;
 		internal EventHandler<DialogClickEventArgs> ItemHandler;
-		// The positive, negative and neutral button (SetButton, SetButton2, SetButton3).
-		internal readonly Button[] Buttons = new Button[3];
+		// The positive and negative button (SetButton, SetButton2).
+		internal readonly Button[] Buttons = new Button[2];
 
 		protected internal AlertDialog(Context context) : base(context) { }
 
@@ -415,10 +385,9 @@ namespace Android.App
 		public void SetView(View view) { View = view; }
 		public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) { SetButton((int)DialogButtonType.Positive, text, handler); }
 		public void SetButton2(string text, EventHandler<DialogClickEventArgs> handler) { SetButton((int)DialogButtonType.Negative, text, handler); }
-		public void SetButton3(string text, EventHandler<DialogClickEventArgs> handler) { SetButton((int)DialogButtonType.Neutral, text, handler); }
 
 		// The button closes the dialog after its handler, unless the app gives it a Click of its own.
-		public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
+		void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
 		{
 			var button = new Button(Context) { Text = text };
 			button.DefaultClick = () =>
@@ -439,30 +408,15 @@ namespace Android.App
 
 		public class Builder : Java.Lang.Object
 		{
-			readonly Context _context;
-			readonly List<Action<AlertDialog>> _steps = new List<Action<AlertDialog>>();
+			readonly AlertDialog _dialog;
 
-			public Builder(Context context) { _context = context; }
+			public Builder(Context context) { _dialog = new AlertDialog(context); }
 
-			Builder Step(Action<AlertDialog> step) { _steps.Add(step); return this; }
-			public Builder SetTitle(string title) { return Step(d => d.SetTitle(title)); }
-			public Builder SetMessage(string message) { return Step(d => d.SetMessage(message)); }
-			public Builder SetView(View view) { return Step(d => d.SetView(view)); }
-			public Builder SetCustomTitle(View view) { return Step(d => d.CustomTitle = view); }
-			public Builder SetCancelable(bool cancelable) { return Step(d => d.SetCancelable(cancelable)); }
-			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { return Step(d => { d.Items = items; d.ItemHandler = handler; }); }
-			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { return Step(d => d.SetButton(text, handler)); }
-			public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { return Step(d => d.SetButton2(text, handler)); }
-			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { return Step(d => d.SetButton3(text, handler)); }
-
-			public AlertDialog Create()
-			{
-				var dialog = new AlertDialog(_context);
-				foreach (var step in _steps) step(dialog);
-				return dialog;
-			}
-
-			public AlertDialog Show() { var d = Create(); d.Show(); return d; }
+			public Builder SetTitle(string title) { _dialog.SetTitle(title); return this; }
+			public Builder SetCustomTitle(View view) { _dialog.CustomTitle = view; return this; }
+			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { _dialog.Items = items; _dialog.ItemHandler = handler; return this; }
+			public AlertDialog Create() { return _dialog; }
+			public AlertDialog Show() { _dialog.Show(); return _dialog; }
 		}
 	}
 
@@ -493,13 +447,11 @@ namespace Android.App
 		}
 	}
 
-	public enum NotificationImportance { None = 0, Min = 1, Low = 2, Default = 3, High = 4, Max = 5 }
+	public enum NotificationImportance { Default = 3 }
 
 	public class NotificationChannel : Java.Lang.Object
 	{
-		public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; }
-		public string Id { get; private set; }
-		public string Name { get; private set; }
+		public NotificationChannel(string id, string name, NotificationImportance importance) { }
 		public string Description { get; set; }
 	}
 
@@ -513,7 +465,6 @@ namespace Android.App
 		public class Builder : Java.Lang.Object
 		{
 			readonly Notification _n = new Notification();
-			public Builder(Context context) { }
 			public Builder(Context context, string channelId) { }
 			public Builder SetContentTitle(string title) { _n.Title = title; return this; }
 			public Builder SetContentText(string text) { _n.Text = text; return this; }
@@ -522,10 +473,6 @@ namespace Android.App
 			public Builder SetVibrate(long[] pattern) { _n.Vibrate = pattern; return this; }
 			public Builder SetSmallIcon(int icon) { return this; }
 			public Builder SetSound(Android.Net.Uri sound) { return this; }
-			public Builder SetWhen(long when) { return this; }
-			public Builder SetTicker(string tickerText) { return this; }
-			public Builder SetNumber(int number) { return this; }
-			public Builder SetChannelId(string channelId) { return this; }
 			public Notification Build() { return _n; }
 		}
 	}
@@ -547,17 +494,16 @@ namespace Android.App
 			if (notification.Vibrate != null) lock (D.Vibrations) D.Vibrations.Add(notification.Vibrate);
 		}
 
-		public void Cancel(int id) { lock (D.Notifications) D.Notifications.RemoveAll(kv => kv.Key == id); }
 		public void CancelAll() { lock (D.Notifications) D.Notifications.Clear(); }
 		public void CreateNotificationChannel(NotificationChannel channel) { }
 	}
 
 	[Flags]
-	public enum PendingIntentFlags { OneShot = 0x40000000, NoCreate = 0x20000000, CancelCurrent = 0x10000000, UpdateCurrent = 0x8000000, Immutable = 0x4000000 }
+	public enum PendingIntentFlags { UpdateCurrent = 0x8000000 }
 
 	public sealed class PendingIntent : Java.Lang.Object
 	{
-		enum Kind { Activity, Broadcast, Service }
+		enum Kind { Activity, Broadcast }
 		readonly Kind _kind;
 		readonly int _requestCode;
 		Intent _intent;
@@ -567,7 +513,6 @@ namespace Android.App
 
 		public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return Get(Kind.Activity, requestCode, intent, flags); }
 		public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return Get(Kind.Broadcast, requestCode, intent, flags); }
-		public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return Get(Kind.Service, requestCode, intent, flags); }
 
 		// As on Android, an equal pending intent (kind, request code, filter-equal intent) is the same one.
 		static PendingIntent Get(Kind kind, int requestCode, Intent intent, PendingIntentFlags flags)
@@ -577,8 +522,6 @@ namespace Android.App
 			{
 				if (Live.Count > 0 && StandIn.Device.Current != null && Live[0]._device != StandIn.Device.Current) Live.Clear();
 				var found = Live.FirstOrDefault(p => p.Equals(wanted));
-				if ((flags & PendingIntentFlags.NoCreate) != 0) return found;
-				if (found != null && (flags & PendingIntentFlags.CancelCurrent) != 0) { Live.Remove(found); found = null; }
 				if (found == null) { Live.Add(wanted); return wanted; }
 				if ((flags & PendingIntentFlags.UpdateCurrent) != 0) found._intent = intent;
 				return found;
@@ -587,21 +530,13 @@ namespace Android.App
 
 		readonly Device _device = StandIn.Device.Current;
 
-		public void Cancel() { lock (Live) Live.Remove(this); }
-
 		public void Send()
 		{
 			var device = _device;
 			if (device == null || device != StandIn.Device.Current) return;
-			switch (_kind)
-			{
-				case Kind.Activity:
-					_intent.AddFlags(ActivityFlags.NewTask);
-					device.Ui.Post(() => device.Launch(_intent, null, -1));
-					break;
-				case Kind.Broadcast: device.SendBroadcast(_intent); break;
-				default: device.StartService(_intent); break;
-			}
+			if (_kind == Kind.Broadcast) { device.SendBroadcast(_intent); return; }
+			_intent.AddFlags(ActivityFlags.NewTask);
+			device.Ui.Post(() => device.Launch(_intent, null, -1));
 		}
 
 		public override bool Equals(object o)
@@ -613,32 +548,27 @@ namespace Android.App
 		public override int GetHashCode() { return _requestCode; }
 	}
 
-	public enum AlarmType { RtcWakeup = 0, Rtc = 1, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
+	public enum AlarmType { ElapsedRealtimeWakeup = 2 }
 
 	// Alarms are kept by the device, which sends their pending intents when due.
 	public class AlarmManager : Java.Lang.Object
 	{
-		public const long IntervalFifteenMinutes = 900000L, IntervalHalfHour = 1800000L, IntervalHour = 3600000L, IntervalHalfDay = 43200000L, IntervalDay = 86400000L;
+		public const long IntervalFifteenMinutes = 900000L, IntervalDay = 86400000L;
 
-		public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) { Add(type, triggerAtMillis, 0, operation); }
-		public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation) { Add(type, triggerAtMillis, 0, operation); }
-		public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) { Add(type, triggerAtMillis, intervalMillis, operation); }
-		public void SetInexactRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) { Add(type, triggerAtMillis, intervalMillis, operation); }
-
-		public void Cancel(PendingIntent operation)
-		{
-			var alarms = StandIn.Device.Current.Alarms;
-			lock (alarms) alarms.RemoveAll(a => a.Operation.Equals(operation));
-		}
-
-		static void Add(AlarmType type, long trigger, long interval, PendingIntent operation)
+		public void SetInexactRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
 		{
 			var alarms = StandIn.Device.Current.Alarms;
 			lock (alarms)
 			{
 				alarms.RemoveAll(a => a.Operation.Equals(operation));
-				alarms.Add(new Device.Alarm { Type = type, Trigger = trigger, Interval = interval, Operation = operation });
+				alarms.Add(new Device.Alarm { Trigger = triggerAtMillis, Interval = intervalMillis, Operation = operation });
 			}
+		}
+
+		public void Cancel(PendingIntent operation)
+		{
+			var alarms = StandIn.Device.Current.Alarms;
+			lock (alarms) alarms.RemoveAll(a => a.Operation.Equals(operation));
 		}
 	}
 }

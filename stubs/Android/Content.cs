@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Xml.Linq;
 using Android.App;
 using Android.Content.Res;
@@ -13,25 +12,20 @@ using StandIn;
 
 namespace Android.Content
 {
-	public enum FileCreationMode { Private = 0, WorldReadable = 1, WorldWriteable = 2, Append = 32768 }
+	public enum FileCreationMode { Private = 0 }
 
 	[Flags]
-	public enum ActivityFlags
-	{
-		NoHistory = 0x40000000, SingleTop = 0x20000000, NewTask = 0x10000000, ClearTop = 0x04000000,
-		ReorderToFront = 0x00020000, ClearTask = 0x00008000,
-	}
+	public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x04000000, ClearTask = 0x00008000 }
 
 	public class Context : Java.Lang.Object
 	{
 		public const string AlarmService = "alarm", ConnectivityService = "connectivity", InputMethodService = "input_method",
-			LayoutInflaterService = "layout_inflater", NotificationService = "notification", TelephonyService = "phone",
+			NotificationService = "notification", TelephonyService = "phone",
 			VibratorService = "vibrator", WindowService = "window";
 
 		internal static Device Device { get { return StandIn.Device.Current; } }
 
 		public Context() { }
-		public Context(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
 
 		public virtual Context ApplicationContext { get { return Device.Application; } }
 		public virtual string PackageName { get { return Device.Res.PackageName; } }
@@ -46,7 +40,6 @@ namespace Android.Content
 				case AlarmService: return new AlarmManager();
 				case ConnectivityService: return new Android.Net.ConnectivityManager();
 				case InputMethodService: return new Android.Views.InputMethods.InputMethodManager();
-				case LayoutInflaterService: return new Android.Views.LayoutInflater(this);
 				case NotificationService: return new NotificationManager();
 				case TelephonyService: return new Android.Telephony.TelephonyManager();
 				case VibratorService: return new Vibrator();
@@ -56,9 +49,7 @@ namespace Android.Content
 		}
 
 		public virtual void StartActivity(Intent intent) { var d = Device; d.Ui.Post(() => d.Launch(intent, null, -1)); }
-		public virtual ComponentName StartService(Intent service) { Device.StartService(service); return new ComponentName(this, Java.Lang.Class.FromType(service.ComponentType)); }
-		public virtual bool StopService(Intent service) { Device.StopService(service.ComponentType); return true; }
-		public virtual void SendBroadcast(Intent intent) { Device.SendBroadcast(intent); }
+		public void StartService(Intent service) { Device.StartService(service); }
 
 		public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) { return Device.GetPrefs(name); }
 		public Java.IO.File CacheDir { get { return new Java.IO.File(Device.Folder("cache")); } }
@@ -73,29 +64,20 @@ namespace Android.Content
 
 	public class ComponentName : Java.Lang.Object
 	{
-		public ComponentName(Context context, Java.Lang.Class cls) { ClassName = cls.Name; PackageName = context.PackageName; }
-		public ComponentName(string pkg, string cls) { PackageName = pkg; ClassName = cls; }
-		public string PackageName { get; private set; }
-		public string ClassName { get; private set; }
+		public ComponentName(Context context, Java.Lang.Class cls) { }
 	}
 
 	public class Intent : Java.Lang.Object
 	{
-		public const string ActionMain = "android.intent.action.MAIN", CategoryLauncher = "android.intent.category.LAUNCHER";
 		Bundle _extras;
-		readonly List<string> _categories = new List<string>();
 
-		public Intent() { }
 		public Intent(string action) { Action = action; }
 		public Intent(Context packageContext, Type type) { ComponentType = type; }
 
 		internal Type ComponentType;
 		public string Action { get; set; }
 		public ActivityFlags Flags { get; set; }
-		public ICollection<string> Categories { get { return _categories; } }
 
-		public Intent SetAction(string action) { Action = action; return this; }
-		public Intent AddCategory(string category) { _categories.Add(category); return this; }
 		public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 		public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
 
@@ -103,25 +85,17 @@ namespace Android.Content
 		public Intent PutExtra(string name, string value) { E.Put(name, value); return this; }
 		public Intent PutExtra(string name, bool value) { E.Put(name, value); return this; }
 		public Intent PutExtra(string name, int value) { E.Put(name, value); return this; }
-		public Intent PutExtra(string name, long value) { E.Put(name, value); return this; }
-		public Intent PutExtra(string name, double value) { E.Put(name, value); return this; }
-		public Intent PutExtra(string name, string[] value) { E.Put(name, value); return this; }
 		public Intent PutExtras(Bundle extras) { E.PutAll(extras); return this; }
 		public void RemoveExtra(string name) { if (_extras != null) _extras.Remove(name); }
-		public bool HasExtra(string name) { return _extras != null && _extras.ContainsKey(name); }
-		public Bundle Extras { get { if (_extras == null) return null; var b = new Bundle(); b.PutAll(_extras); return b; } }
 
 		public string GetStringExtra(string name) { return _extras == null ? null : _extras.GetString(name); }
-		public string[] GetStringArrayExtra(string name) { return _extras == null ? null : _extras.Get<string[]>(name, null); }
 		public bool GetBooleanExtra(string name, bool defaultValue) { return _extras == null ? defaultValue : _extras.GetBoolean(name, defaultValue); }
 		public int GetIntExtra(string name, int defaultValue) { return _extras == null ? defaultValue : _extras.GetInt(name, defaultValue); }
-		public long GetLongExtra(string name, long defaultValue) { return _extras == null ? defaultValue : _extras.GetLong(name, defaultValue); }
-		public double GetDoubleExtra(string name, double defaultValue) { return _extras == null ? defaultValue : _extras.Get(name, defaultValue); }
 
-		// Intent.filterEquals: action, component and categories, not the extras
+		// Intent.filterEquals: action and component, not the extras
 		public bool FilterEquals(Intent other)
 		{
-			return other != null && Action == other.Action && ComponentType == other.ComponentType && _categories.SequenceEqual(other._categories);
+			return other != null && Action == other.Action && ComponentType == other.ComponentType;
 		}
 	}
 
@@ -133,9 +107,6 @@ namespace Android.Content
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class BroadcastReceiverAttribute : Attribute
 	{
-		public bool Enabled { get; set; }
-		public bool Exported { get; set; }
-		public string Name { get; set; }
 		public string Permission { get; set; }
 	}
 
@@ -145,25 +116,20 @@ namespace Android.Content
 		bool Contains(string key);
 		ISharedPreferencesEditor Edit();
 		bool GetBoolean(string key, bool defValue);
-		float GetFloat(string key, float defValue);
 		int GetInt(string key, int defValue);
 		long GetLong(string key, long defValue);
 		string GetString(string key, string defValue);
-		ICollection<string> GetStringSet(string key, ICollection<string> defValues);
 	}
 
 	public interface ISharedPreferencesEditor
 	{
 		ISharedPreferencesEditor Clear();
 		ISharedPreferencesEditor PutBoolean(string key, bool value);
-		ISharedPreferencesEditor PutFloat(string key, float value);
 		ISharedPreferencesEditor PutInt(string key, int value);
 		ISharedPreferencesEditor PutLong(string key, long value);
 		ISharedPreferencesEditor PutString(string key, string value);
-		ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values);
 		ISharedPreferencesEditor Remove(string key);
 		bool Commit();
-		void Apply();
 	}
 }
 
@@ -171,7 +137,7 @@ namespace StandIn
 {
 	using Android.Content;
 
-	// One preferences file, kept in memory and written in Android's XML form on Commit/Apply.
+	// One preferences file, kept in memory and written in Android's XML form on Commit.
 	class Preferences : Java.Lang.Object, ISharedPreferences
 	{
 		readonly string _file;
@@ -189,9 +155,7 @@ namespace StandIn
 					case "string": _values[key] = e.Value; break;
 					case "int": _values[key] = int.Parse(v, CultureInfo.InvariantCulture); break;
 					case "long": _values[key] = long.Parse(v, CultureInfo.InvariantCulture); break;
-					case "float": _values[key] = float.Parse(v, CultureInfo.InvariantCulture); break;
 					case "boolean": _values[key] = v == "true"; break;
-					case "set": _values[key] = e.Elements().Select(x => x.Value).ToList(); break;
 				}
 			}
 		}
@@ -210,11 +174,9 @@ namespace StandIn
 		public IDictionary<string, object> All { get { lock (_values) return new Dictionary<string, object>(_values); } }
 		public bool Contains(string key) { lock (_values) return _values.ContainsKey(key); }
 		public bool GetBoolean(string key, bool defValue) { return Get(key, defValue); }
-		public float GetFloat(string key, float defValue) { return Get(key, defValue); }
 		public int GetInt(string key, int defValue) { return Get(key, defValue); }
 		public long GetLong(string key, long defValue) { return Get(key, defValue); }
 		public string GetString(string key, string defValue) { return Get(key, defValue); }
-		public ICollection<string> GetStringSet(string key, ICollection<string> defValues) { var l = Get<List<string>>(key, null); return l != null ? new List<string>(l) : defValues; }
 		public ISharedPreferencesEditor Edit() { return new Editor(this); }
 
 		void Write()
@@ -226,8 +188,7 @@ namespace StandIn
 					var name = new XAttribute("name", kv.Key);
 					var v = kv.Value;
 					if (v is string) map.Add(new XElement("string", name, v));
-					else if (v is List<string>) map.Add(new XElement("set", name, ((List<string>)v).Select(s => new XElement("string", s))));
-					else map.Add(new XElement(v is int ? "int" : v is long ? "long" : v is float ? "float" : "boolean", name,
+					else map.Add(new XElement(v is int ? "int" : v is long ? "long" : "boolean", name,
 						new XAttribute("value", v is bool ? ((bool)v ? "true" : "false") : Convert.ToString(v, CultureInfo.InvariantCulture))));
 				}
 			Directory.CreateDirectory(Path.GetDirectoryName(_file));
@@ -244,11 +205,9 @@ namespace StandIn
 			ISharedPreferencesEditor Put(string key, object value) { _changes[key] = value; return this; }
 			public ISharedPreferencesEditor Clear() { _clear = true; return this; }
 			public ISharedPreferencesEditor PutBoolean(string key, bool value) { return Put(key, value); }
-			public ISharedPreferencesEditor PutFloat(string key, float value) { return Put(key, value); }
 			public ISharedPreferencesEditor PutInt(string key, int value) { return Put(key, value); }
 			public ISharedPreferencesEditor PutLong(string key, long value) { return Put(key, value); }
 			public ISharedPreferencesEditor PutString(string key, string value) { return Put(key, value); }
-			public ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values) { return Put(key, values == null ? null : new List<string>(values)); }
 			public ISharedPreferencesEditor Remove(string key) { return Put(key, null); }
 
 			public bool Commit()
@@ -262,15 +221,13 @@ namespace StandIn
 				_prefs.Write();
 				return true;
 			}
-
-			public void Apply() { Commit(); }
 		}
 	}
 }
 
 namespace Android.Content.Res
 {
-	public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2, Square = 3 }
+	public enum Orientation { Portrait = 1, Landscape = 2 }
 
 	public class Configuration : Java.Lang.Object
 	{
@@ -289,21 +246,19 @@ namespace Android.Content.Res
 
 		public string GetString(int id) { return _table.GetString(id); }
 		public int GetIdentifier(string name, string defType, string defPackage) { return _table.GetIdentifier(name, defType); }
-		public Drawable GetDrawable(int id) { return new Drawable(id); }
 	}
 
 	public class ColorStateList : Java.Lang.Object
 	{
 		internal readonly Android.Graphics.Color Color;
 		internal ColorStateList(Android.Graphics.Color color) { Color = color; }
-		public int DefaultColor { get { return Color.ToArgb(); } }
 	}
 }
 
 namespace Android.Content.PM
 {
-	public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, Behind = 3, Sensor = 4, Nosensor = 5 }
+	public enum ScreenOrientation { Portrait = 1, User = 2 }
 
 	[Flags]
-	public enum ConfigChanges { Keyboard = 16, KeyboardHidden = 32, Orientation = 128, ScreenLayout = 256, ScreenSize = 1024 }
+	public enum ConfigChanges { KeyboardHidden = 32, Orientation = 128, ScreenSize = 1024 }
 }

@@ -12,20 +12,16 @@ namespace Android.Views
 	public enum SoundEffects { Click = 0 }
 	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
 	public enum KeyEventActions { Down = 0, Up = 1 }
-	public enum FocusSearchDirection { Left = 17, Up = 33, Right = 66, Down = 130 }
-	public enum DescendantFocusability { BeforeDescendants = 131072, AfterDescendants = 262144, BlockDescendants = 393216 }
+	public enum FocusSearchDirection { Left = 17, Right = 66 }
+	public enum DescendantFocusability { BlockDescendants = 393216 }
 	public enum SurfaceOrientation { Rotation0 = 0, Rotation90 = 1, Rotation180 = 2, Rotation270 = 3 }
-	public enum OverScrollMode { Always = 0, IfContentScrolls = 1, Never = 2 }
-	[Flags] public enum GravityFlags { NoGravity = 0, Left = 3, Top = 48, Right = 5, Bottom = 80, CenterVertical = 16, CenterHorizontal = 1, Center = 17 }
-	[Flags] public enum WindowFeatures { NoTitle = 1, Progress = 2, LeftIcon = 3, IndeterminateProgress = 5, CustomTitle = 7 }
-	[Flags] public enum WindowManagerFlags { KeepScreenOn = 0x80, Fullscreen = 0x400, HardwareAccelerated = 0x1000000 }
-	[Flags] public enum SoftInput { StateUnspecified = 0, StateUnchanged = 1, StateHidden = 2, StateAlwaysHidden = 3, StateVisible = 4, StateAlwaysVisible = 5, AdjustResize = 16, AdjustPan = 32 }
+	public enum OverScrollMode { Never = 2 }
+	[Flags] public enum GravityFlags { Top = 48, Right = 5, Center = 17 }
+	[Flags] public enum WindowFeatures { NoTitle = 1, LeftIcon = 3, IndeterminateProgress = 5, CustomTitle = 7 }
+	[Flags] public enum WindowManagerFlags { KeepScreenOn = 0x80, HardwareAccelerated = 0x1000000 }
+	[Flags] public enum SoftInput { StateHidden = 2, StateVisible = 4 }
 
-	public enum Keycode
-	{
-		Home = 3, Back = 4, Call = 5, Endcall = 6, DpadUp = 19, DpadDown = 20, DpadLeft = 21, DpadRight = 22, DpadCenter = 23,
-		VolumeUp = 24, VolumeDown = 25, Power = 26, Camera = 27, Tab = 61, Space = 62, Enter = 66, Del = 67, Menu = 82, Search = 84, Escape = 111,
-	}
+	public enum Keycode { Back = 4, Enter = 66, Menu = 82 }
 
 	public class InflateException : Exception { public InflateException(string message) : base(message) { } }
 
@@ -36,7 +32,6 @@ namespace Android.Views
 		EventHandler _click;
 		EventHandler<LongClickEventArgs> _longClick;
 		EventHandler<TouchEventArgs> _touch;
-		EventHandler<KeyEventArgs> _keyPress;
 		IOnTouchListener _touchListener;
 		bool _enabled = true;
 		internal ViewGroup ParentGroup;
@@ -54,23 +49,19 @@ namespace Android.Views
 		public bool Selected { get; set; }
 		public bool Clickable { get; set; }
 		public bool LongClickable { get; set; }
-		public bool Focusable { get; set; }
 		public bool FocusableInTouchMode { get; set; }
 		public OverScrollMode OverScrollMode { get; set; }
 		public Android.Graphics.Drawables.Drawable Background { get; set; }
 		public ViewGroup.LayoutParams LayoutParameters { get; set; }
 		public IViewParent Parent { get { return ParentGroup; } }
-		public int Width { get { return 0; } }
 		public int Height { get { return 0; } }
 		public IBinder WindowToken { get { return new Binder(); } }
 
 		public event EventHandler Click { add { _click += value; Clickable = true; } remove { _click -= value; } }
 		public event EventHandler<LongClickEventArgs> LongClick { add { _longClick += value; LongClickable = true; } remove { _longClick -= value; } }
 		public event EventHandler<TouchEventArgs> Touch { add { _touchListener = null; _touch += value; } remove { _touch -= value; } }
-		public event EventHandler<KeyEventArgs> KeyPress { add { _keyPress += value; } remove { _keyPress -= value; } }
+		public event EventHandler<KeyEventArgs> KeyPress;
 		public void SetOnTouchListener(IOnTouchListener l) { _touch = null; _touchListener = l; }
-		internal bool HasClick { get { return _click != null || DefaultClick != null; } }
-		internal bool HasTouch { get { return _touch != null || _touchListener != null; } }
 
 		public interface IOnTouchListener { bool OnTouch(View v, MotionEvent e); }
 
@@ -136,9 +127,9 @@ namespace Android.Views
 
 		internal bool DispatchKey(KeyEvent e)
 		{
-			if (_keyPress == null || !Enabled) return false;
+			if (KeyPress == null || !Enabled) return false;
 			var args = new KeyEventArgs(true, e.KeyCode, e);
-			_keyPress(this, args);
+			KeyPress(this, args);
 			return args.Handled;
 		}
 
@@ -155,15 +146,10 @@ namespace Android.Views
 		public T FindViewById<T>(int id) where T : View { return (T)FindViewById(id); }
 
 		public bool Post(Action action) { StandIn.Device.Current.Ui.Post(action); return true; }
-		public bool PostDelayed(Action action, long delayMillis) { StandIn.Device.Current.Ui.Post(action, delayMillis); return true; }
-
-		public static View Inflate(Context context, int resource, ViewGroup root) { return new LayoutInflater(context).Inflate(resource, root); }
 
 		public void SetBackgroundResource(int resid) { }
-		public void SetBackgroundColor(Android.Graphics.Color color) { }
 		public void SetPadding(int left, int top, int right, int bottom) { }
 		public void PlaySoundEffect(SoundEffects soundConstant) { }
-		public void StartAnimation(Android.Views.Animations.Animation animation) { }
 	}
 
 	public class ViewGroup : View
@@ -182,7 +168,7 @@ namespace Android.Views
 		public void AddView(View child, LayoutParams lp) { AddView(child, -1, lp); }
 		public void AddView(View child, int index, LayoutParams lp) { child.LayoutParameters = lp; AddView(child, index); }
 
-		public virtual void AddView(View child, int index)
+		public void AddView(View child, int index)
 		{
 			if (child.ParentGroup != null) throw new InvalidOperationException("IllegalStateException: The specified child already has a parent. You must call removeView() on the child's parent first.");
 			child.ParentGroup = this;
@@ -205,7 +191,7 @@ namespace Android.Views
 
 		public class LayoutParams : Java.Lang.Object
 		{
-			public const int FillParent = -1, MatchParent = -1, WrapContent = -2;
+			public const int MatchParent = -1, WrapContent = -2;
 			public LayoutParams(int width, int height) { Width = width; Height = height; }
 			public int Width { get; set; }
 			public int Height { get; set; }
@@ -215,10 +201,8 @@ namespace Android.Views
 		{
 			public MarginLayoutParams(int width, int height) : base(width, height) { }
 			public int LeftMargin { get; set; }
-			public int TopMargin { get; set; }
 			public int RightMargin { get; set; }
-			public int BottomMargin { get; set; }
-			public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
+			public void SetMargins(int left, int top, int right, int bottom) { }
 		}
 	}
 
@@ -230,35 +214,28 @@ namespace Android.Views
 		// The events of one touch share it: whether the finger is held long and whether a long click took it.
 		internal class TouchGesture { public bool Long, LongClicked; }
 
-		internal MotionEvent(MotionEventActions action, View target, float x, long downTime, long eventTime, TouchGesture gesture)
+		internal MotionEvent(MotionEventActions action, View target, float x, long eventTime, TouchGesture gesture)
 		{
-			Action = action; Target = target; X = x; DownTime = downTime; EventTime = eventTime; Gesture = gesture;
+			Action = action; Target = target; X = x; EventTime = eventTime; Gesture = gesture;
 		}
 
 		public MotionEventActions Action { get; private set; }
-		public MotionEventActions ActionMasked { get { return Action; } }
 		public float X { get; private set; }
 		public float Y { get { return 400; } }
-		public float RawX { get { return X; } }
-		public float RawY { get { return Y; } }
 		public float GetX() { return X; }
 		public float GetY() { return Y; }
-		public long DownTime { get; private set; }
 		public long EventTime { get; private set; }
 	}
 
 	public class KeyEvent : Java.Lang.Object
 	{
-		public KeyEvent(KeyEventActions action, Keycode code) : this(SystemClock.UptimeMillis(), SystemClock.UptimeMillis(), action, code) { }
-		public KeyEvent(long downTime, long eventTime, KeyEventActions action, Keycode code) { DownTime = downTime; EventTime = eventTime; Action = action; KeyCode = code; }
+		internal KeyEvent(long downTime, long eventTime, KeyEventActions action, Keycode code) { DownTime = downTime; EventTime = eventTime; Action = action; KeyCode = code; }
 
 		public KeyEventActions Action { get; private set; }
 		public Keycode KeyCode { get; private set; }
 		public long DownTime { get; private set; }
 		public long EventTime { get; private set; }
-		public int RepeatCount { get { return 0; } }
 		public bool IsTracking { get; internal set; }
-		public bool IsCanceled { get { return false; } }
 		public void StartTracking() { IsTracking = true; }
 	}
 
@@ -300,7 +277,6 @@ namespace Android.Views
 
 		public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { }
 		public void AddFlags(WindowManagerFlags flags) { }
-		public void ClearFlags(WindowManagerFlags flags) { }
 		public void SetSoftInputMode(SoftInput mode) { }
 
 		// The focused view, or else the first shown text field, as the window gives focus on start.
@@ -366,7 +342,6 @@ namespace Android.Views
 	{
 		readonly Context _context;
 		internal LayoutInflater(Context context) { _context = context; }
-		public static LayoutInflater From(Context context) { return new LayoutInflater(context); }
 
 		public View Inflate(int resource, ViewGroup root) { return Inflate(resource, root, root != null); }
 
@@ -390,58 +365,43 @@ namespace Android.Views
 	public class Display : Java.Lang.Object
 	{
 		public SurfaceOrientation Rotation { get { return SurfaceOrientation.Rotation0; } }
-		public int Width { get { return new Android.Util.DisplayMetrics().WidthPixels; } }
-		public int Height { get { return new Android.Util.DisplayMetrics().HeightPixels; } }
-		public void GetMetrics(Android.Util.DisplayMetrics outMetrics) { }
 	}
 
 	public class GestureDetector : Java.Lang.Object
 	{
 		readonly IOnGestureListener _listener;
-		MotionEvent _down, _last;
+		MotionEvent _down;
 
 		public GestureDetector(Context context, IOnGestureListener listener) { _listener = listener; }
-		public GestureDetector(IOnGestureListener listener) { _listener = listener; }
 
 		public interface IOnGestureListener
 		{
 			bool OnDown(MotionEvent e);
 			bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY);
-			void OnLongPress(MotionEvent e);
-			bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY);
-			void OnShowPress(MotionEvent e);
-			bool OnSingleTapUp(MotionEvent e);
 		}
 
 		public class SimpleOnGestureListener : Java.Lang.Object, IOnGestureListener
 		{
 			public virtual bool OnDown(MotionEvent e) { return false; }
 			public virtual bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY) { return false; }
-			public virtual void OnLongPress(MotionEvent e) { }
-			public virtual bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY) { return false; }
-			public virtual void OnShowPress(MotionEvent e) { }
-			public virtual bool OnSingleTapUp(MotionEvent e) { return false; }
 		}
 
-		// A tap when the finger stays put, a fling when it moved fast; an up event is used once.
+		// A fling when the finger moved fast; an up event is used once.
 		public bool OnTouchEvent(MotionEvent e)
 		{
 			switch (e.Action)
 			{
 				case MotionEventActions.Down:
-					_down = _last = e;
+					_down = e;
 					return _listener.OnDown(e);
 				case MotionEventActions.Move:
-					if (_down == null) return false;
-					float dx = _last.X - e.X;
-					_last = e;
-					return _listener.OnScroll(_down, e, dx, 0);
+					return false;
 				case MotionEventActions.Up:
 					var down = _down;
 					_down = null;
 					if (down == null) return false;
 					float distance = e.X - down.X;
-					if (Math.Abs(distance) < 8) return _listener.OnSingleTapUp(e);
+					if (Math.Abs(distance) < 8) return false;
 					float velocity = distance * 1000f / Math.Max(1, e.EventTime - down.EventTime);
 					return Math.Abs(velocity) > 50 && _listener.OnFling(down, e, velocity, 0);
 				default:
@@ -454,7 +414,7 @@ namespace Android.Views
 
 namespace Android.Views.Animations
 {
-	public enum Dimension { Absolute = 0, RelativeToSelf = 1, RelativeToParent = 2 }
+	public enum Dimension { RelativeToParent = 2 }
 
 	public interface IInterpolator { }
 	public class AccelerateInterpolator : Java.Lang.Object, IInterpolator { }
@@ -473,8 +433,8 @@ namespace Android.Views.Animations
 
 namespace Android.Views.InputMethods
 {
-	public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
-	public enum ShowFlags { Implicit = 1, Forced = 2 }
+	public enum HideSoftInputFlags { None = 0 }
+	public enum ShowFlags { Forced = 2 }
 
 	// No soft keyboard on this device: the calls do nothing.
 	public class InputMethodManager : Java.Lang.Object

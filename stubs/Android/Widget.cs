@@ -12,9 +12,9 @@ using Android.Views;
 
 namespace Android.Widget
 {
-	public enum Orientation { Horizontal = 0, Vertical = 1 }
+	public enum Orientation { Vertical = 1 }
 	public enum ToastLength { Short = 0, Long = 1 }
-	public enum LayoutRules { AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13 }
+	public enum LayoutRules { AlignParentTop = 10, AlignParentBottom = 12 }
 
 	public class TextView : View
 	{
@@ -22,22 +22,9 @@ namespace Android.Widget
 		Color _color = Color.White;
 		public TextView(Context context) : base(context) { }
 
-		public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
+		public enum BufferType { Normal = 0, Editable = 2 }
 
-		public virtual string Text
-		{
-			get { return _text; }
-			set
-			{
-				int before = _text.Length;
-				_text = value ?? "";
-				if (TextChanged != null) TextChanged(this, new TextChangedEventArgs(_text, 0, before, _text.Length));
-				if (AfterTextChanged != null) AfterTextChanged(this, new AfterTextChangedEventArgs());
-			}
-		}
-
-		public event EventHandler<TextChangedEventArgs> TextChanged;
-		public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
+		public virtual string Text { get { return _text; } set { _text = value ?? ""; } }
 
 		public void SetText(string text, BufferType type) { Text = text; }
 		public string Hint { get; set; }
@@ -55,7 +42,7 @@ namespace Android.Widget
 
 	public class EditText : TextView
 	{
-		public EditText(Context context) : base(context) { Clickable = true; Focusable = FocusableInTouchMode = true; }
+		public EditText(Context context) : base(context) { Clickable = true; }
 		public void SetSelection(int index) { }
 	}
 
@@ -66,53 +53,24 @@ namespace Android.Widget
 
 	public class CompoundButton : Button
 	{
-		bool _checked;
 		public CompoundButton(Context context) : base(context) { }
-
-		public virtual bool Checked
-		{
-			get { return _checked; }
-			set
-			{
-				if (_checked == value) return;
-				_checked = value;
-				if (CheckedChange != null) CheckedChange(this, new CheckedChangeEventArgs(value));
-			}
-		}
-
-		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-		public void Toggle() { Checked = !Checked; }
+		public bool Checked { get; set; }
 
 		// A tap toggles the button, then its Click runs.
 		public override bool PerformClick()
 		{
-			Toggle();
+			Checked = !Checked;
 			return base.PerformClick();
-		}
-
-		public class CheckedChangeEventArgs : EventArgs
-		{
-			public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
-			public bool IsChecked { get; private set; }
 		}
 	}
 
 	public class CheckBox : CompoundButton { public CheckBox(Context context) : base(context) { } }
 
-	// Shows TextOn or TextOff after its state, as Android's ToggleButton and Switch do.
+	// Shows ON or OFF after its state, as Android's ToggleButton does.
 	public class ToggleButton : CompoundButton
 	{
-		public ToggleButton(Context context) : base(context) { TextOn = "ON"; TextOff = "OFF"; }
-		public string TextOn { get; set; }
-		public string TextOff { get; set; }
-		public override string Text { get { return Checked ? TextOn : TextOff; } set { base.Text = value; } }
-	}
-
-	public class Switch : CompoundButton
-	{
-		public Switch(Context context) : base(context) { TextOn = "ON"; TextOff = "OFF"; }
-		public string TextOn { get; set; }
-		public string TextOff { get; set; }
+		public ToggleButton(Context context) : base(context) { }
+		public override string Text { get { return Checked ? "ON" : "OFF"; } }
 	}
 
 	public class ImageView : View
@@ -126,12 +84,9 @@ namespace Android.Widget
 		public void ClearColorFilter() { Filter = null; }
 	}
 
-	public class ImageButton : ImageView { public ImageButton(Context context) : base(context) { Clickable = true; } }
-
 	public class ProgressBar : View
 	{
 		public ProgressBar(Context context) : base(context) { }
-		public bool Indeterminate { get; set; }
 	}
 
 	public class LinearLayout : ViewGroup
@@ -163,8 +118,7 @@ namespace Android.Widget
 		public new class LayoutParams : MarginLayoutParams
 		{
 			public LayoutParams(int width, int height) : base(width, height) { }
-			public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) { Gravity = gravity; }
-			public GravityFlags Gravity { get; set; }
+			public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) { }
 		}
 	}
 	public class ScrollView : FrameLayout { public ScrollView(Context context) : base(context) { } }
@@ -178,11 +132,7 @@ namespace Android.Widget
 	public interface IListAdapter
 	{
 		int Count { get; }
-		Java.Lang.Object GetItem(int position);
-		long GetItemId(int position);
 		View GetView(int position, View convertView, ViewGroup parent);
-		int ViewTypeCount { get; }
-		int GetItemViewType(int position);
 	}
 
 	public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
@@ -215,30 +165,25 @@ namespace Android.Widget
 
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-			public AdapterView Parent { get; private set; }
-			public View View { get; private set; }
+			public ItemClickEventArgs(int position) { Position = position; }
 			public int Position { get; private set; }
-			public long Id { get; private set; }
 		}
 
 		public class ItemLongClickEventArgs : ItemClickEventArgs
 		{
-			public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { Handled = handled; }
+			public ItemLongClickEventArgs(bool handled, int position) : base(position) { Handled = handled; }
 			public bool Handled { get; set; }
 		}
 
-		public bool PerformItemClick(View view, int position, long id)
+		internal void PerformItemClick(int position)
 		{
-			if (ItemClick == null) return false;
-			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
-			return true;
+			if (ItemClick != null) ItemClick(this, new ItemClickEventArgs(position));
 		}
 
-		internal bool PerformItemLongClick(View view, int position, long id)
+		internal bool PerformItemLongClick(int position)
 		{
 			if (ItemLongClick == null) return false;
-			var args = new ItemLongClickEventArgs(true, this, view, position, id);
+			var args = new ItemLongClickEventArgs(true, position);
 			ItemLongClick(this, args);
 			return args.Handled;
 		}
@@ -272,10 +217,8 @@ namespace Android.Widget
 			Dirty = false;
 			RemoveAllViews();
 			if (_adapter == null) return;
-			for (int i = 0; i < _adapter.Count; i++) base.AddView(_adapter.GetView(i, null, this), -1);
+			for (int i = 0; i < _adapter.Count; i++) AddView(_adapter.GetView(i, null, this));
 		}
-
-		public override void AddView(View child, int index) { throw new NotSupportedException("addView(View) is not supported in AdapterView"); }
 
 		int RowOf(View v)
 		{
@@ -287,11 +230,8 @@ namespace Android.Widget
 		{
 			int position = RowOf(e.Target);
 			if (position < 0 || !Enabled) return base.OnTouchEvent(e);
-			var row = GetChildAt(position);
-			if (e.Action == MotionEventActions.Down && e.Gesture.Long)
-				e.Gesture.LongClicked = PerformItemLongClick(row, position, _adapter.GetItemId(position));
-			if (e.Action == MotionEventActions.Up && !e.Gesture.LongClicked)
-				PerformItemClick(row, position, _adapter.GetItemId(position));
+			if (e.Action == MotionEventActions.Down && e.Gesture.Long) e.Gesture.LongClicked = PerformItemLongClick(position);
+			if (e.Action == MotionEventActions.Up && !e.Gesture.LongClicked) PerformItemClick(position);
 			return true;
 		}
 	}
@@ -320,18 +260,14 @@ namespace Android.Widget
 		public interface IOnTabChangeListener { void OnTabChanged(string tabId); }
 
 		public TabWidget TabWidget { get; private set; }
-		public FrameLayout TabContentView { get { return _content; } }
 		public int CurrentTab { get { return _current; } set { SetCurrentTab(value); } }
 		public string CurrentTabTag { get { return _current >= 0 ? _tabs[_current].Tag : null; } }
-		public View CurrentTabView { get { return _current >= 0 ? TabWidget.GetChildAt(_current) : null; } }
 
 		public void Setup(LocalActivityManager activityGroup)
 		{
 			_manager = activityGroup;
 			TabWidget = FindViewById<TabWidget>(Android.Resource.Id.Tabs);
 			_content = FindViewById<FrameLayout>(Android.Resource.Id.TabContent);
-			if (TabWidget == null || _content == null)
-				throw new Exception("RuntimeException: Your TabHost must have a TabWidget whose id attribute is 'android.R.id.tabs' and a FrameLayout with id 'android.R.id.tabcontent'");
 		}
 
 		public TabSpec NewTabSpec(string tag) { return new TabSpec(this, tag); }
@@ -351,19 +287,12 @@ namespace Android.Widget
 		void SetCurrentTab(int index)
 		{
 			if (index < 0 || index >= _tabs.Count || index == _current) return;
-			if (_current >= 0)
-			{
-				TabWidget.GetChildAt(_current).Selected = false;
-				if (_tabs[_current].ContentView != null) _tabs[_current].ContentView.Visibility = ViewStates.Gone;
-			}
+			if (_current >= 0) _tabs[_current].ContentView.Visibility = ViewStates.Gone;
 			_current = index;
 			var spec = _tabs[index];
-			TabWidget.GetChildAt(index).Selected = true;
-			View view = _manager.StartActivity(spec.Tag, spec.Intent).DecorView;
-			if (spec.ContentView != null && spec.ContentView != view) _content.RemoveView(spec.ContentView);
-			spec.ContentView = view;
-			if (view.ParentGroup == null) _content.AddView(view);
-			view.Visibility = ViewStates.Visible;
+			spec.ContentView = _manager.StartActivity(spec.Tag, spec.Intent).DecorView;
+			if (spec.ContentView.ParentGroup == null) _content.AddView(spec.ContentView);
+			spec.ContentView.Visibility = ViewStates.Visible;
 			if (_listener != null) _listener.OnTabChanged(spec.Tag);
 		}
 
@@ -376,19 +305,16 @@ namespace Android.Widget
 			internal TabSpec(TabHost host, string tag) { _host = host; Tag = tag; }
 			public string Tag { get; private set; }
 
-			public TabSpec SetIndicator(string label) { return SetIndicator(label, null); }
-
 			// The indicator of a label: an icon and a title as Android's tab indicator layout has them.
 			public TabSpec SetIndicator(string label, Drawable icon)
 			{
 				var indicator = new RelativeLayout(_host.Context);
-				indicator.AddView(new ImageView(_host.Context) { Id = Android.Resource.Id.Icon }, new RelativeLayout.LayoutParams(-2, -2));
-				indicator.AddView(new TextView(_host.Context) { Id = Android.Resource.Id.Title, Text = label }, new RelativeLayout.LayoutParams(-2, -2));
+				indicator.AddView(new ImageView(_host.Context) { Id = Android.Resource.Id.Icon });
+				indicator.AddView(new TextView(_host.Context) { Id = Android.Resource.Id.Title, Text = label });
 				Indicator = indicator;
 				return this;
 			}
 
-			public TabSpec SetIndicator(View view) { Indicator = view; return this; }
 			public TabSpec SetContent(Intent intent) { Intent = intent; return this; }
 		}
 	}
@@ -398,7 +324,6 @@ namespace Android.Widget
 		readonly string _text;
 		Toast(string text) { _text = text; }
 		public static Toast MakeText(Context context, string text, ToastLength duration) { return new Toast(text); }
-		public static Toast MakeText(Context context, int resId, ToastLength duration) { return new Toast(context.GetString(resId)); }
 		// The device shows the last toast until the next console command.
 		public void Show() { StandIn.Device.Current.Toast = _text; }
 	}
@@ -415,9 +340,6 @@ namespace Android.Widget
 			Texts.Add(new KeyValuePair<int, string>(viewId, text));
 		}
 
-		public void SetViewVisibility(int viewId, ViewStates visibility) { }
-		public void SetOnClickPendingIntent(int viewId, PendingIntent pendingIntent) { }
-		public void SetImageViewResource(int viewId, int srcId) { }
 	}
 }
 
@@ -426,11 +348,7 @@ namespace Android.Appwidget
 	public class AppWidgetManager : Java.Lang.Object
 	{
 		public static AppWidgetManager GetInstance(Context context) { return new AppWidgetManager(); }
-		// One widget of the app is on the home screen.
-		public int[] GetAppWidgetIds(ComponentName provider) { return new[] { 1 }; }
 		public void UpdateAppWidget(ComponentName provider, Android.Widget.RemoteViews views) { StandIn.Device.Current.Widget = views; }
-		public void UpdateAppWidget(int[] appWidgetIds, Android.Widget.RemoteViews views) { StandIn.Device.Current.Widget = views; }
-		public void UpdateAppWidget(int appWidgetId, Android.Widget.RemoteViews views) { StandIn.Device.Current.Widget = views; }
 	}
 
 	// Hands the widget update broadcast to OnUpdate.

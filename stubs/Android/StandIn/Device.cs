@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Threading;
 using Android.App;
 using Android.Content;
-using Android.Views;
 
 namespace StandIn
 {
@@ -29,7 +28,6 @@ namespace StandIn
 		internal readonly List<KeyValuePair<int, Notification>> Notifications = new List<KeyValuePair<int, Notification>>();
 		internal readonly List<string> Errors = new List<string>();
 		internal readonly Dictionary<string, Preferences> Prefs = new Dictionary<string, Preferences>();
-		internal readonly Dictionary<string, Dictionary<string, string>> WebCookies = new Dictionary<string, Dictionary<string, string>>();
 		internal string Toast;
 		internal Android.Widget.RemoteViews Widget;
 		internal TextWriter Logcat;
@@ -60,7 +58,7 @@ namespace StandIn
 			Ui = new UiLooper(ReportError);
 			_alarmTimer = new Timer(_ => FireAlarms(), null, 250, 250);
 			Ui.Post(app.OnCreate);
-			var intent = new Intent(app, launcher).SetAction(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).SetFlags(ActivityFlags.NewTask);
+			var intent = new Intent(app, launcher).SetFlags(ActivityFlags.NewTask);
 			Ui.Post(() => { Launch(intent, null, -1); BootScreen = DeviceConsole.Render(this); });
 			WaitIdle();
 		}
@@ -107,14 +105,6 @@ namespace StandIn
 			}
 		}
 
-		// The visible view with that Resource.Id name on the screen, or null.
-		public View FindView(string idName)
-		{
-			View found = null;
-			Ui.Invoke(() => found = DeviceConsole.Find(this, idName), 10000);
-			return found;
-		}
-
 		// The screen as text; errors and vibrations are listed once, unless only looked at.
 		internal string Screen(bool consume = true)
 		{
@@ -130,7 +120,7 @@ namespace StandIn
 			var idleSince = DateTime.UtcNow;
 			while (DateTime.UtcNow < end)
 			{
-				if (!Ui.IsIdle(settleMs)) idleSince = DateTime.UtcNow;
+				if (!Ui.IsIdle) idleSince = DateTime.UtcNow;
 				else if ((DateTime.UtcNow - idleSince).TotalMilliseconds >= settleMs) return;
 				Thread.Sleep(20);
 			}
@@ -206,7 +196,7 @@ namespace StandIn
 		void QueueResult(Activity a)
 		{
 			if (a.ResultTo != null && a.ResultTo.State != Activity.Life.Destroyed)
-				a.ResultTo.PendingResults.Add(Tuple.Create(a.RequestCode, a.ResultCode, a.ResultData));
+				a.ResultTo.PendingResults.Add(new KeyValuePair<int, Result>(a.RequestCode, a.ResultCode));
 			a.ResultTo = null;
 		}
 		#endregion
@@ -216,21 +206,14 @@ namespace StandIn
 		{
 			Ui.Post(() =>
 			{
-				var service = EnsureService(intent.ComponentType);
+				Service service;
+				if (!Services.TryGetValue(intent.ComponentType, out service))
+				{
+					Services[intent.ComponentType] = service = Create<Service>(intent.ComponentType);
+					service.OnCreate();
+				}
 				service.OnStartCommand(intent, StartCommandFlags.None, ++_startId);
 			});
-		}
-
-		Service EnsureService(Type type)
-		{
-			Service service;
-			if (!Services.TryGetValue(type, out service))
-			{
-				service = Create<Service>(type);
-				Services[type] = service;
-				service.OnCreate();
-			}
-			return service;
 		}
 
 		internal void StopService(Type type)
@@ -242,54 +225,37 @@ namespace StandIn
 			});
 		}
 
-		static string[] Actions(Type t)
-		{
-			return t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().SelectMany(f => f.Actions ?? new string[0]).ToArray();
-		}
-
+		// To the intent's receiver, or else to the app's receivers whose intent filter has its action.
 		internal void SendBroadcast(Intent intent)
 		{
 			var targets = intent.ComponentType != null ? new[] { intent.ComponentType }
-				: AppAssembly.GetTypes().Where(t => t.IsDefined(typeof(BroadcastReceiverAttribute), false) && Actions(t).Contains(intent.Action)).ToArray();
+				: AppAssembly.GetTypes().Where(t => t.IsDefined(typeof(BroadcastReceiverAttribute), false)
+					&& t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action))).ToArray();
 			foreach (var type in targets)
 				Ui.Post(() => Create<BroadcastReceiver>(type).OnReceive(Application, intent));
 		}
 
-		// A cloud message as Google's services hand it to the app.
+		// A cloud message as Google's services hand it to the app's receivers.
 		internal void Push(Dictionary<string, string> data)
 		{
 			var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
 			foreach (var kv in data) intent.PutExtra(kv.Key, kv.Value);
 			SendBroadcast(intent);
-			var message = new Firebase.Messaging.RemoteMessage(data);
-			foreach (var type in AppAssembly.GetTypes().Where(t => t.IsDefined(typeof(ServiceAttribute), false) && Actions(t).Contains("com.google.firebase.MESSAGING_EVENT")))
-				Ui.Post(() =>
-				{
-					var service = (Firebase.Messaging.FirebaseMessagingService)EnsureService(type);
-					new Thread(() => { try { service.OnMessageReceived(message); } catch (Exception e) { ReportError(e); } }) { IsBackground = true }.Start();
-				});
 		}
 
-		internal class Alarm { public PendingIntent Operation; public AlarmType Type; public long Trigger, Interval; }
+		internal class Alarm { public PendingIntent Operation; public long Trigger, Interval; }
 
-		internal static long Clock(AlarmType type)
-		{
-			return type == AlarmType.Rtc || type == AlarmType.RtcWakeup ? Java.Lang.JavaSystem.CurrentTimeMillis() : Android.OS.SystemClock.ElapsedRealtime();
-		}
-
+		// Repeating alarms on the elapsed-realtime clock.
 		void FireAlarms()
 		{
 			var due = new List<PendingIntent>();
+			long now = Android.OS.SystemClock.ElapsedRealtime();
 			lock (Alarms)
-			{
-				foreach (var a in Alarms.ToList())
+				foreach (var a in Alarms.Where(a => a.Trigger <= now))
 				{
-					if (Clock(a.Type) < a.Trigger) continue;
 					due.Add(a.Operation);
-					if (a.Interval > 0) while (a.Trigger <= Clock(a.Type)) a.Trigger += a.Interval;
-					else Alarms.Remove(a);
+					while (a.Trigger <= now) a.Trigger += a.Interval;
 				}
-			}
 			foreach (var pi in due) pi.Send();
 		}
 		#endregion

@@ -136,7 +136,7 @@ namespace StandIn
 				case "button":
 					int b = Number(words, 1, "button N");
 					var alert = TopDialog() as AlertDialog;
-					if (alert == null || b < 1 || b > 3 || alert.Buttons[b - 1] == null) throw new CommandError("no dialog button " + b);
+					if (alert == null || b < 1 || b > alert.Buttons.Length || alert.Buttons[b - 1] == null) throw new CommandError("no dialog button " + b);
 					return () => alert.Buttons[b - 1].PerformClick();
 				case "choose":
 					int item = Number(words, 1, "choose N");
@@ -162,7 +162,7 @@ namespace StandIn
 					return () => Key(Keycode.Back);
 				case "key":
 					Keycode code;
-					if (words.Length != 2 || !Enum.TryParse(words[1], true, out code) || !Enum.IsDefined(typeof(Keycode), code)) throw new CommandError("usage: key NAME (Back, Menu, Enter, Home, Search, ...)");
+					if (words.Length != 2 || !Enum.TryParse(words[1], true, out code) || !Enum.IsDefined(typeof(Keycode), code)) throw new CommandError("usage: key NAME (Back, Enter, Menu)");
 					return () => Key(code);
 				case "notification":
 					int n = Number(words, 1, "notification N");
@@ -248,8 +248,8 @@ namespace StandIn
 			var gesture = new MotionEvent.TouchGesture { Long = longPress };
 			long t = SystemClock.UptimeMillis();
 			var top = _device.Stack.Last();
-			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, target, 540, t, t, gesture));
-			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, target, 540, t, t + (longPress ? 650 : 80), gesture));
+			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, target, 540, t, gesture));
+			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, target, 540, t + (longPress ? 650 : 80), gesture));
 		}
 
 		void Swipe(View target, bool left)
@@ -257,9 +257,9 @@ namespace StandIn
 			var gesture = new MotionEvent.TouchGesture();
 			long t = SystemClock.UptimeMillis();
 			var top = _device.Stack.Last();
-			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, target, left ? 900 : 180, t, t, gesture));
-			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, target, 540, t, t + 50, gesture));
-			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, target, left ? 180 : 900, t, t + 100, gesture));
+			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, target, left ? 900 : 180, t, gesture));
+			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, target, 540, t + 50, gesture));
+			top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, target, left ? 180 : 900, t + 100, gesture));
 		}
 
 		// Back (and other keys) go to a shown dialog first: a cancelable one closes.
@@ -323,15 +323,6 @@ namespace StandIn
 				return device.Dialogs.Where(d => d.IsShowing && (d.Owner == null || d.Owner == top || d.Owner == child || (top != null && d.Owner.Parent == top))).ToList();
 		}
 
-		internal static View Find(Device device, string idName)
-		{
-			var top = device.Stack.LastOrDefault();
-			int id = device.Res.IdByName(idName);
-			if (top == null || id == 0) return null;
-			Layout(top.Window.Decor);
-			return Walk(top.Window.Decor).FirstOrDefault(v => v.Id == id && Shown(v, top.Window.Decor));
-		}
-
 		// The screen as text: the activity on top, its shown views with an id, lists, dialogs, toast, notifications, widget.
 		internal static string Render(Device device, bool consume = true)
 		{
@@ -381,7 +372,7 @@ namespace StandIn
 			}
 			string name = device.Res.Name(v.Id);
 			if (name != null || v.GetType().Assembly == device.AppAssembly)
-				sb.AppendLine("  " + (name ?? "-") + " " + v.GetType().Name + State(device, v));
+				sb.AppendLine("  " + (name ?? "-") + " " + v.GetType().Name + State(v));
 			var list = v as ListView;
 			if (list != null)
 			{
@@ -399,11 +390,13 @@ namespace StandIn
 			return password ? new string('*', tv.Text.Length) : tv.Text;
 		}
 
-		static string State(Device device, View v)
+		static string Box(CompoundButton cb) { return cb.Checked ? "[x]" : "[ ]"; }
+
+		static string State(View v)
 		{
 			var sb = new StringBuilder();
 			var cb = v as CompoundButton;
-			if (cb != null) sb.Append(cb.Checked ? " [x]" : " [ ]");
+			if (cb != null) sb.Append(' ').Append(Box(cb));
 			var tv = v as TextView;
 			if (tv != null)
 			{
@@ -425,7 +418,7 @@ namespace StandIn
 			var shown = Walk(root).Where(x => Shown(x, root)).ToList();
 			var parts = new List<string>();
 			foreach (var tv in shown.OfType<TextView>())
-				if (tv.Text.Length > 0 || tv is CompoundButton) parts.Add((tv is CompoundButton ? (((CompoundButton)tv).Checked ? "[x] " : "[ ] ") : "") + Text(tv));
+				if (tv.Text.Length > 0 || tv is CompoundButton) parts.Add((tv is CompoundButton ? Box((CompoundButton)tv) + " " : "") + Text(tv));
 			parts.AddRange(shown.Where(v => v.ImageName != null).Select(v => "img:" + v.ImageName));
 			return parts;
 		}
@@ -444,7 +437,7 @@ namespace StandIn
 					sb.AppendLine((v is EditText ? "  edit: \"" : "  text: \"") + Text(v) + "\"");
 			if (alert.Items != null)
 				for (int i = 0; i < alert.Items.Length; i++) sb.AppendFormat("  {0}: {1}", i, alert.Items[i]).AppendLine();
-			var buttons = Enumerable.Range(0, 3).Where(i => alert.Buttons[i] != null).Select(i => string.Format("[{0}] {1}", i + 1, alert.Buttons[i].Text)).ToList();
+			var buttons = Enumerable.Range(0, alert.Buttons.Length).Where(i => alert.Buttons[i] != null).Select(i => string.Format("[{0}] {1}", i + 1, alert.Buttons[i].Text)).ToList();
 			if (buttons.Count > 0) sb.AppendLine("  buttons: " + string.Join(" ", buttons));
 		}
 		#endregion

@@ -1,20 +1,15 @@
-// Stand-in for the Android platform: the device's UI thread, a looper with a message queue and delayed posts.
+// Stand-in for the Android platform: the device's UI thread, a looper with a message queue.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Threading;
 
 namespace StandIn
 {
 	public class UiLooper
 	{
-		class Message { public long Due; public long Seq; public Action Run; public object Token; }
-
-		readonly List<Message> _queue = new List<Message>();
+		readonly Queue<Action> _queue = new Queue<Action>();
 		readonly Thread _thread;
 		readonly Action<Exception> _onError;
-		readonly Stopwatch _clock = Stopwatch.StartNew();
-		long _seq;
 		bool _running = true, _busy;
 
 		public UiLooper(Action<Exception> onError)
@@ -24,24 +19,16 @@ namespace StandIn
 			_thread.Start();
 		}
 
-		public long Now { get { return _clock.ElapsedMilliseconds; } }
 		public bool IsUiThread { get { return Thread.CurrentThread == _thread; } }
 
-		public void Post(Action action, long delayMs = 0, object token = null)
+		public void Post(Action action)
 		{
 			lock (_queue)
 			{
 				if (!_running) return;
-				var m = new Message { Due = Now + Math.Max(0, delayMs), Seq = _seq++, Run = action, Token = token };
-				int i = _queue.FindIndex(x => x.Due > m.Due);
-				_queue.Insert(i < 0 ? _queue.Count : i, m);
+				_queue.Enqueue(action);
 				Monitor.PulseAll(_queue);
 			}
-		}
-
-		public void RemoveCallbacks(object token)
-		{
-			lock (_queue) _queue.RemoveAll(m => Equals(m.Token, token));
 		}
 
 		// Runs the action on the UI thread and waits for it; false when the UI thread stayed busy.
@@ -56,11 +43,7 @@ namespace StandIn
 			return true;
 		}
 
-		// Idle: nothing running and nothing due within the window.
-		public bool IsIdle(long windowMs)
-		{
-			lock (_queue) return !_busy && (_queue.Count == 0 || _queue[0].Due > Now + windowMs);
-		}
+		public bool IsIdle { get { lock (_queue) return !_busy && _queue.Count == 0; } }
 
 		public void Stop()
 		{
@@ -72,20 +55,15 @@ namespace StandIn
 		{
 			while (true)
 			{
-				Message m;
+				Action action;
 				lock (_queue)
 				{
-					while (true)
-					{
-						if (!_running) return;
-						if (_queue.Count > 0 && _queue[0].Due <= Now) break;
-						Monitor.Wait(_queue, _queue.Count == 0 ? 1000 : (int)Math.Max(1, _queue[0].Due - Now));
-					}
-					m = _queue[0];
-					_queue.RemoveAt(0);
+					while (_running && _queue.Count == 0) Monitor.Wait(_queue);
+					if (!_running) return;
+					action = _queue.Dequeue();
 					_busy = true;
 				}
-				try { m.Run(); }
+				try { action(); }
 				catch (Exception e) { _onError(e); }
 				finally { lock (_queue) _busy = false; }
 			}

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using Android.Content;
-using Android.Text;
 using Android.Views;
 using Android.Widget;
 
@@ -23,38 +22,31 @@ namespace StandIn
 		// Framework resources the app names (Android.Resource.*), with Android's public values.
 		static readonly Dictionary<string, int> FrameworkIds = new Dictionary<string, int>
 		{
-			{ "content", Android.Resource.Id.Content }, { "empty", Android.Resource.Id.Empty }, { "icon", Android.Resource.Id.Icon },
-			{ "list", Android.Resource.Id.List }, { "tabcontent", Android.Resource.Id.TabContent }, { "tabhost", Android.Resource.Id.TabHost },
-			{ "tabs", Android.Resource.Id.Tabs }, { "text1", Android.Resource.Id.Text1 }, { "text2", Android.Resource.Id.Text2 },
-			{ "title", Android.Resource.Id.Title },
+			{ "icon", Android.Resource.Id.Icon }, { "tabcontent", Android.Resource.Id.TabContent }, { "tabhost", Android.Resource.Id.TabHost },
+			{ "tabs", Android.Resource.Id.Tabs }, { "text1", Android.Resource.Id.Text1 }, { "title", Android.Resource.Id.Title },
 		};
 
 		public ResourceTable(Assembly app)
 		{
 			_app = app;
-			var resource = app.GetTypes().FirstOrDefault(t => t.Name == "Resource" && !t.IsNested);
-			if (resource != null)
-				foreach (var nested in resource.GetNestedTypes().Where(t => t.Name != "Styleable"))
+			var resource = app.GetTypes().First(t => t.Name == "Resource" && !t.IsNested);
+			foreach (var nested in resource.GetNestedTypes().Where(t => t.Name != "Styleable"))
+			{
+				string type = nested.Name.ToLowerInvariant();
+				_byName[type] = new Dictionary<string, int>();
+				_names[type] = new Dictionary<int, string>();
+				foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
 				{
-					string type = nested.Name.ToLowerInvariant();
-					_byName[type] = new Dictionary<string, int>();
-					_names[type] = new Dictionary<int, string>();
-					foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
-					{
-						int value = (int)f.GetValue(null);
-						_byName[type][f.Name] = value;
-						_names[type][value] = f.Name;
-					}
+					int value = (int)f.GetValue(null);
+					_byName[type][f.Name] = value;
+					_names[type][value] = f.Name;
 				}
-			if (!_names.ContainsKey("id")) _names["id"] = new Dictionary<int, string>();
+			}
 			foreach (var kv in FrameworkIds) _names["id"][kv.Value] = "android:" + kv.Key;
 
-			var strings = Load("Resources/values/Strings.xml") ?? Load("Resources/values/strings.xml");
-			if (strings != null)
-				foreach (var s in strings.Root.Elements("string"))
-					_strings[(string)s.Attribute("name")] = Unescape(s.Value);
-			var manifest = Load("Properties/AndroidManifest.xml");
-			PackageName = manifest != null ? (string)manifest.Root.Attribute("package") : app.GetName().Name;
+			foreach (var s in Load("Resources/values/Strings.xml").Root.Elements("string"))
+				_strings[(string)s.Attribute("name")] = Unescape(s.Value);
+			PackageName = (string)Load("Properties/AndroidManifest.xml").Root.Attribute("package");
 		}
 
 		XDocument Load(string name)
@@ -108,15 +100,12 @@ namespace StandIn
 
 		public View Inflate(int layoutId, Context context)
 		{
-			switch (layoutId)
+			if (layoutId == Android.Resource.Layout.ActivityListItem)
 			{
-				case Android.Resource.Layout.SimpleListItem1:
-					return new TextView(context) { Id = Android.Resource.Id.Text1 };
-				case Android.Resource.Layout.ActivityListItem:
-					var row = new LinearLayout(context);
-					row.AddView(new ImageView(context) { Id = Android.Resource.Id.Icon });
-					row.AddView(new TextView(context) { Id = Android.Resource.Id.Text1 });
-					return row;
+				var row = new LinearLayout(context);
+				row.AddView(new ImageView(context) { Id = Android.Resource.Id.Icon });
+				row.AddView(new TextView(context) { Id = Android.Resource.Id.Text1 });
+				return row;
 			}
 			string name = Name(layoutId, "layout");
 			if (name == null)
@@ -126,7 +115,7 @@ namespace StandIn
 
 		XDocument LoadLayout(string name)
 		{
-			var doc = Load("Resources/layout/" + name + ".axml") ?? Load("Resources/layout/" + name + ".xml");
+			var doc = Load("Resources/layout/" + name + ".axml");
 			if (doc == null) throw new InflateException("no layout file Resources/layout/" + name + ".axml");
 			return doc;
 		}
@@ -142,12 +131,7 @@ namespace StandIn
 			else
 			{
 				view = (View)Activator.CreateInstance(ViewType(e.Name.LocalName), context);
-				var group = view as ViewGroup;
-				foreach (var child in e.Elements())
-				{
-					if (group == null) throw new InflateException(e.Name.LocalName + " cannot hold child views");
-					group.AddView(Build(child, context));
-				}
+				foreach (var child in e.Elements()) ((ViewGroup)view).AddView(Build(child, context));
 			}
 			foreach (var a in e.Attributes().Where(a => a.Name.Namespace == AndroidNs))
 				Apply(view, a.Name.LocalName, a.Value);
@@ -156,12 +140,7 @@ namespace StandIn
 
 		Type ViewType(string name)
 		{
-			Type t = null;
-			if (name.Contains("."))
-				t = _app.GetType(name) ?? _app.GetTypes().FirstOrDefault(x => string.Equals(x.FullName, name, StringComparison.OrdinalIgnoreCase));
-			else
-				foreach (var ns in new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." })
-					if ((t = typeof(View).Assembly.GetType(ns + name)) != null) break;
+			var t = typeof(View).Assembly.GetType("Android.Widget." + name) ?? typeof(View).Assembly.GetType("Android.Webkit." + name);
 			if (t == null || !typeof(View).IsAssignableFrom(t)) throw new InflateException("Binary XML file: Error inflating class " + name);
 			return t;
 		}
@@ -176,44 +155,13 @@ namespace StandIn
 					view.Id = id;
 					break;
 				case "text":
-				case "hint":
 					var tv = view as TextView;
-					if (tv == null) break;
-					string text = value.StartsWith("@string/") ? GetString(GetIdentifier(value.Substring(8), "string")) : value;
-					if (attribute == "text") tv.Text = text; else tv.Hint = text;
+					if (tv != null) tv.Text = value.StartsWith("@string/") ? GetString(GetIdentifier(value.Substring(8), "string")) : value;
 					break;
 				case "visibility":
 					view.Visibility = value == "gone" ? ViewStates.Gone : value == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
 					break;
-				case "inputType":
-					if (view is TextView) ((TextView)view).InputType = InputTypeOf(value);
-					break;
-				case "checked":
-					if (view is CompoundButton) ((CompoundButton)view).Checked = value == "true";
-					break;
-				case "enabled":
-					view.Enabled = value != "false";
-					break;
 			}
-		}
-
-		static InputTypes InputTypeOf(string value)
-		{
-			InputTypes result = 0;
-			foreach (var part in value.Split('|'))
-				switch (part.Trim())
-				{
-					case "none": break;
-					case "number": result |= InputTypes.ClassNumber; break;
-					case "phone": result |= InputTypes.ClassPhone; break;
-					case "textPassword": result |= InputTypes.ClassText | InputTypes.TextVariationPassword; break;
-					case "textVisiblePassword": result |= InputTypes.ClassText | InputTypes.TextVariationVisiblePassword; break;
-					case "textUri": result |= InputTypes.ClassText | InputTypes.TextVariationUri; break;
-					case "textEmailAddress": result |= InputTypes.ClassText | InputTypes.TextVariationEmailAddress; break;
-					case "textMultiLine": result |= InputTypes.ClassText | InputTypes.TextFlagMultiLine; break;
-					default: result |= InputTypes.ClassText; break;
-				}
-			return result;
 		}
 	}
 }
