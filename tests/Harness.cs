@@ -98,12 +98,17 @@ namespace Tests
             Run("tap ImageviewLoginButton");
         }
 
+        // Stops the app's data layer (its worker would outlive the device and its Application.Context), then the device.
+        public static void Shutdown(Device device)
+        {
+            var dsl = ((AppDelegate)device.Application).DataServiceLayer;
+            if (dsl != null) dsl.Stop(false);
+            device.Shutdown();
+        }
+
         public void Dispose()
         {
-            // The data layer's worker would outlive the device and its Application.Context.
-            var dsl = ((AppDelegate)Device.Application).DataServiceLayer;
-            if (dsl != null) dsl.Stop(false);
-            Device.Shutdown();
+            Shutdown(Device);
             try { _server.Kill(); } catch (InvalidOperationException) { }
             if (_ownsData) try { Directory.Delete(DataFolder, true); } catch (IOException) { }
         }

@@ -70,7 +70,7 @@ namespace Tests
                 {
                     Assert.True(phone.WaitFor("screen: TalvevikNavigationController", TestApp.Timeout), phone.Show());
                 }
-                finally { phone.Shutdown(); }
+                finally { TestApp.Shutdown(phone); }
             }
         }
 

@@ -59,7 +59,7 @@ namespace Tests
                     Assert.True(phone.WaitFor("screen: ViewControllerLogin", TestApp.Timeout), phone.Show());
                     Assert.Contains("EditTextFieldUsername EditText hint", phone.Show());
                 }
-                finally { phone.Shutdown(); }
+                finally { TestApp.Shutdown(phone); }
             }
         }
     }
