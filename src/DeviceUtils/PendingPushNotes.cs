@@ -36,23 +36,27 @@ namespace talvevik.jalratix.mobile.android
             PendingNotification[] pendingNotes = dsl.GetPendingNotifications(PushHandlerBroadcastReceiver.TAG, deviceIdent.DeviceId.DeviceFingerprint, WEBSERVICETIMEOUTMSEC);
             if (pendingNotes == null) return;
 
-            MonitoringEvent[] events = dsl.GetMonitoringEvents(WEBSERVICETIMEOUTMSEC) ?? new MonitoringEvent[0];
-            AMonitoringAction[] actions = dsl.GetMonitoringActions(WEBSERVICETIMEOUTMSEC) ?? new AMonitoringAction[0];
-            NotificationManager notificationManager = (NotificationManager)GetSystemService(NotificationService);
-
             Dictionary<int, AndroidNotification> store = GlobalSettings.PushNotificationStore;
-            foreach (PendingNotification note in pendingNotes.Where(n => !store.ContainsKey(n.id)))
+            PendingNotification[] newNotes = pendingNotes.Where(n => !store.ContainsKey(n.id)).ToArray();
+            // Events and actions (titles, sound, vibration) are fetched only when there is something new
+            if (newNotes.Length > 0)
             {
-                MonitoringEvent monitoringEvent = events.FirstOrDefault(e => e.id == note.eventId);
-                string title = monitoringEvent != null ? monitoringEvent.Description : GetString(Resource.String.App_Name);
-                store[note.id] = new AndroidNotification { amonitoringid = note.id, eventId = note.eventId, actionId = note.actionId,
-                                                           title = title, message = note.message, time = note.time, isread = note.isRead };
-                if (!note.isRead)
+                MonitoringEvent[] events = dsl.GetMonitoringEvents(WEBSERVICETIMEOUTMSEC) ?? new MonitoringEvent[0];
+                AMonitoringAction[] actions = dsl.GetMonitoringActions(WEBSERVICETIMEOUTMSEC) ?? new AMonitoringAction[0];
+                NotificationManager notificationManager = (NotificationManager)GetSystemService(NotificationService);
+                foreach (PendingNotification note in newNotes)
                 {
-                    notificationManager.Notify(note.id, BuildNotification(note, title, actions.FirstOrDefault(a => a.id == note.actionId)));
+                    MonitoringEvent monitoringEvent = events.FirstOrDefault(e => e.id == note.eventId);
+                    string title = monitoringEvent != null ? monitoringEvent.Description : GetString(Resource.String.App_Name);
+                    store[note.id] = new AndroidNotification { amonitoringid = note.id, eventId = note.eventId, actionId = note.actionId,
+                                                               title = title, message = note.message, time = note.time, isread = note.isRead };
+                    if (!note.isRead)
+                    {
+                        notificationManager.Notify(note.id, BuildNotification(note, title, actions.FirstOrDefault(a => a.id == note.actionId)));
+                    }
                 }
+                GlobalSettings.PushNotificationStore = store;
             }
-            GlobalSettings.PushNotificationStore = store;
 
             StartService(new Intent(this, typeof(DeviceUtils.WidgetServices)));
             app.RunOnUiThreadAsync(app.UpdateViewsAfterPushNoteProcessed);
