@@ -939,6 +939,7 @@ namespace talvevik.jalratix.mobile.android {
 			public const int View_TALVEVIK_Timer_ToggleButton = 2131362349;
 			public const int View_TALVEVIK_Title = 2131362350;
 			public const int webView = 2131362351;
+			public const int textView_slide_menue_lcnstatus = 2131362352;
 			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

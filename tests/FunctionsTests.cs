@@ -12,7 +12,9 @@ namespace Tests
             using (var app = new TestApp())
             {
                 app.SignIn();
-                Assert.Contains("textView_slide_menue_makros TextView \"Macros\"", app.Expect("| 7:Functions*"));
+                var screen = app.Expect("| 7:Functions*");
+                Assert.Contains("textView_slide_menue_makros TextView \"Macros\"", screen);
+                Assert.Contains("textView_slide_menue_lcnstatus TextView \"Server status\"", screen);
                 Open(app, "slide_menue_makros", "screen: ViewControllerMacro");
                 Open(app, "slide_menue_timers", "screen: ViewControllerTimer");
                 Open(app, "slide_menue_monitoring", "screen: ViewControllerTalvevikInfo");

@@ -47,14 +47,17 @@ namespace Tests
             }
         }
 
-        // Job 3: wrong password, show password, remember-me: the next start signs in by itself.
+        // Job 3: the captions; wrong password, show password, remember-me: the next start signs in by itself.
         [Fact]
         public void SignInRejectsWrongPasswordAndRemembersCredentials()
         {
             using (var app = new TestApp())
             {
                 app.EnterServer(app.Url);
-                app.Expect("screen: ViewControllerLogin");
+                var screen = app.Expect("screen: ViewControllerLogin");
+                Assert.Contains("LabelLoginRememberMe TextView \"Remember me\"", screen);
+                Assert.Contains("TextviewLoginButton TextView \"Sign in\"", screen);
+                Assert.Contains("TextviewLoginChangeUrl TextView \"Change server\"", screen);
                 app.Login("admin", "wrong");
                 app.Expect("label_loginError TextView \"Sign-in failed. Check user name and password.\"");
                 app.ExpectServer("login failed: admin");

@@ -71,11 +71,18 @@ namespace Tests
                 app.ExpectServer("timer saved: id=1 enabled=true Description=Morning lights Times=06:30:00,05:10:00");
                 app.Expect(Row(1, "05:10", "Off") + "    " + Row(2, "06:30", "On"));
 
-                Assert.Contains("buttons: [1] OK [2] Cancel", app.Run("longtap textViewTimer"));
-                app.Run("type dialog Morning lamps");
-                app.Run("button 1");
-                app.ExpectServer("Description=Morning lamps Times=05:10:00,06:30:00");
-                app.Expect("textViewTimer TextView \"Morning lamps\"");
+                // Each rename rebuilds the list once: the two times and the footer, nothing doubled.
+                for (int i = 0; i < 10; i++)
+                {
+                    string name = i % 2 == 0 ? "Dawn" : "Morning lamps";
+                    Assert.Contains("buttons: [1] OK [2] Cancel", app.Run("longtap textViewTimer"));
+                    app.Run("type dialog " + name);
+                    app.Run("button 1");
+                    app.Expect("textViewTimer TextView \"" + name + "\"");
+                    app.Expect("3: 2 switching times");
+                    Assert.Contains(Row(1, "05:10", "Off") + "    " + Row(2, "06:30", "On") + "    3: 2 switching times\n", app.Run("wait 0.3"));
+                }
+                app.ExpectServer("Description=Dawn Times=05:10:00,06:30:00");
 
                 app.Run("tap toggleButtonTimer");
                 app.ExpectServer("timer saved: id=1 enabled=false Description=Morning lamps");
@@ -83,7 +90,7 @@ namespace Tests
             }
         }
 
-        // A timer deleted on the server meanwhile: list and details toggles go back and say so; an unknown id shows the note.
+        // A timer deleted on the server meanwhile: list and details toggles and a rename go back and say so; an unknown id shows the note.
         [Fact]
         public void FailedTogglesGoBackAndSaySo()
         {
@@ -104,6 +111,14 @@ namespace Tests
                 string screen = app.Expect("dialog: Timer not updated");
                 Assert.Contains("toggleButtonTimer ToggleButton [ ] \"OFF\"", screen);
                 Assert.Contains("textViewTimerStatus TextView \"Off\"", screen);
+                app.Run("button 1");
+
+                // A refused rename shows the old name again.
+                app.Run("longtap textViewTimer");
+                app.Run("type dialog Lawn");
+                app.Run("button 1");
+                screen = app.Expect("message: The change to the timer could not be saved.");
+                Assert.Contains("textViewTimer TextView \"Garden irrigation\"", screen);
                 app.Run("button 1");
 
                 screen = app.Run("start ViewControllerTimerDetails");

@@ -32,7 +32,7 @@ namespace Tests
         }
 
         // Job 23: logout (after No keeps the session) signs out and returns to sign-in without signing in by itself;
-        // signing in with remember-me off forgets the credentials for the next start.
+        // signing in again with remember-me off keeps the tab screen and forgets the credentials for the next start.
         [Fact]
         public void LogoutReturnsToSignInWithoutSigningInAgain()
         {
@@ -53,6 +53,8 @@ namespace Tests
                 app.Run("tap SwitchRememberMe");
                 app.Run("tap ImageviewLoginButton");
                 app.Expect("screen: TalvevikNavigationController");
+                // Signed in again in the same run: the launcher leaves the app as it is.
+                Assert.Contains("screen: TalvevikNavigationController", app.Run("start Main"));
                 var phone = TestApp.Boot(app.DataFolder);
                 try
                 {

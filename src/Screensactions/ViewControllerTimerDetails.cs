@@ -343,9 +343,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             this.AppDelegate.RunOnUiThreadAsync(() => this.ShowProgress(this.GetString(Resource.String.Wait), false));
             
             this._time_name.Text = edittext;
-            // This refers to the same object as _te, so the edits below change _te before the
-            // backend has answered.
-            TimerEvent timerEventToPost = this._te;
+            // A clone is posted so that _te keeps the old name until the backend accepts the
+            // change; on failure the label is set back from it.
+            TimerEvent timerEventToPost = Helpers.UniversalClone<TimerEvent>(this._te);
             timerEventToPost.Description = this._time_name.Text;
             timerEventToPost.enabled = this._tb_timer.Checked;
                                 
@@ -379,12 +379,10 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                         alert2.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
                         alert2.Show();
                         this.CancelProgress();
-
+                        this._time_name.Text = this._te.Description;
+                        this.RefreshData();
                     });
                 }
-                // Runs on both the success and failure paths, so the list is always rebuilt after
-                // a rename attempt.
-                this.RefreshData();            
             })).Start();
         }
 
@@ -562,8 +560,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 this._tableItems.Add(new ViewControllerTimerDetails_TableItem() { Footertext = string.Format(this.GetString(Resource.String.TimerDetailFoot), this._tim.Length.ToString()) });        
             }
 
-            // Adapter notifications are posted to the UI thread because RefreshData is also
-            // reached from the rename worker thread.
+            // Adapter notifications are posted to the UI thread.
             this.AppDelegate.RunOnUiThreadAsync(() => { this._listadapter?.NotifyDataSetChanged(); });
         }
 

@@ -165,6 +165,8 @@ namespace StandIn
 			var previous = Stack.LastOrDefault();
 			if (previous != null) previous.MoveTo(Activity.Life.Started);
 			foreach (var a in doomed) { a.Finishing = true; Stack.Remove(a); QueueResult(a); }
+			// Removed activities that are not shown go at once; the shown one after the new one is shown.
+			foreach (var a in Enumerable.Reverse(doomed)) if (a != previous) a.MoveTo(Activity.Life.Destroyed);
 
 			activity.Attach(intent, null, requestCode >= 0 ? caller : null, requestCode);
 			Stack.Add(activity);
@@ -172,7 +174,7 @@ namespace StandIn
 			if (!activity.Finishing) activity.MoveTo(Activity.Life.Resumed);
 			if (activity.Finishing) FinishNow(activity);
 
-			foreach (var a in Enumerable.Reverse(doomed)) a.MoveTo(Activity.Life.Destroyed);
+			if (doomed.Contains(previous)) previous.MoveTo(Activity.Life.Destroyed);
 			if (previous != null && !doomed.Contains(previous) && Stack.Contains(previous) && previous != Stack.Last())
 			{
 				previous.MoveTo(Activity.Life.Created);
