@@ -75,6 +75,9 @@ namespace Tests
 
         public void Server(string command) { _server.StandardInput.WriteLine(command); }
 
+        // The server goes away (the network is gone for the app).
+        public void StopServer() { _server.Kill(); _server.WaitForExit(); }
+
         // Server setup on first start, then sign-in, up to the tab screen.
         public void SignIn(string user = "admin", string password = "admin123")
         {

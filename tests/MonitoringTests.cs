@@ -1,3 +1,5 @@
+using System.Linq;
+using talvevik.jalratix.mobile.android;
 using Xunit;
 
 namespace Tests
@@ -81,6 +83,13 @@ namespace Tests
                 app.Run("tap cell_input_righttogglebutton:2");
                 Assert.Contains("2: Garden gate open | Garden gate open | [ ] OFF", app.Expect("dialog: Connection failed"));
                 app.Run("button 1");
+                // The data layer's next sync (here: another rule saved unchanged) drops the rule, still on the list:
+                // its details close, and the list follows.
+                var dsl = ((AppDelegate)app.Device.Application).DataServiceLayer;
+                Assert.True(dsl.AddOrReplaceMonitoringEvent(dsl.GetMonitoringEvents().First(e => e.id == "2")));
+                string list = app.Run("item screen_monitoring_mainlist 2");
+                Assert.DoesNotContain("error:", list);
+                Assert.Contains("3: 2 monitoring rules", list);
 
                 app.Run("item screen_monitoring_mainlist 1");
                 app.Expect("MonitoringListTag TextView \"Boiler fault\"");

@@ -1,3 +1,5 @@
+using talvevik.jalratix.mobile.android;
+using talvevik.jalratix.mobile.android.WebServiceTimer;
 using Xunit;
 
 namespace Tests
@@ -28,6 +30,22 @@ namespace Tests
                 app.Run("tap View_TALVEVIK_Timer_ToggleButton:1");
                 app.Expect("toast: The session has timed out.");
                 app.Expect("screen: TalvevikNavigationController");
+            }
+        }
+
+        // Job 5, server gone: calls are retried for 30 s, then the app returns to sign-in and says why; a full queue
+        // of failing calls does not end the data layer on the way.
+        [Fact]
+        public void ServerGoneReturnsToSignInEvenWithAFullQueue()
+        {
+            using (var app = new TestApp())
+            {
+                app.SignIn();
+                app.StopServer();
+                var dsl = ((AppDelegate)app.Device.Application).DataServiceLayer;
+                var timer = new TimerEvent { id = "1", Description = "Morning lights", Times = new Time[0] };
+                for (int i = 0; i < 40; i++) dsl.AddOrReplaceTimer(timer, 0);
+                Assert.True(app.Device.WaitFor(s => s.StartsWith("screen: ViewControllerLogin") && s.Contains("toast: Cannot connect to the server."), 60000), app.Device.Show());
             }
         }
 

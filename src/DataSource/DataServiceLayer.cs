@@ -309,7 +309,8 @@ namespace talvevik.jalratix.mobile.android.DataSource
         }
         private const int MAXASYNCCALLS = 32;
         private readonly LinkedList<AsyncCallWrapper> _asyncCalls = new LinkedList<AsyncCallWrapper>();
-        private readonly Semaphore _asyncCallsSem = new Semaphore(0, MAXASYNCCALLS);
+        // One more than the queue takes: a failed call is put back while the queue is full.
+        private readonly Semaphore _asyncCallsSem = new Semaphore(0, MAXASYNCCALLS + 1);
 
         #endregion
 

@@ -178,9 +178,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             _relativeLayout_MonitoringEdit = FindViewById<RelativeLayout>(Resource.Id.MonitoringListRelativeLayout);
             _relativeLayout_MonitoringEdit.Visibility = (_monitoringEdit == true) ? ViewStates.Visible : ViewStates.Gone;
 
-            // _me is the event whose Description equals the "monitoringid" extra. If nothing
-            // matches it stays null, and UpdateView and the edit handlers read _me without
-            // checking.
+            // _me is the event whose Description equals the "monitoringid" extra. A rule that is
+            // no longer on the server closes the screen, back to the list.
             MonitoringEvent[] monitoringevents = DataServiceLayer.GetMonitoringEvents(-1);
 
             if (monitoringevents != null)
@@ -199,6 +198,12 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                         break;
                     }
                 }
+            }
+
+            if (_monitoringEdit && _me == null)
+            {
+                this.Finish();
+                return;
             }
 
             _monitoringEditActiv = FindViewById<TextView>(Resource.Id.MonitoringListActiv);
