@@ -366,11 +366,6 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 }
                 else
                 {
-                    // Failed revert back data shown
-                    timerEventToPost.enabled = this._te.enabled;
-                    timerEventToPost.Description = this._te.Description;
-                    timerEventToPost.Times = Helpers.UniversalClone<TimerEvent>(this._te).Times.ToArray();
-
                     this.AppDelegate.RunOnUiThreadAsync(() =>
                     {
                         AlertDialog alert2 = new AlertDialog.Builder(this).Create();
@@ -379,6 +374,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                         alert2.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
                         alert2.Show();
                         this.CancelProgress();
+                        // Failed revert back data shown
                         this._time_name.Text = this._te.Description;
                         this.RefreshData();
                     });
