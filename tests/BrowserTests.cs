@@ -1,3 +1,5 @@
+using Android.App;
+using Android.Preferences;
 using Xunit;
 
 namespace Tests
@@ -27,6 +29,21 @@ namespace Tests
                 Assert.Contains("ui=Overview", app.Run("tap button_lastusedNo2"));
                 app.Run("back");
                 Assert.Contains("url " + app.Url + "control.aspx?proj=Garden&ui=Irrigation", app.Run("tap button_lastusedNo2"));
+            }
+        }
+
+        // Job 8: an upright phone gets the portrait layout with its six recent slots.
+        [Fact]
+        public void UprightPhoneShowsSixRecentTableaus()
+        {
+            using (var app = new TestApp())
+            {
+                PreferenceManager.GetDefaultSharedPreferences(Application.Context).Edit().PutString("RecentTableaus",
+                    "Garden\\Gate:Garden\\Irrigation:Ground floor\\Lights:Ground floor\\Heating:Ground floor\\Overview:Garden\\Pond").Commit();
+                app.SignIn("tech", "tech123");
+                app.Expect("buttons: [1] OK [2] Edit");
+                app.Run("button 1");
+                Assert.Contains("textView_lastusedNo6 TextView \"Pond\"", app.Run("tab 6"));
             }
         }
     }

@@ -20,6 +20,12 @@ namespace Tests
                 Open(app, "slide_menue_monitoring", "screen: ViewControllerTalvevikInfo");
                 Open(app, "slide_menue_lcnstatus", "screen: ViewControllerTalvevikStatus");
                 Open(app, "slide_menue_quicktableaus", "tVsettingsTableauTitle TextView \"Quick tableaus\"");
+                // Turned while shown, the monitoring hub's entries still open their screens.
+                app.Run("tap slide_menue_monitoring");
+                app.Run("rotate 90");
+                Assert.Contains("screen: ViewControllerMonitoring\n", app.Run("tap imageview_icon_monitoring_settings"));
+                app.Run("back");
+                app.Run("back");
                 app.Run("tap slide_menue_logout");
                 app.Expect("screen: ViewControllerLogout");
             }

@@ -216,9 +216,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             // giving 6 or 12. It must never exceed 12, the size of the slot arrays.
             numRecentTableaus = Helpers.isTablet() ? 11 : 5;
 
-            // On devices whose natural orientation is landscape, 90/270 rotations are landscape.
-            // On portrait-natural devices, 0/180 are.
-            if (Helpers.DeviceDefaultOrientation(this) == Android.Content.Res.Orientation.Landscape)
+            // On devices whose natural orientation is portrait, 90/270 rotations are landscape.
+            // On landscape-natural devices, 0/180 are.
+            if (Helpers.DeviceDefaultOrientation(this) == Android.Content.Res.Orientation.Portrait)
             {
                 if (currentRotation == SurfaceOrientation.Rotation90 || currentRotation == SurfaceOrientation.Rotation270)
                 {

@@ -50,12 +50,15 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
 			// Both flags are read before LoadView, which uses them to grey out the icons and to
 			// gate the touch handlers.
+			bool hadMonitoringSetup = _hasMonitoringSetup, hadPushNotesSetup = _hasPushNotesSetup;
 			_hasMonitoringSetup = DataServiceLayer.HasMonitoringServer();
 			_hasPushNotesSetup = DataServiceLayer.GetMonitoringEvents() != null;
 
-			// The layout is reloaded only on first resume or when the display rotation changed
-			// while paused, since LoadView recreates the views and handlers.
-			if (!IsCreated || _currentRotation != WindowManager.DefaultDisplay.Rotation)
+			// The layout is reloaded only on first resume, when the display rotation changed
+			// while paused, or when a flag changed, since LoadView recreates the views and
+			// handlers and greys the icons by the flags.
+			if (!IsCreated || _currentRotation != WindowManager.DefaultDisplay.Rotation
+				|| hadMonitoringSetup != _hasMonitoringSetup || hadPushNotesSetup != _hasPushNotesSetup)
 			{
 				LoadView ();
 			}
@@ -103,14 +106,16 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         }
         #region implemented abstract members of TalvevikActivity
         /// <summary>
-        /// LoadView replaces the views and handler fields while the old ones may still be
-        /// subscribed, because handlers are only detached in OnPause.
+        /// LoadView replaces the views and handler fields, so the handlers are detached from the
+        /// old views before it and attached to the new ones after it.
         /// </summary>
         public override void OnConfigurationChanged (Android.Content.Res.Configuration newConfig)
 		{
 			base.OnConfigurationChanged (newConfig);
 
+			RemoveEventHandlers();
 			LoadView ();
+			AddEventHandlers();
 		    UpdateBadge();
 		}
 
@@ -131,14 +136,14 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         }
 
         /// <summary>
-        /// Picks the layout from device orientation and rotation. On a landscape-native device, 90
-        /// or 270 gives the wide layout; on a portrait-native device, 0 or 180 gives it.
+        /// Picks the layout from device orientation and rotation. On a portrait-native device, 90
+        /// or 270 gives the wide layout; on a landscape-native device, 0 or 180 gives it.
         /// </summary>
         private void LoadView()
 		{
 
 			Android.Views.SurfaceOrientation rotation = WindowManager.DefaultDisplay.Rotation;
-			if (Helpers.DeviceDefaultOrientation(this) == Android.Content.Res.Orientation.Landscape) {
+			if (Helpers.DeviceDefaultOrientation(this) == Android.Content.Res.Orientation.Portrait) {
 				if (rotation == Android.Views.SurfaceOrientation.Rotation90 || rotation == Android.Views.SurfaceOrientation.Rotation270) 
 					SetContentView (Resource.Layout.ScreensActionsTalvevikInfo);
 				else

@@ -232,6 +232,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             {
               _imageView_UrlOKButton.ClearColorFilter();
               _textView_UrlOKButton.SetTextColor(Color.White);
+              // OK is a plain save, also after a failed reset to demo.
+              _isResetToDemo = false;
               ButtonOkTouched();
               _urlPicker.Visibility = ViewStates.Gone;
               break;
@@ -377,9 +379,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         {
           Intent intent = new Intent(Application.Context, typeof(ViewControllerLogin));
           intent.PutExtra("isFirstStart", true);
-          // The extras are read from the new intent itself, which holds only isFirstStart, so no
-          // push data from this screen's intent is passed on.
-          intent.PutExtras(AppDelegate.GetPushNoteExtrasFromIntent(intent));
+          // The push data this screen was opened with is passed on to login.
+          intent.PutExtras(AppDelegate.GetPushNoteExtrasFromIntent(this.Intent));
           this.StartActivity(intent);
           Finish();
         }

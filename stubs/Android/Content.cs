@@ -239,10 +239,10 @@ namespace Android.Content.Res
 		readonly ResourceTable _table;
 		internal Resources(ResourceTable table) { _table = table; }
 
-		// The system's resources: the display of a portrait phone.
+		// The system's resources: the display of a portrait phone (landscape when turned).
 		public static Resources System { get { return new Resources(null); } }
 		public Android.Util.DisplayMetrics DisplayMetrics { get { return new Android.Util.DisplayMetrics(); } }
-		public Configuration Configuration { get { return new Configuration { Orientation = Orientation.Portrait }; } }
+		public Configuration Configuration { get { return new Configuration { Orientation = Device.Current.Orientation }; } }
 
 		public string GetString(int id) { return _table.GetString(id); }
 		public int GetIdentifier(string name, string defType, string defPackage) { return _table.GetIdentifier(name, defType); }

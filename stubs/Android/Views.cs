@@ -361,10 +361,10 @@ namespace Android.Views
 		public Display DefaultDisplay { get { return new Display(); } }
 	}
 
-	// The display of a portrait phone held upright.
+	// The display of a portrait phone held upright, unless the console turned it.
 	public class Display : Java.Lang.Object
 	{
-		public SurfaceOrientation Rotation { get { return SurfaceOrientation.Rotation0; } }
+		public SurfaceOrientation Rotation { get { return StandIn.Device.Current.Rotation; } }
 	}
 
 	public class GestureDetector : Java.Lang.Object

@@ -33,6 +33,11 @@ namespace StandIn
 		internal TextWriter Logcat;
 		internal string BootScreen;      // the launcher's screen as it first came up
 		internal int VibrationsShown;
+		internal Android.Views.SurfaceOrientation Rotation;     // turned by the console; upright at boot
+		internal Android.Content.Res.Orientation Orientation
+		{
+			get { return (int)Rotation % 2 == 0 ? Android.Content.Res.Orientation.Portrait : Android.Content.Res.Orientation.Landscape; }
+		}
 		int _startId;
 		Timer _alarmTimer;
 

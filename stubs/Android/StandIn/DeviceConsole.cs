@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using Android.App;
 using Android.Content;
+using Android.Content.PM;
 using Android.OS;
 using Android.Text;
 using Android.Views;
@@ -198,8 +199,21 @@ namespace StandIn
 					if (top == null) throw new CommandError("no screen");
 					Unblocked();
 					return () => Swipe(top.Window.Decor, words[1] == "left");
+				case "rotate":
+					int degrees = Number(words, 1, "rotate 0|90|180|270");
+					if (degrees < 0 || degrees > 270 || degrees % 90 != 0) throw new CommandError("usage: rotate 0|90|180|270");
+					var turned = _device.TopActivity;
+					var attr = turned == null ? null : (ActivityAttribute)Attribute.GetCustomAttribute(turned.GetType(), typeof(ActivityAttribute));
+					// Only a screen that takes the change itself; one that Android would make anew is not in the stand-in.
+					if (attr == null || (attr.ConfigurationChanges & ConfigChanges.Orientation) == 0 || attr.ScreenOrientation == ScreenOrientation.Portrait)
+						throw new CommandError("this screen does not turn on the stand-in");
+					return () =>
+					{
+						_device.Rotation = (SurfaceOrientation)(degrees / 90);
+						turned.OnConfigurationChanged(new Android.Content.Res.Configuration { Orientation = _device.Orientation });
+					};
 				default:
-					throw new CommandError("unknown command " + verb + " (type, tap, longtap, item, longitem, enter, button, choose, time, tab, back, key, notification, push, start, wait, show, swipe, quit)");
+					throw new CommandError("unknown command " + verb + " (type, tap, longtap, item, longitem, enter, button, choose, time, tab, back, key, notification, push, start, wait, show, swipe, rotate, quit)");
 			}
 		}
 
