@@ -87,10 +87,15 @@ namespace Tests
                 app.Run("tap toggleButtonTimer");
                 app.ExpectServer("timer saved: id=1 enabled=false Description=Morning lamps");
                 app.Expect("textViewTimerStatus TextView \"Off\"");
+
+                // With the server gone the picked time is posted off the UI thread, which answers at once.
+                app.Run("item listView2 1");
+                app.StopServer();
+                Assert.Contains("progress: Please wait...", app.Run("time 19:45"));
             }
         }
 
-        // A timer deleted on the server meanwhile: list and details toggles and a rename go back and say so; an unknown id shows the note.
+        // A timer deleted on the server meanwhile: list and details toggles, a time and a rename go back and say so; an unknown id shows the note.
         [Fact]
         public void FailedTogglesGoBackAndSaySo()
         {
@@ -113,12 +118,17 @@ namespace Tests
                 Assert.Contains("textViewTimerStatus TextView \"Off\"", screen);
                 app.Run("button 1");
 
-                // A refused rename shows the old name again.
+                // A refused time and a refused rename show the old time and name again, also once the rows are rebuilt.
+                app.Run("item listView2 1");
+                app.Run("time 19:45");
+                app.Expect("message: The change to the timer could not be saved.");
+                app.Run("button 1");
                 app.Run("longtap textViewTimer");
                 app.Run("type dialog Lawn");
                 app.Run("button 1");
                 screen = app.Expect("message: The change to the timer could not be saved.");
                 Assert.Contains("textViewTimer TextView \"Garden irrigation\"", screen);
+                Assert.Contains(Row(1, "21:00", "Start"), screen);
                 app.Run("button 1");
 
                 screen = app.Run("start ViewControllerTimerDetails");

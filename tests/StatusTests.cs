@@ -28,6 +28,13 @@ namespace Tests
                     + "    3: Line 2 heating | img:talvevik_active\n", screen);
                 string first = Refresh(screen);
                 Assert.True(app.Device.WaitFor(s => Refresh(s) != first, 15000), "no refresh within 15 s");
+
+                // Leaving while a poll waits for a server that is gone does not wait for it.
+                app.StopServer();
+                app.Run("wait 11");
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                Assert.Contains("screen: TalvevikNavigationController", app.Run("back"));
+                Assert.True(watch.ElapsedMilliseconds < 5000, "back waited " + watch.ElapsedMilliseconds + " ms");
             }
         }
 

@@ -108,25 +108,21 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 				switch (itemtype) {
 				case 0:
 					viewholder.HeaderText.Text = item.Headertext;
-					// A new empty handler is added on each bind, including for recycled views, so
-					// handlers accumulate on reused rows.
-					convertView.Click += delegate {
-					};
+					// Adding null makes the row take its own taps, as a handler does, without
+					// gathering one more handler each time a recycled row is bound.
+					convertView.Click += null;
 					break;
 				case 1:
 					viewholder.FooterText.Text = item.Footertext;
-					convertView.Click += delegate {
-					};
+					convertView.Click += null;
 					break;
 				default:
 					viewholder.FirstRowText.Text = item.Firsttext;
 					viewholder.SecondRowText.Text = item.Secondtext;
-					// An empty error message hides the second line. A null message leaves it
-					// visible.
-					viewholder.SecondRowText.Visibility = item.Secondtext == "" ? ViewStates.Gone : ViewStates.Visible;
+					// An empty or missing error message hides the second line.
+					viewholder.SecondRowText.Visibility = string.IsNullOrEmpty(item.Secondtext) ? ViewStates.Gone : ViewStates.Visible;
 					viewholder.TalvevikStatusImage.SetImageDrawable (item.ImageResource);
-					convertView.Click += delegate {
-					};
+					convertView.Click += null;
 
 					break;
 				}
@@ -211,8 +207,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			// Resets the event so the background thread will poll. The first load above uses
 			// cached data; the thread then fetches uncached data every ten seconds.
 			_pollThreadTermEv.Reset();
-			// A new thread is started on every resume, but OnStop is the only place that stops
-			// one, so a pause and resume without a stop leaves a second thread running.
+			// A new thread is started on every resume; one that a pause and resume without a stop
+			// left running, or that was still fetching when the screen stopped, ends when it sees
+			// it is no longer _pollThread.
 			_pollThread = new Thread(PollThreadMain);
 			_pollThread.Start();
 
@@ -224,9 +221,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			// signal the background thread to terminate
 			_pollThreadTermEv.Set();
 
-			// wait for it to finish
-			_pollThread.Join();
-			// The thread has exited after Join, so its reference is dropped.
+			// It is not waited for: it may be in a fetch, and it ends by itself once it sees the
+			// event or that it is no longer _pollThread.
 			_pollThread = null;
 		}
 			
@@ -272,7 +268,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			}
 			_tableItems.Add (
 				new ViewControllerTalvevikStatus_TableItem {
-					Footertext = string.Format("{0}: {1}",GetString(Resource.String.lcnstatus_last_refresh),_lastUpdate.ToLongTimeString()),
+					Footertext = string.Format("{0}: {1}",GetString(Resource.String.lcnstatus_last_refresh),(_s != null) ? _lastUpdate.ToLongTimeString() : "-"),
 				}
 			);
 			_listadapter.NotifyDataSetChanged ();
@@ -280,9 +276,10 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
 		private void PollThreadMain()
 		{
-			// Waits ten seconds between polls and exits as soon as the event is set. The fetch
-			// runs on this thread, off the UI thread.
-			while (!_pollThreadTermEv.WaitOne(10000)) // timeout = 10s
+			// Waits ten seconds between polls and exits as soon as the event is set, or after a
+			// wait once a newer thread has replaced it. The fetch runs on this thread, off the UI
+			// thread.
+			while (!_pollThreadTermEv.WaitOne(10000) && _pollThread == Thread.CurrentThread) // timeout = 10s
 			{
 				RefreshData(true);
 				AppDelegate.RunOnUiThreadAsync(() =>

@@ -391,13 +391,13 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             // minute 5 become "7:05". Parsing it gives today's date at that time.
             DateTime timerextet = DateTime.Parse(string.Format("{0}:{1}", this._hour, this._minute.ToString().PadLeft(2, '0'))); 
             var item = this._tableItems[this._positionsupdate];
-            // The row text is rewritten before the post. If the post fails, RefreshData is not
-            // called, so the row keeps showing the picked time.
+            // The row text is rewritten before the post. If the post fails, RefreshData shows the
+            // old time again from _te.
             item.Firsttext = string.Format("{0} {1}", timerextet.ToShortTimeString(), this.GetString(Resource.String.Timerstringlocation)); // Send to device in correct format
             
-            // Same reference as _te, so the fields set here are already on _te when
-            // AddOrReplaceTimer is called.
-            TimerEvent timerEventToPost = this._te;
+            // A clone is posted so that _te keeps the old times until the backend accepts the
+            // change.
+            TimerEvent timerEventToPost = Helpers.UniversalClone<TimerEvent>(this._te);
             timerEventToPost.Description = this._time_name.Text;
             timerEventToPost.enabled = this._tb_timer.Checked;
 
@@ -409,28 +409,36 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             // stored as "19:05:00".
             timerEventToPost.Times[this._positionsupdate - 1].time = XmlConvert.ToString(timerextet, "HH:mm:ss");
             
-            // This post runs on the UI thread, unlike the rename and the switch, which post from a
-            // worker thread.
-            if (DataServiceLayer.AddOrReplaceTimer(timerEventToPost, -1))
+            // As for the rename and the switch, the post runs on a worker thread while the
+            // progress is shown, and the result is handled back on the UI thread.
+            this.ShowProgress(this.GetString(Resource.String.Wait), false);
+            new System.Threading.Thread(new System.Threading.ThreadStart(() =>
             {
-                this._te.enabled = timerEventToPost.enabled;
-                this._te.Description = timerEventToPost.Description;
-                this._te.Times = Helpers.UniversalClone<TimerEvent>(timerEventToPost).Times.ToArray();
+                bool success = DataServiceLayer.AddOrReplaceTimer(timerEventToPost, -1);
+                this.AppDelegate.RunOnUiThreadAsync(() =>
+                {
+                    this.CancelProgress();
+                    if (success)
+                    {
+                        this._te.enabled = timerEventToPost.enabled;
+                        this._te.Description = timerEventToPost.Description;
+                        this._te.Times = Helpers.UniversalClone<TimerEvent>(timerEventToPost).Times.ToArray();
 
-                this.RefreshData();
-            }
-            else
-            {
-                timerEventToPost.enabled = this._te.enabled;
-                timerEventToPost.Description = this._te.Description;
-                timerEventToPost.Times = Helpers.UniversalClone<TimerEvent>(this._te).Times.ToArray();
+                        this.RefreshData();
+                    }
+                    else
+                    {
+                        // Failed revert back data shown
+                        this.RefreshData();
 
-                AlertDialog alert2 = new AlertDialog.Builder(this).Create();
-                alert2.SetTitle(this.GetString(Resource.String.Failed));
-                alert2.SetMessage(this.GetString(Resource.String.TimerUpdateFailed));
-                alert2.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
-                alert2.Show();
-            }
+                        AlertDialog alert2 = new AlertDialog.Builder(this).Create();
+                        alert2.SetTitle(this.GetString(Resource.String.Failed));
+                        alert2.SetMessage(this.GetString(Resource.String.TimerUpdateFailed));
+                        alert2.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
+                        alert2.Show();
+                    }
+                });
+            })).Start();
         }
 
         /// <summary>
