@@ -99,6 +99,20 @@ namespace Tests
                 Assert.True(app.Device.WaitFor(s => !s.Contains("progress:"), TestApp.Timeout), app.Device.Show());
                 app.Run("tap MonitoringListToggleButton");
                 app.ExpectServer("monitoring event saved: id=2 enabled=false Description=Boiler fault");
+
+                // Two rules of one name: each row opens its own rule.
+                app.Run("longtap MonitoringListTag");
+                app.Run("type dialog Window open kitchen");
+                app.Run("button 1");
+                app.ExpectServer("monitoring event saved: id=2 enabled=false Description=Window open kitchen");
+                string rules = app.Run("back");
+                foreach (int row in new[] { 1, 2 })
+                {
+                    bool on = rules.Contains(row + ": Window open kitchen | Window open kitchen | [x] ON");
+                    app.Run("item screen_monitoring_mainlist " + row);
+                    app.Expect("MonitoringListActiv TextView \"" + (on ? "On" : "Off") + "\"");
+                    app.Run("back");
+                }
             }
         }
 
@@ -117,7 +131,7 @@ namespace Tests
                 app.Run("item ListViewMonitoringDetailsPriority 3");
                 app.Run("type TextViewMonitoringDetailsOpenUrl 127.0.0.1/door");
                 app.Run("enter TextViewMonitoringDetailsOpenUrl");
-                app.Expect("3: Open a URL | http://127.0.0.1/door/ | img:icon_checked");
+                app.Expect("3: Open a URL | http://127.0.0.1/door | img:icon_checked");
                 app.Run("back");
                 app.Run("tap MonitoringPushSetupAlertLayout");
                 app.Run("type AlertView Kitchen window is open!");
@@ -130,7 +144,7 @@ namespace Tests
                 app.Expect("textViewRingtoneName TextView \"Bell\"");
                 app.Run("back");
                 string screen = app.Expect("ActionViewFirstRow TextView \"Kitchen push\"");
-                Assert.Contains("PriorityValuesFistRow TextView \"Open URL: http://127.0.0.1/door/\"", screen);
+                Assert.Contains("PriorityValuesFistRow TextView \"Open URL: http://127.0.0.1/door\"", screen);
                 Assert.Contains("AlertValueFirstRow TextView \"Kitchen window is open!\"", screen);
                 app.Run("back");
                 app.Run("button 1");
@@ -140,6 +154,8 @@ namespace Tests
                 app.ExpectServer("event 1 action " + Id(saved));
 
                 app.Expect("3: Window open kitchen | Window open kitchen | img:icon_monitoring_switchon");
+                Assert.Contains("from the event Window open kitchen?", app.Run("longitem monitoringpushnotelist 3"));
+                app.Run("button 2");
                 screen = Open(app, 3);
                 Assert.Contains("ActionViewFirstRow TextView \"Kitchen push\"", screen);
                 Assert.Contains("SoundValuesFistRow TextView \"Bell\"", screen);
@@ -185,6 +201,9 @@ namespace Tests
                 app.ExpectServer("event deleted: 1");
                 app.Run("back");
                 app.Run("button 1");
+                Assert.Contains("AlertValueFirstRow TextView \"Boiler!\"", app.Expect("dialog: Not saved"));
+                app.Run("button 1");
+                app.Run("tap DevicesTableAddLayout");
                 Assert.Contains("AlertValueFirstRow TextView \"Boiler!\"", app.Expect("dialog: Not saved"));
             }
         }

@@ -12,7 +12,7 @@ using talvevik.jalratix.mobile.android.DeviceUtils.Comparer;
 using talvevik.jalratix.mobile.android.WebServiceMonitoringServer;
 namespace talvevik.jalratix.mobile.android.Screensactions
 {
-	[Activity (Theme = "@style/CustomTheme", ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation, ScreenOrientation=Android.Content.PM.ScreenOrientation.User)]
+	[Activity (Theme = "@style/CustomTheme", ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize, ScreenOrientation=Android.Content.PM.ScreenOrientation.User)]
 	public class ViewControllerMonitoring : TalvevikActivity
 	{
 		MonitoringEvent[] _mes;
@@ -26,9 +26,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			base.OnCreate(bundle);
 			// Window features must be requested before SetContentView, and the custom title layout
 			// is set after it.
-			RequestWindowFeature (WindowFeatures.IndeterminateProgress);
+			RequestWindowFeature (WindowFeatures.CustomTitle);
 			SetContentView (Resource.Layout.screen_monitoringmain);
-			Window.SetFeatureInt (WindowFeatures.IndeterminateProgress, Resource.Layout.titlebar_left_button_right_imageview);
+			Window.SetFeatureInt (WindowFeatures.CustomTitle, Resource.Layout.titlebar_left_button_right_imageview);
 			var imageback = FindViewById<ImageView> (Resource.Id.screen_titlebar_left_title_right_imageview_image_right);
 			FindViewById<RelativeLayout>(Resource.Id.screen_titlebar_left_title_right_imageview_button_right).Touch +=  delegate(object sender, View.TouchEventArgs args)
 				{
@@ -66,11 +66,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		#region EVENTHANDLING
 		void Monitoring_OnListItemClick (object sender, AdapterView.ItemClickEventArgs e)
 		{
-			// Position 0 is the header row, so only rule rows carry a Firsttext; this passes the
-			// row's Firsttext as the id extra, as set in RefreshData.
+			// Header and footer rows take their own taps (GetView), so only rule rows reach here;
+			// this passes the row's rule id as the id extra.
 			ViewControllerMonitoring_TableItem item = _tableItems[e.Position];
 			Intent inte = new Intent (this, typeof(ViewControllerMonitoringDetails));
-			inte.PutExtra ("monitoringid", item.Firsttext);
+			inte.PutExtra ("monitoringid", item.MonitoringEvent.id);
 			inte.PutExtra ("monitoringedit", true);
 			StartActivityForResult (inte, 0);
 		}

@@ -19,7 +19,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
     /// Handling the orientation change in-app keeps the activity alive on rotation, so the fields
     /// and the shared StoreAction state are not rebuilt from the intent.
     /// </summary>
-    [Activity(Theme = "@style/CustomTheme", ScreenOrientation = Android.Content.PM.ScreenOrientation.User, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/CustomTheme", ScreenOrientation = Android.Content.PM.ScreenOrientation.User, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class ViewControllerMonitoringDetails : TalvevikActivity
     {
         private RelativeLayout _relativeLayout_MenueRight;
@@ -92,11 +92,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
                         case MotionEventActions.Cancel:
                             imageback.ClearColorFilter();
-                            imageback.PlaySoundEffect(Android.Views.SoundEffects.Click);
                             break;
 
                         case MotionEventActions.Down:
                             imageback.SetColorFilter(Android.Graphics.Color.LightSlateGray, PorterDuff.Mode.Multiply);
+                            imageback.PlaySoundEffect(Android.Views.SoundEffects.Click);
                             break;
 
                         case MotionEventActions.Move:
@@ -132,8 +132,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
                                 // The trash/save button follows the same order as the back-button
                                 // save: copy the device state into the store, then send it on a
-                                // worker thread. Here the result of the send is not checked and
-                                // the screen always closes.
+                                // worker thread. A failed send keeps the screen open with its error.
                                 if (StoreAction.Instance.SetDeviceAMonitoringAction2Store(null) != null)
                                 {
                                     StoreAction.Instance.StoreHasAction = true;
@@ -141,12 +140,15 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
                                 new System.Threading.Thread(new System.Threading.ThreadStart(() =>
                                 {
-                                    StoreAction.Instance.AddOrReplaceAMonitoringActionFromStore();
+                                    bool saved = StoreAction.Instance.AddOrReplaceAMonitoringActionFromStore() != null;
 
                                     this.AppDelegate.RunOnUiThreadAsync(() =>
                                     {
                                         base.CancelProgress();
-                                        this.Finish();
+                                        if (saved)
+                                            this.Finish();
+                                        else
+                                            SaveAction2ServerError(GetString(Resource.String.view_controller_monitoring_void_httperror) + '\r' + GetString(Resource.String.view_controller_monitoring_addMonitoringevent));
                                     });
                                 })).Start();
                             }
@@ -178,8 +180,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             _relativeLayout_MonitoringEdit = FindViewById<RelativeLayout>(Resource.Id.MonitoringListRelativeLayout);
             _relativeLayout_MonitoringEdit.Visibility = (_monitoringEdit == true) ? ViewStates.Visible : ViewStates.Gone;
 
-            // _me is the event whose Description equals the "monitoringid" extra. A rule that is
-            // no longer on the server closes the screen, back to the list.
+            // _me is the event whose id equals the "monitoringid" extra. A rule that is no longer
+            // on the server closes the screen, back to the list.
             MonitoringEvent[] monitoringevents = DataServiceLayer.GetMonitoringEvents(-1);
 
             if (monitoringevents != null)
@@ -190,9 +192,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 {
                     string id = Intent.GetStringExtra("monitoringid");
 
-                    // Events are matched by Description, so renaming an event changes the id other
-                    // screens must pass in.
-                    if (me.Description.Equals(id))
+                    // Events are matched by id, so two rules with the same Description stay apart.
+                    if (me.id.Equals(id))
                     {
                         _me = me;
                         break;

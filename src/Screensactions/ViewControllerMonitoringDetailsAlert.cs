@@ -19,6 +19,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 	public class ViewControllerMonitoringDetailsAlert : TalvevikActivity
 	{
 		public EditText _pushNotification_Message;
+		private EventHandler<View.KeyEventArgs> _keyPress;
 		
 		protected override void OnCreate (Bundle bundle)
 		{
@@ -75,11 +76,12 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		{
 			base.OnResume ();
 			
-			// Text is reloaded from StoreAlert on every resume. A KeyPress handler is added each
-			// time, so after several resumes one Enter runs it more than once.
+			// Text is reloaded from StoreAlert on every resume. Each resume replaces the KeyPress
+			// handler of the one before, so one Enter runs it once.
 			this._pushNotification_Message.Text = StoreAction.Instance.StoreAlert;
 			// Lose Focus
-			this._pushNotification_Message.KeyPress += (sender, e) =>
+			this._pushNotification_Message.KeyPress -= _keyPress;
+			_keyPress = (sender, e) =>
 			{
 				e.Handled = false;
 				// Only Enter on key release saves and closes; every other key keeps its normal
@@ -93,6 +95,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 						this.Finish ();
 				}
 			};
+			this._pushNotification_Message.KeyPress += _keyPress;
 			
 			Helpers.ShowSoftKeyboard (this, this._pushNotification_Message); 
 		}

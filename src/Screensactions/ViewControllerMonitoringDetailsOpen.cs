@@ -13,7 +13,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 	/// Orientation changes are handled in place, so the activity is not recreated on rotation and
 	/// the fields below keep their values.
 	/// </summary>
-	[Activity (Theme="@style/CustomTheme", ScreenOrientation = ScreenOrientation.User, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation)]			
+	[Activity (Theme="@style/CustomTheme", ScreenOrientation = ScreenOrientation.User, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]			
 	public class ViewControllerMonitoringDetailsOpen : TalvevikActivity 
     {
 		
@@ -29,6 +29,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         private bool _openView;
         private bool _openUrl;
         private TextView _editTextMonitoringDetailsOpenUrl;
+        private System.EventHandler<View.KeyEventArgs> _keyPress;
         
         /// <summary>
         /// One list row. A non-null Headertext makes it a section header and a non-null Footertext
@@ -191,8 +192,10 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 				_editTextMonitoringDetailsOpenUrl.Text = (StoreAction.Instance.StoreUrl == "about:blank" ? "" : StoreAction.Instance.StoreUrl);
 
 		        // The Enter key on release stores the address and closes, just like the back
-		        // buttons. Other keys are left unhandled so normal typing goes through.
-		        _editTextMonitoringDetailsOpenUrl.KeyPress += ( sender, e) => {
+		        // buttons. Other keys are left unhandled so normal typing goes through. Each resume
+		        // replaces the handler of the one before.
+		        _editTextMonitoringDetailsOpenUrl.KeyPress -= _keyPress;
+		        _keyPress = ( sender, e) => {
 		            e.Handled = false;
 		            if ((e.Event.Action == KeyEventActions.Up) && (e.KeyCode == Keycode.Enter)) {
 		                e.Handled = true;
@@ -200,6 +203,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		                Finish ();
 		            }
 		        };
+		        _editTextMonitoringDetailsOpenUrl.KeyPress += _keyPress;
 		    }			
 		}
 
@@ -294,7 +298,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             // Ensure it has a valid scheme.
             if (!url.Contains("://"))
                 url = "http://" + url;            
-			if (!url.EndsWith("/"))
+			// Only a bare host gets the root slash; a path, query or fragment stays as typed.
+			if (url.IndexOfAny(new[] { '/', '?', '#' }, url.IndexOf("://") + 3) < 0)
 				url += "/";
  
             // Convert to Uri

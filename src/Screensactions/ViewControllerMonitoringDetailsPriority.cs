@@ -13,7 +13,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 	/// <summary>
 	/// Orientation changes are handled in place, so the activity is not recreated on rotation.
 	/// </summary>
-	[Activity (Theme="@style/CustomTheme", ScreenOrientation = ScreenOrientation.User, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation)]			
+	[Activity (Theme="@style/CustomTheme", ScreenOrientation = ScreenOrientation.User, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]			
 	public class ViewControllerMonitoringDetailsPriority : TalvevikActivity
     {
 		

@@ -20,7 +20,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 	/// Orientation changes are handled by the activity itself, so the views and handlers set up in
 	/// OnCreate survive rotation.
 	/// </summary>
-	[Activity (Theme="@style/CustomTheme", ScreenOrientation=ScreenOrientation.User, ConfigurationChanges=Android.Content.PM.ConfigChanges.Orientation)]
+	[Activity (Theme="@style/CustomTheme", ScreenOrientation=ScreenOrientation.User, ConfigurationChanges=Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class ViewControllerMonitoringDetailsSound : TalvevikActivity
 	{
 
@@ -178,7 +178,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
     /// Lists one header row, one row per cached ringtone in the cache's order, and one footer row.
     /// Positions in _tableItems match list positions.
     /// </summary>
-    [Activity(Theme = "@style/CustomTheme", ScreenOrientation = ScreenOrientation.User, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/CustomTheme", ScreenOrientation = ScreenOrientation.User, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class ViewControllerMonitoringDetailsSoundChange : TalvevikActivity
 	{
         private ListView _listView;

@@ -131,13 +131,13 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             RefreshData();
             if (StoreAction.Instance.StoreMonitoringEvent != null)
             {
-                // Copies the name entered on the details screen onto the matching event by id.
-                // Header and footer rows have no MonitoringEvent, so they are skipped by the null
-                // check.
+                // Copies the event's name, as the details screen held it, onto the matching event by
+                // id; the name entered there (StoreName) is the action's, not the event's. Header and
+                // footer rows have no MonitoringEvent, so they are skipped by the null check.
                 for (int i = 0; i < _tableItems.Count; i++)
                 {
                     if (_tableItems[i].MonitoringEvent != null && _tableItems[i].MonitoringEvent.id == StoreAction.Instance.StoreMonitoringEvent.id)
-                        _tableItems[i].MonitoringEvent.Description = StoreAction.Instance.StoreName;
+                        _tableItems[i].MonitoringEvent.Description = StoreAction.Instance.StoreMonitoringEvent.Description;
                 }
             }
         }
@@ -363,7 +363,6 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             bool ispushactive = GlobalSettings.PushNotificationEnable;
             bool ispushsetup = (!String.IsNullOrEmpty(deviceIdentifier.DeviceToken));
             bool ispushregistered = (!String.IsNullOrEmpty(GlobalSettings.PushNotificationOnTalvevikJalratixRegistered));
-            _pushWillChange = true;
             // Switching on first checks Google Play Services. The toggle is disabled during the
             // check and re-enabled at the end of the method.
             if (_pushNotification_ToggleButton.Checked)
@@ -382,6 +381,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                     {
                         ShowProgress("This device is not supported", true);
                     }
+                    // Push stays off: the toggle goes back, and the cancelable dialog shows why.
+                    _pushNotification_ToggleButton.Checked = false;
                 }
                 else
                 {
@@ -393,7 +394,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                     firebaseService.OnTokenRefresh();
                     // The token, or an empty or null one, is passed to AppDelegate. The outcome
                     // comes back through OnPushRegistered or OnPushError, which refresh the list
-                    // and close the progress dialog.
+                    // and close the progress dialog; until then errors belong to this change.
+                    _pushWillChange = true;
                     this.AppDelegate.PushRegistered(firebaseService.ptoken);
                     // Only whether a token arrived is logged, never the token itself.
                     Console.WriteLine("Token: " + (String.IsNullOrEmpty(firebaseService.ptoken) ? "none" : "received"));
@@ -425,26 +427,26 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             }
         }
         /// <summary>
-        /// Each push callback sets _pushWillChange, so later errors are shown in this screen's own
-        /// dialog instead of going to the base handler.
+        /// Each push callback ends the change (_pushWillChange), so later errors go to the base
+        /// handler again.
         /// </summary>
         public void OnPushRegistered(string registrationId)
         {
-            this._pushWillChange = true;
+            this._pushWillChange = false;
             GlobalSettings.PushNotificationEnable = true;
             RefreshData();
             CancelProgress();
         }
         public void OnPushUnRegistered(string registrationId)
         {
-            this._pushWillChange = true;
+            this._pushWillChange = false;
             GlobalSettings.PushNotificationEnable = false;
             RefreshData();
             CancelProgress();
         }
         public void OnPushError(string errorId)
         {
-            this._pushWillChange = true;
+            this._pushWillChange = false;
             // The toggle is unchecked first, but RefreshData then sets it again from IsPushActive.
             this._pushNotification_ToggleButton.Checked = false;
             RefreshData();
@@ -452,13 +454,14 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             Toast.MakeText(this, GetString(Resource.String.actionsettings_pushnoterror_title), ToastLength.Long).Show();
         }
         /// <summary>
-        /// While a push change is in progress, errors are shown here and never passed to the base
-        /// class. Any exception raised while showing them is swallowed.
+        /// While a push change is in progress, its error is shown here, ending the change, and not
+        /// passed to the base class. Any exception raised while showing it is swallowed.
         /// </summary>
         public override void ErrorOccured(string errorMessage, bool isFatal)
         {
             if (_pushWillChange)
             {
+                _pushWillChange = false;
                 try
                 {
                     RefreshData();
