@@ -90,7 +90,7 @@ namespace talvevik.jalratix.mobile.android
                         byte[] certdata = certificate.Export(X509ContentType.Cert);
                         if (!Directory.Exists(folder)) Directory.CreateDirectory(folder);
 
-                        using (FileStream stream = File.OpenWrite(fileName))
+                        using (FileStream stream = File.Create(fileName))
                         {
                             stream.Write(certdata, 0, certdata.Length);
                             stream.Close();
@@ -532,7 +532,8 @@ namespace talvevik.jalratix.mobile.android
                                                 deviceIdent.DeviceId.DeviceFingerprint, amonitoringids, timeoutMSec);
             if (timeoutMSec != -1) result = true;
 
-            if (result)
+            // Forced: the local entries go even when the server keeps them.
+            if (result || force)
             {
                 // Copy and modify
                 Dictionary<int, AndroidNotification> dict = GlobalSettings.PushNotificationStore;

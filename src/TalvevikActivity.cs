@@ -102,7 +102,8 @@ namespace talvevik.jalratix.mobile.android
 		{
 			if (AllowSwiping)
 			{
-				return _gestureDetector.OnTouchEvent(e) && _gestureDetector.OnTouchEvent(e);
+				// DispatchTouchEvent has already given this touch to the gesture detector.
+				return base.OnTouchEvent(e);
 			}
 			return base.OnTouchEvent(e);
 		}

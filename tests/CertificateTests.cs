@@ -26,6 +26,8 @@ namespace Tests
             try
             {
                 OpenSsl(dir, "req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 2 -subj /CN=127.0.0.1");
+                OpenSsl(dir, "x509 -in cert.pem -outform DER -out cert.cer");
+                OpenSsl(dir, "req -x509 -newkey rsa:4096 -nodes -keyout old.pem -outform DER -out old.cer -days 2 -subj /CN=127.0.0.1");
                 OpenSsl(dir, "pkcs12 -export -out server.pfx -inkey key.pem -in cert.pem -passout pass:secret -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
                 string data = Path.Combine(dir, "data"), serverArgs = "--cert \"" + Path.Combine(dir, "server.pfx") + "\" --cert-password secret";
                 using (var app = new TestApp(data, serverArgs))
@@ -36,11 +38,14 @@ namespace Tests
                     app.Run("button 2");
                     Assert.True(app.Device.WaitFor(s => s.Contains("labelError") && !s.Contains("progress:"), TestApp.Timeout), app.Device.Show());
                     Assert.False(Directory.Exists(certs) && Directory.GetFiles(certs).Length > 0);
+                    // A longer certificate of the same subject, accepted before, is replaced whole.
+                    Directory.CreateDirectory(certs);
+                    File.Copy(Path.Combine(dir, "old.cer"), Path.Combine(certs, "CN=127.0.0.1.cer"));
                     app.Run("tap imageViewUrlOKButton");
                     app.Expect("dialog: Connection security");
                     app.Run("button 1");
                     app.Expect("screen: ViewControllerLogin");
-                    Assert.True(File.Exists(Path.Combine(certs, "CN=127.0.0.1.cer")));
+                    Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "cert.cer")), File.ReadAllBytes(Path.Combine(certs, "CN=127.0.0.1.cer")));
                 }
                 using (var app = new TestApp(data, serverArgs))
                 {

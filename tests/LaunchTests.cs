@@ -1,3 +1,8 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Android.App;
 using Android.Preferences;
 using talvevik.jalratix.mobile.android.DataSource;
@@ -7,6 +12,36 @@ namespace Tests
 {
     public class LaunchTests
     {
+        // A server whose every answer is a SOAP fault without the optional detail element.
+        static HttpListener PlainFaultServer(out string url)
+        {
+            var tcp = new TcpListener(IPAddress.Loopback, 0);
+            tcp.Start();
+            url = "http://127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/";
+            tcp.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            byte[] fault = Encoding.UTF8.GetBytes("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><soap:Fault>"
+                + "<faultcode>soap:Server</faultcode><faultstring>The server is busy.</faultstring></soap:Fault></soap:Body></soap:Envelope>");
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var context = listener.GetContext();
+                        context.Response.StatusCode = 500;
+                        context.Response.ContentType = "text/xml; charset=utf-8";
+                        context.Response.OutputStream.Write(fault, 0, fault.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception) { }   // the listener was closed
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
         // Job 1: first start shows server setup (WidgetServices started), sign-in leads to tabs; launching a running app just closes Main.
         [Fact]
         public void FirstStartShowsServerSetupAndSignInLeadsToTabs()
@@ -22,8 +57,9 @@ namespace Tests
             }
         }
 
-        // Job 2: an empty field and a wrong address are refused; an address without scheme and slash is stored normalised
-        // and offered in the stored-address list of server setup (reached by the sign-in's change-server link).
+        // Job 2: an empty field, a wrong address and a server's fault without detail are refused; an address without scheme
+        // and slash is stored normalised and offered in the stored-address list of server setup (reached by the sign-in's
+        // change-server link).
         [Fact]
         public void ServerSetupRefusesBadAddressesAndOffersTheStoredOne()
         {
@@ -34,6 +70,11 @@ namespace Tests
                 app.EnterServer("http://127.0.0.1:1/");
                 var screen = app.Expect("labelError TextView \"Cannot connect to the server.\"");
                 Assert.Contains("relativeLayout_imageviewChangeUrl RelativeLayout", screen);
+                using (PlainFaultServer(out string busy))
+                {
+                    app.EnterServer(busy);
+                    app.Expect("labelError TextView \"The server is busy.\"");
+                }
                 app.EnterServer(app.Url.Substring("http://".Length).TrimEnd('/'));
                 app.Expect("screen: ViewControllerLogin");
 

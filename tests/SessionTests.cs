@@ -1,3 +1,4 @@
+using System.Threading;
 using talvevik.jalratix.mobile.android;
 using talvevik.jalratix.mobile.android.WebServiceTimer;
 using Xunit;
@@ -46,6 +47,21 @@ namespace Tests
                 var timer = new TimerEvent { id = "1", Description = "Morning lights", Times = new Time[0] };
                 for (int i = 0; i < 40; i++) dsl.AddOrReplaceTimer(timer, 0);
                 Assert.True(app.Device.WaitFor(s => s.StartsWith("screen: ViewControllerLogin") && s.Contains("toast: Cannot connect to the server."), 60000), app.Device.Show());
+            }
+        }
+
+        // Job 5: a call queued while a sign-in is pending is dropped by that sign-in, and its caller is let go.
+        [Fact]
+        public void CallQueuedBeforeAPendingSignInIsLetGo()
+        {
+            using (var app = new TestApp())
+            {
+                app.SignIn();
+                var dsl = ((AppDelegate)app.Device.Application).DataServiceLayer;
+                var finished = new ManualResetEvent(false);
+                dsl.LoginAsync("admin", "admin123");
+                dsl.GetServerInfo(TestApp.Timeout, finished);
+                Assert.True(finished.WaitOne(0));
             }
         }
 

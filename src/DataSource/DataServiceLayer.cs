@@ -600,9 +600,9 @@ namespace talvevik.jalratix.mobile.android.DataSource
                     }
                     // Server-side login or session-expiry faults are critical, because the session
                     // can no longer be used. The class name is read from the ConcreteException
-                    // detail element.
+                    // detail element, which a fault may leave out.
                     System.Web.Services.Protocols.SoapException soapEx = ex as System.Web.Services.Protocols.SoapException;
-                    if (soapEx != null)
+                    if (soapEx != null && soapEx.Detail != null)
                     {
                         System.Xml.XmlElement concreteEx = soapEx.Detail["ConcreteException"];
                         if (concreteEx != null)
@@ -885,6 +885,12 @@ namespace talvevik.jalratix.mobile.android.DataSource
             {
                 while (_asyncCallsSem.WaitOne(0, false))
                 {
+                    // The caller of a dropped call is let go with its default result, as for a
+                    // call skipped while logged out.
+                    if (_asyncCalls.First.Value.FinishedEv != null)
+                    {
+                        _asyncCalls.First.Value.FinishedEv.Set();
+                    }
                     _asyncCalls.RemoveFirst();
                 }
                 if (_asyncCalls.Count != 0)
