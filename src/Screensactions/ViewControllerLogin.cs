@@ -40,9 +40,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		{
 			base.OnCreate(bundle);
 
-			RequestWindowFeature(WindowFeatures.IndeterminateProgress);
+			RequestWindowFeature(WindowFeatures.CustomTitle);
 			SetContentView(Resource.Layout.ViewControllerLogin);
-			Window.SetFeatureInt(WindowFeatures.IndeterminateProgress, Resource.Layout.ConnectionHub);
+			Window.SetFeatureInt(WindowFeatures.CustomTitle, Resource.Layout.ConnectionHub);
 
 			_autoLogin = Intent.GetBooleanExtra("autoLogin", false);
 

@@ -98,7 +98,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			AdapterView.ItemClickEventArgs e)
 		{
 			// Positions count the header row, so position 1 is the first action; header and footer
-			// rows have a null AMonitoringActionRow.
+			// rows take their own taps (GetView), so only action rows reach here.
 			ViewControllerMonitoringDetailsAction_TableItem row = this._tableItems [e.Position];
 			
 			// Marks the pick as editing an existing action, not creating a new one, before the

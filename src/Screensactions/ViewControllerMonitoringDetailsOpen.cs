@@ -314,7 +314,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         /// </summary>
         private void MonitoringDetailsOpen_OnListItemClick(object sender, AdapterView.ItemClickEventArgs e) 
 		{
-		    // Header rows are also clickable positions. Their Firsttext is null.
+		    // The header row takes its own taps (GetView), so only view rows reach here.
 		    var items = _tableItems[e.Position];
             StoreAction.Instance.StorePriority = GetString(Resource.String.MonitoringActionNone);
 

@@ -281,7 +281,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 {
                     view = _context.LayoutInflater.Inflate(Resource.Layout.ListViewItemHeader, null);
                     view.FindViewById<TextView>(Resource.Id.textViewListItemHeader).Text = item.Headertext;
-                    // Attaching a null handler leaves the Click event unchanged.
+                    // Even a null handler makes the row take its own taps, so it never reaches
+                    // the list's item click.
                     view.Click += null;
                 }
                 else if (item.Footertext != null)
@@ -350,8 +351,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
         void MonitoringDetailsSoundChange_OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            // e.Position indexes _tableItems directly. Header and footer rows reach here too, and
-            // their SoundUri is null.
+            // e.Position indexes _tableItems directly. Header and footer rows take their own taps
+            // (GetView), so only tone rows reach here.
             ViewControllerMonitoringDetailsSoundChange_TableItem selectedItem = _tableItems[e.Position];
 
             // The tone is stored before RefreshData runs, so the rebuilt list shows the checkmark

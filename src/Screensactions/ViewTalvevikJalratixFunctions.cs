@@ -130,9 +130,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
 
 		/// <summary>
-		/// Picks the layout by physical rotation relative to the device's natural orientation. For
-		/// example, on a landscape-native tablet Rotation90 or Rotation270 means it is held
-		/// upright, and the file names this layout Landscape_2rowsmenue. Touch handlers are
+		/// Picks the layout by physical rotation relative to the device's natural orientation: on a
+		/// portrait-native phone Rotation90 or Rotation270, on a landscape-native tablet Rotation0
+		/// or Rotation180, gives the Landscape_2rowsmenue layout. Touch handlers are
 		/// attached to the newly inflated views, so calling this again does not stack them on the
 		/// old ones.
 		/// </summary>
@@ -141,7 +141,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			var orientation = WindowManager.DefaultDisplay.Rotation;				
 
 			//Layoutpick...
-			if (Helpers.DeviceDefaultOrientation (this) == Android.Content.Res.Orientation.Landscape) {				
+			if (Helpers.DeviceDefaultOrientation (this) == Android.Content.Res.Orientation.Portrait) {				
 				if (orientation == SurfaceOrientation.Rotation90 || orientation == SurfaceOrientation.Rotation270) {
 					SetContentView (Resource.Layout.ViewTalvevikJalratixFunctions_Landscape_2rowsmenue);
 				} else {
