@@ -100,11 +100,7 @@ namespace talvevik.jalratix.mobile.android
 
 		public override bool OnTouchEvent(MotionEvent e)
 		{
-			if (AllowSwiping)
-			{
-				// DispatchTouchEvent has already given this touch to the gesture detector.
-				return base.OnTouchEvent(e);
-			}
+			// DispatchTouchEvent has already given a swiping screen's touch to the gesture detector.
 			return base.OnTouchEvent(e);
 		}
 
