@@ -80,8 +80,8 @@ namespace talvevik.jalratix.mobile.android
 				// Pixels divided by dpi give each side in inches, and a diagonal of 6 inches or
 				// more counts as a tablet. Example: 1080x1920 at 440 dpi gives 2.45 x 4.36, about
 				// 5.0 inches, so a phone. Any failure returns false.
-				float widthDpi = metrics.WidthPixels / (float)metrics.Xdpi;
-				float heightDpi = metrics.HeightPixels / (float)metrics.Ydpi;
+				float widthDpi = metrics.WidthPixels / metrics.Xdpi;
+				float heightDpi = metrics.HeightPixels / metrics.Ydpi;
 				double screenInches = System.Math.Sqrt(System.Math.Pow(widthDpi, 2) + System.Math.Pow(heightDpi, 2));
 				return screenInches >= 6;
 			}

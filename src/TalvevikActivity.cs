@@ -56,7 +56,7 @@ namespace talvevik.jalratix.mobile.android
 		{
 			base.OnCreate(savedInstanceState);
 
-			if ((int)Android.OS.Build.VERSION.SdkInt >= 11)
+			if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Honeycomb)
 			{
 				// support hardware acceleration for WebView on Android 3.0+
 				Window.SetFlags(WindowManagerFlags.HardwareAccelerated, WindowManagerFlags.HardwareAccelerated);
@@ -137,13 +137,13 @@ namespace talvevik.jalratix.mobile.android
 				{
 					next = last = last - 1;
 				}
-				if ((tabHost.TabWidget as ViewGroup).GetChildAt(next).Visibility == ViewStates.Visible)
+				if (tabHost.TabWidget.GetChildAt(next).Visibility == ViewStates.Visible)
 				{
-					var backup = (tabHost.TabWidget as ViewGroup).DescendantFocusability;
-					(tabHost.TabWidget as ViewGroup).DescendantFocusability = DescendantFocusability.BlockDescendants;
+					var backup = tabHost.TabWidget.DescendantFocusability;
+					tabHost.TabWidget.DescendantFocusability = DescendantFocusability.BlockDescendants;
 
 					tabHost.CurrentTab = next;
-					(tabHost.TabWidget as ViewGroup).GetChildAt(next).FocusableInTouchMode = true;
+					tabHost.TabWidget.GetChildAt(next).FocusableInTouchMode = true;
 					return;
 				}
 
@@ -170,13 +170,13 @@ namespace talvevik.jalratix.mobile.android
 				{
 					next = last = last + 1;
 				}
-				if ((tabHost.TabWidget as ViewGroup).GetChildAt(next).Visibility == ViewStates.Visible)
+				if (tabHost.TabWidget.GetChildAt(next).Visibility == ViewStates.Visible)
 				{
-					var backup = (tabHost.TabWidget as ViewGroup).DescendantFocusability;
-					(tabHost.TabWidget as ViewGroup).DescendantFocusability = DescendantFocusability.BlockDescendants;
+					var backup = tabHost.TabWidget.DescendantFocusability;
+					tabHost.TabWidget.DescendantFocusability = DescendantFocusability.BlockDescendants;
 
 					tabHost.CurrentTab = next;
-					(tabHost.TabWidget as ViewGroup).GetChildAt(next).FocusableInTouchMode = true;
+					tabHost.TabWidget.GetChildAt(next).FocusableInTouchMode = true;
 					return;
 				}
 

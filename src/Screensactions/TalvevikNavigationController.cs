@@ -46,7 +46,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         {
 			base.OnCreate(bundle);
 
-            if ((int)Android.OS.Build.VERSION.SdkInt >= (int)BuildVersionCodes.Honeycomb)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Honeycomb)
             {
 				Window.AddFlags (WindowManagerFlags.KeepScreenOn);
 			}
@@ -90,7 +90,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             
             // Index 7 is the Functions tab child in TabWidget. The badge counts unread push
             // notifications.
-            _badge = new CustomBadgeView(this, TabHost.TabWidget, 7);
+            _badge = new CustomBadgeView(this, TabHost.TabWidget, (int)Tab.Functions);
             _badge.SetBadgeWithBorder(true);
             _badge.SetBadgeBackgroundWithShining(true);
             _badge.SetBadgeScaleFactor(0.8f);
@@ -117,7 +117,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
                     TabHost.TabWidget.GetChildAt(i);
 
-                    View textView = (View)TabHost.TabWidget.GetChildAt(i).FindViewById<TextView>(Android.Resource.Id.Title);
+                    View textView = TabHost.TabWidget.GetChildAt(i).FindViewById<TextView>(Android.Resource.Id.Title);
                     ImageView iconView = TabHost.TabWidget.GetChildAt(i).FindViewById<ImageView>(Android.Resource.Id.Icon);
 
                     RelativeLayout.LayoutParams textlayoutParams = (RelativeLayout.LayoutParams)textView.LayoutParameters;

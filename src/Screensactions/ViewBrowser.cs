@@ -800,7 +800,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 }
                 else
                 {
-                    holder.text_Tableau.SetTextColor(Color.Argb(255, 255, 255, 255));
+                    holder.text_Tableau.SetTextColor(Color.White);
                 }
                 return convertView;
             }

@@ -257,8 +257,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		{
 			//close keyboard
 			_imm = (InputMethodManager)this.GetSystemService(Context.InputMethodService);
-			_imm.HideSoftInputFromWindow(_TextFieldUsername.WindowToken, 0);
-			_imm.HideSoftInputFromWindow(_TextFieldPassword.WindowToken, 0);
+			_imm.HideSoftInputFromWindow(_TextFieldUsername.WindowToken, HideSoftInputFlags.None);
+			_imm.HideSoftInputFromWindow(_TextFieldPassword.WindowToken, HideSoftInputFlags.None);
 
 			ShowProgress(GetString(Resource.String.loginProgress), false);
 			// When LoginAsync returns false, the error is shown at once. Otherwise the result

@@ -89,7 +89,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 						// matching rule.
 						if (togglebutton.Tag.Equals ((Java.Lang.Object)me.id)) {
 							// clone it 
-							MonitoringEvent me2 = (MonitoringEvent)Helpers.UniversalClone(me);
+							MonitoringEvent me2 = Helpers.UniversalClone(me);
 							me2.enabled = togglebutton.Checked;
 							new Thread(new ThreadStart(() => {
 								// Runs on its own thread because the service call blocks; UI work

@@ -415,8 +415,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             // Notification channels exist only from API 26. Creating a channel with an existing id
             // again does not create a duplicate, so calling this on every switch-on does no harm.
             string channelId = "my_notification_channel";
-            int version = (int)Build.VERSION.SdkInt;
-            if (version >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 NotificationChannel channel = new NotificationChannel(channelId, "FCM Notifications", NotificationImportance.Default)
                 {

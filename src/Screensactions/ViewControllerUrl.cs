@@ -316,7 +316,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
     /// </summary>
     void ButtonOkTouched()
     {
-      _imm.HideSoftInputFromWindow(_lcngvsurl.WindowToken, 0);
+      _imm.HideSoftInputFromWindow(_lcngvsurl.WindowToken, HideSoftInputFlags.None);
       this._labelError.Visibility = ViewStates.Invisible;
       ShowProgress(GetString(Resource.String.ViewController_Url_CheckConnection), false);
       try
