@@ -527,8 +527,7 @@ namespace talvevik.jalratix.mobile.android
                 deviceIdent = new AndroidDeviceIdentifier.DeviceIdentifier(new AndroidDeviceIdentifier.DeviceId(GlobalSettings.DeviceId), string.Empty, DateTime.Now);
             }
 
-            bool result = force;
-            result = DataServiceLayer.RemovePendingNotifications(GlobalSettings.PushTag,
+            bool result = DataServiceLayer.RemovePendingNotifications(GlobalSettings.PushTag,
                                                 deviceIdent.DeviceId.DeviceFingerprint, amonitoringids, timeoutMSec);
             if (timeoutMSec != -1) result = true;
 

@@ -256,7 +256,7 @@ namespace talvevik.jalratix.mobile.android
             {
                 return ret;
             }
-			return ret = ringtone.GetTitle (Android.App.Application.Context);
+			return ringtone.GetTitle (Android.App.Application.Context);
 		}
 
         public static void HideSoftKeyboard(Activity activity)

@@ -78,7 +78,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             Bundle functionsBundle = new Bundle();
             // The functions tab is asked to offer quick configuration only on first start when no
             // quick tableaus exist yet.
-            functionsBundle.PutBoolean("askQuickConfig", isFirstStart && quicks.Count == 0 ? true : false);
+            functionsBundle.PutBoolean("askQuickConfig", isFirstStart && quicks.Count == 0);
 
             CreateTab(typeof(ViewTalvevikJalratixFunctions), Tab.Functions, GetString(Resource.String.JumpTo_Title), Resource.Drawable.tab_jumpto, functionsBundle);
 
@@ -114,8 +114,6 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 {
                     TabHost.TabWidget.GetChildAt(i).SetBackgroundResource(Resource.Drawable.tab_indicator_with_farbe);
                     int height = TabHost.TabWidget.GetChildAt(i).LayoutParameters.Height;
-
-                    TabHost.TabWidget.GetChildAt(i);
 
                     View textView = TabHost.TabWidget.GetChildAt(i).FindViewById<TextView>(Android.Resource.Id.Title);
                     ImageView iconView = TabHost.TabWidget.GetChildAt(i).FindViewById<ImageView>(Android.Resource.Id.Icon);

@@ -110,8 +110,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			_relativeLayout_imageviewChangeUrl = FindViewById<RelativeLayout>(Resource.Id.LayoutLoginChangeUrl);
 			_relativeLayout_imageviewChangeUrl.Touch += (sender, args) =>
 			{
-				var action = args.Event.Action;
-				switch(action)
+				switch(args.Event.Action)
 				{
 					case MotionEventActions.Down:
 						{
@@ -322,7 +321,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 					returnItems = new string[itemsString.Length];
 					for (int i = 0; i < itemsString.Length; i++) 
 					{
-						returnItems[i] = new string(itemsString[i].ToCharArray());
+						returnItems[i] = itemsString[i];
 					}
 				}
 			}

@@ -684,9 +684,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 // on, and the alert and a unique name taken from the event Description.
                 if (StoreAction.Instance.StoreSoundVolume == 0 && StoreAction.Instance.StoreEditAction == false)
                 {
-                    int SoundVolume = 100;
-
-                    StoreAction.Instance.StoreSoundVolume = SoundVolume;
+                    StoreAction.Instance.StoreSoundVolume = 100;
                     StoreAction.Instance.StoreVibration = true;
                     StoreAction.Instance.StoreAlert = StoreAction.Instance.StoreMonitoringEvent.Description;
                     StoreAction.Instance.StoreName = StoreAction.Instance.GenerateUniqueMonitoringActionName(StoreAction.Instance.StoreMonitoringEvent.Description);

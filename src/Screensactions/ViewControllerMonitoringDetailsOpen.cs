@@ -303,9 +303,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 				url += "/";
  
             // Convert to Uri
-            System.Uri uri = new System.Uri(url);
- 
-            return uri;
+            return new System.Uri(url);
         }
 		
         /// <summary>

@@ -272,7 +272,6 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 					{
 						if(toogle.Tag.Equals(te.id))
 						{
-							var te2 = te;
 							// The server gets a clone, so the cached timer keeps its old state
 							// until the call succeeds. On failure the switch is set back from that
 							// old state.
@@ -286,12 +285,12 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 									CancelProgress();
 									if(sucess)
 									{
-										te2.enabled = te3.enabled;
+										te.enabled = te3.enabled;
 										RefreshData();
 									}
 									else
 									{
-										toogle.Checked = te2.enabled;
+										toogle.Checked = te.enabled;
 										var a = new AlertDialog.Builder(this).Create();
                         				a.SetTitle(GetString(Resource.String.Common_Error_Title));
                         				a.SetMessage(GetString(Resource.String.Common_Error) + "\r" + GetString(Resource.String.Common_Error_Webserver));

@@ -191,8 +191,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 				};
 			logout.Touch += (sender, args) => {
 				ImageView sendr = (ImageView)sender;
-				var _event = args.Event.Action;
-				switch (_event) {
+				switch (args.Event.Action) {
 				case MotionEventActions.Down:
 					sendr.SetColorFilter (Android.Graphics.Color.LightSlateGray, Android.Graphics.PorterDuff.Mode.Multiply);
 					sendr.PlaySoundEffect (SoundEffects.Click);
@@ -340,8 +339,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			// Touches on a greyed-out entry are ignored entirely, with no highlight or sound.
 			if (this.DataServiceLayer.HasCurrentUserCustomDataChange ()) {
 				ImageView sendr = (ImageView)sender;
-				var _event = args.Event.Action;
-				switch (_event) {
+				switch (args.Event.Action) {
 
 				case MotionEventActions.Down:
 					sendr.SetColorFilter (Android.Graphics.Color.LightSlateGray, Android.Graphics.PorterDuff.Mode.Multiply);

@@ -36,18 +36,17 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			ImageView imageback = FindViewById<ImageView> (Resource.Id.ImageViewBack);
 			RelativeLayout relativeLayout_back = FindViewById<RelativeLayout> (Resource.Id.LinearLayout_Back);
 			relativeLayout_back.Touch += (sender, args) => {
-				var sendr = imageback;
 				switch (args.Event.Action) {
 				case MotionEventActions.Down:
-					sendr.SetColorFilter (Android.Graphics.Color.LightSlateGray, Android.Graphics.PorterDuff.Mode.Multiply);
-					sendr.PlaySoundEffect (SoundEffects.Click);
+					imageback.SetColorFilter (Android.Graphics.Color.LightSlateGray, Android.Graphics.PorterDuff.Mode.Multiply);
+					imageback.PlaySoundEffect (SoundEffects.Click);
 					break;
 				case MotionEventActions.Up:
 					Finish ();
-					sendr.ClearColorFilter ();
+					imageback.ClearColorFilter ();
 					break;
 				case MotionEventActions.Cancel:
-					sendr.ClearColorFilter ();
+					imageback.ClearColorFilter ();
 					break;					
 				}
 			};
@@ -62,21 +61,20 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			_relativeLayout_MenueRight.Visibility = ViewStates.Invisible;
 
 			_relativeLayout_MenueRight.Touch += (sender, args) => {
-				var sendr = imageView_Trash;
 				switch (args.Event.Action) {
 				case MotionEventActions.Down:
-					sendr.SetColorFilter (Android.Graphics.Color.LightSlateGray, Android.Graphics.PorterDuff.Mode.Multiply);
-					sendr.PlaySoundEffect (SoundEffects.Click);
+					imageView_Trash.SetColorFilter (Android.Graphics.Color.LightSlateGray, Android.Graphics.PorterDuff.Mode.Multiply);
+					imageView_Trash.PlaySoundEffect (SoundEffects.Click);
 					break;
 				case MotionEventActions.Up:
 					// Clears every stored identifier at once. RefreshData reads .Length of this
 					// store right after this line.
 					DataSource.GlobalSettings.PushDeviceIdentifierStore = null;
 					RefreshData ();
-					sendr.ClearColorFilter ();
+					imageView_Trash.ClearColorFilter ();
 					break;
 				case MotionEventActions.Cancel:
-					sendr.ClearColorFilter ();
+					imageView_Trash.ClearColorFilter ();
 					break;					
 				}
 			};
