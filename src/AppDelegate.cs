@@ -225,7 +225,7 @@ namespace talvevik.jalratix.mobile.android
             }
         }
 
-        public void OnOnPause(TalvevikActivity activity)
+        public void OnActivityPaused(TalvevikActivity activity)
         {
             // Start and signal BgReturn detection task
             if (_bgDetectionThread != null)
@@ -254,7 +254,7 @@ namespace talvevik.jalratix.mobile.android
             IsAppPaused = true;
         }
 
-        public void OnOnResume(TalvevikActivity activity)
+        public void OnActivityResumed(TalvevikActivity activity)
         {
             CurrentActivity = activity;
      
@@ -495,10 +495,10 @@ namespace talvevik.jalratix.mobile.android
         }
 
         public void GetPushNotificationTarget(string pushNote_ActionId, string pushNote_EventId,
-            out string pnovn, out string pnourl)
+            out string openViewName, out string openUrl)
         {
-            pnovn = null;
-            pnourl = null;
+            openViewName = null;
+            openUrl = null;
 
             // Get real notification infos for Event
             MonitoringEvent[] receivedEvents = DataServiceLayer.GetMonitoringEvents(-1);
@@ -511,7 +511,7 @@ namespace talvevik.jalratix.mobile.android
                     if (item.id == pushNote_EventId)
                     {
                         foreach (var action in DataServiceLayer.GetMonitoringActions(-1) ?? new AMonitoringAction[0])
-                            if (action.id == pushNote_ActionId) { pnovn = action.openViewName; pnourl = action.openUrl; }
+                            if (action.id == pushNote_ActionId) { openViewName = action.openViewName; openUrl = action.openUrl; }
                         break;
                     }
                 }

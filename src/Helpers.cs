@@ -80,9 +80,9 @@ namespace talvevik.jalratix.mobile.android
 				// Pixels divided by dpi give each side in inches, and a diagonal of 6 inches or
 				// more counts as a tablet. Example: 1080x1920 at 440 dpi gives 2.45 x 4.36, about
 				// 5.0 inches, so a phone. Any failure returns false.
-				float widthDpi = metrics.WidthPixels / metrics.Xdpi;
-				float heightDpi = metrics.HeightPixels / metrics.Ydpi;
-				double screenInches = System.Math.Sqrt(System.Math.Pow(widthDpi, 2) + System.Math.Pow(heightDpi, 2));
+				float widthInches = metrics.WidthPixels / metrics.Xdpi;
+				float heightInches = metrics.HeightPixels / metrics.Ydpi;
+				double screenInches = System.Math.Sqrt(System.Math.Pow(widthInches, 2) + System.Math.Pow(heightInches, 2));
 				return screenInches >= 6;
 			}
 			catch
@@ -223,9 +223,9 @@ namespace talvevik.jalratix.mobile.android
 		/// </summary>
 		public static Android.Net.Uri[] GetRingtones()
 		{
-			var ringrone = new RingtoneManager(Android.App.Application.Context);
-			ringrone.SetType(RingtoneType.Notification);
-			var cursor = ringrone.Cursor;
+			var ringtoneManager = new RingtoneManager(Android.App.Application.Context);
+			ringtoneManager.SetType(RingtoneType.Notification);
+			var cursor = ringtoneManager.Cursor;
 			var count = cursor.Count;
 			if(count == 0 && !cursor.MoveToFirst())
 			{ 
@@ -235,7 +235,7 @@ namespace talvevik.jalratix.mobile.android
 			while(!cursor.IsAfterLast && cursor.MoveToNext())
 			{
 				var position = cursor.Position;
-				ringtoneUri[position] = ringrone.GetRingtoneUri(position);
+				ringtoneUri[position] = ringtoneManager.GetRingtoneUri(position);
 			}
 			cursor.Close();
 			return ringtoneUri;

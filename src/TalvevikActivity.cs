@@ -79,13 +79,13 @@ namespace talvevik.jalratix.mobile.android
 			base.OnResume();
 			// AppDelegate learns of this screen after the base resume. CancelProgress then drops
 			// any dialog still open from before the pause.
-			this.AppDelegate.OnOnResume(this);
+			this.AppDelegate.OnActivityResumed(this);
 			CancelProgress();
 		}
 
 		protected override void OnPause()
 		{
-			this.AppDelegate.OnOnPause(this);
+			this.AppDelegate.OnActivityPaused(this);
 			base.OnPause();
 		}
 

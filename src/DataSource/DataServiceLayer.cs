@@ -132,7 +132,7 @@ namespace talvevik.jalratix.mobile.android.DataSource
                         }
                         else if (!args.Cancelled)
                         {
-                            UpdateMonitoringServerInternal(args.Result);
+                            UpdateMonitoringEventsInternal(args.Result);
                         }
                         ((ManualResetEvent)args.UserState).Set();
                     };
@@ -398,9 +398,9 @@ namespace talvevik.jalratix.mobile.android.DataSource
                             timeoutCondSW.Stop();
                             lock (_callbacks)
                             {
-                                foreach (IDataLayerServiceDelegate i2 in _callbacks)
+                                foreach (IDataLayerServiceDelegate callback in _callbacks)
                                 {
-                                    i2.LoginStateChanged(false, false);
+                                    callback.LoginStateChanged(false, false);
                                 }
                             }
                             sw.Reset();
@@ -427,9 +427,9 @@ namespace talvevik.jalratix.mobile.android.DataSource
                             {
                                 lock (_callbacks)
                                 {
-                                    foreach (IDataLayerServiceDelegate i2 in _callbacks)
+                                    foreach (IDataLayerServiceDelegate callback in _callbacks)
                                     {
-                                        i2.LoginStateChanged(true, false);
+                                        callback.LoginStateChanged(true, false);
                                     }
                                 }
                                 // The first status refresh starts 3.5 s after login. The other
@@ -628,9 +628,9 @@ namespace talvevik.jalratix.mobile.android.DataSource
                     // Notify callbacks of error
                     lock (_callbacks)
                     {
-                        foreach (IDataLayerServiceDelegate i2 in _callbacks)
+                        foreach (IDataLayerServiceDelegate callback in _callbacks)
                         {
-                            i2.ErrorOccured(msg, wasCriticalError);
+                            callback.ErrorOccured(msg, wasCriticalError);
                         }
                     }
 
@@ -655,9 +655,9 @@ namespace talvevik.jalratix.mobile.android.DataSource
                         timeoutCondSW.Stop();
                         lock (_callbacks)
                         {
-                            foreach (IDataLayerServiceDelegate i2 in _callbacks)
+                            foreach (IDataLayerServiceDelegate callback in _callbacks)
                             {
-                                i2.LoginStateChanged(false, true);
+                                callback.LoginStateChanged(false, true);
                             }
                         }
                     }
@@ -828,7 +828,7 @@ namespace talvevik.jalratix.mobile.android.DataSource
                 _tableauGroups = null;
                 _tableauGroupsSW.Reset();
             }
-            lock (_monitoringServerMutex)
+            lock (_monitoringEventsMutex)
             {
                 _monitoringEvents = null;
                 _monitoringEventsSW.Reset();
@@ -904,9 +904,9 @@ namespace talvevik.jalratix.mobile.android.DataSource
             {
                 lock (_callbacks)
                 {
-                    foreach (IDataLayerServiceDelegate i2 in _callbacks)
+                    foreach (IDataLayerServiceDelegate callback in _callbacks)
                     {
-                        i2.ErrorOccured(errMsg, false);
+                        callback.ErrorOccured(errMsg, false);
                     }
                 }
             }
@@ -936,9 +936,9 @@ namespace talvevik.jalratix.mobile.android.DataSource
             {
                 lock (_callbacks)
                 {
-                    foreach (IDataLayerServiceDelegate i2 in _callbacks)
+                    foreach (IDataLayerServiceDelegate callback in _callbacks)
                     {
-                        i2.ErrorOccured(errMsg, false);
+                        callback.ErrorOccured(errMsg, false);
                     }
                 }
             }
@@ -1505,19 +1505,19 @@ namespace talvevik.jalratix.mobile.android.DataSource
                 delegate
                 {
                     WebServiceTableau.SubmitResult ret = null;
-                    bool wasErrorBeforeEndSubmit = true;
+                    bool callEndSubmit = true;
                     try
                     {
                         ret = WebServiceTableau.SubmitButton(tableauSessionId, controlId);
                     }
                     catch (WebException ex)
                     {
-                        wasErrorBeforeEndSubmit = false;
+                        callEndSubmit = false;
                         throw ex;
                     }
                     finally
                     {
-                        if (wasErrorBeforeEndSubmit)
+                        if (callEndSubmit)
                         {
                             d(tableauSessionId, controlId, ret);
                         }
@@ -1532,19 +1532,19 @@ namespace talvevik.jalratix.mobile.android.DataSource
                 delegate
                 {
                     WebServiceTableau.SubmitResult ret = null;
-                    bool wasErrorBeforeEndSubmit = true;
+                    bool callEndSubmit = true;
                     try
                     {
                         ret = WebServiceTableau.SubmitDimmer(tableauSessionId, controlId, value);
                     }
                     catch (WebException ex)
                     {
-                        wasErrorBeforeEndSubmit = false;
+                        callEndSubmit = false;
                         throw ex;
                     }
                     finally
                     {
-                        if (wasErrorBeforeEndSubmit)
+                        if (callEndSubmit)
                         {
                             d(tableauSessionId, controlId, ret);
                         }
@@ -1572,15 +1572,15 @@ namespace talvevik.jalratix.mobile.android.DataSource
 
         #region States
 
-        private object _monitoringServerMutex = new object();
+        private object _monitoringEventsMutex = new object();
         private WebServiceMonitoringServer.MonitoringEvent[] _monitoringEvents;
         private readonly Stopwatch _monitoringEventsSW = new Stopwatch();
 
         #endregion
 
-        private void UpdateMonitoringServerInternal(WebServiceMonitoringServer.MonitoringEvent[] mes)
+        private void UpdateMonitoringEventsInternal(WebServiceMonitoringServer.MonitoringEvent[] mes)
         {
-            lock (_monitoringServerMutex)
+            lock (_monitoringEventsMutex)
             {
                 _monitoringEvents = mes;
                 _monitoringEventsSW.Restart();
@@ -1591,14 +1591,14 @@ namespace talvevik.jalratix.mobile.android.DataSource
         {
             isUpToDate = false;
             bool apiReady;
-            lock (_monitoringServerMutex) apiReady = _monitoringEvents != null;
+            lock (_monitoringEventsMutex) apiReady = _monitoringEvents != null;
             if (!apiReady)
             {
                 ManualResetEvent ev = new ManualResetEvent(false);
-                if (!AddAsyncCall(() => UpdateMonitoringServerInternal(WebServiceMonitoringServer.GetMonitoringEvents()), ev, true)
+                if (!AddAsyncCall(() => UpdateMonitoringEventsInternal(WebServiceMonitoringServer.GetMonitoringEvents()), ev, true)
                     || !ev.WaitOne(timeoutMSec, false)) return null;
             }
-            lock (_monitoringServerMutex)
+            lock (_monitoringEventsMutex)
             {
                 if (_monitoringEvents == null) return null;
                 WebServiceMonitoringServer.MonitoringEvent[] cmesCopy = new WebServiceMonitoringServer.MonitoringEvent[_monitoringEvents.Length];
@@ -1633,7 +1633,7 @@ namespace talvevik.jalratix.mobile.android.DataSource
                     delegate
                     {
                         success = WebServiceMonitoringServer.AddOrReplaceMonitoringEvent(monitoringEvent);
-                        UpdateMonitoringServerInternal(WebServiceMonitoringServer.GetMonitoringEvents());
+                        UpdateMonitoringEventsInternal(WebServiceMonitoringServer.GetMonitoringEvents());
                     }
                 , ev, true)
                 || !ev.WaitOne(timeoutMSec, false)) return false;
@@ -1648,7 +1648,7 @@ namespace talvevik.jalratix.mobile.android.DataSource
                     delegate
                     {
                         success = WebServiceMonitoringServer.DeleteMonitoringEvent(id);
-                        UpdateMonitoringServerInternal(WebServiceMonitoringServer.GetMonitoringEvents());
+                        UpdateMonitoringEventsInternal(WebServiceMonitoringServer.GetMonitoringEvents());
                     }
                 , ev, true)
                 || !ev.WaitOne(timeoutMSec, false)) return false;
@@ -1838,7 +1838,7 @@ namespace talvevik.jalratix.mobile.android.DataSource
         {
             isUpToDate = false;
             ManualResetEvent ev = new ManualResetEvent(false);
-            bool apiRequestTimeout;
+            bool fetchCompleted;
             lock (_monitoringDeviceActionsMutex)
             {
                 if (_monitoringDeviceActionsDeviceType == null || _monitoringDeviceActionsDeviceId == null)
@@ -1853,7 +1853,7 @@ namespace talvevik.jalratix.mobile.android.DataSource
                     ev.Set();
                 }
             }
-            apiRequestTimeout = ev.WaitOne(timeoutMSec, false);
+            fetchCompleted = ev.WaitOne(timeoutMSec, false);
             lock (_monitoringDeviceActionsMutex)
             {
                 if (_monitoringDeviceActions == null) return null;
@@ -1862,9 +1862,9 @@ namespace talvevik.jalratix.mobile.android.DataSource
                 {
                     cmeplsCopy[i] = Helpers.UniversalClone<WebServiceMonitoringServer.MonitoringEventPushListener>(_monitoringDeviceActions[i]);
                 }
-                // Here apiRequestTimeout holds the result of WaitOne: true means the fetch
+                // Here fetchCompleted holds the result of WaitOne: true means the fetch
                 // completed, or the cache was already present.
-                isUpToDate = apiRequestTimeout && _monitoringDeviceActionSW.ElapsedMilliseconds < MAXLASTREQUESTAGEMSEC;
+                isUpToDate = fetchCompleted && _monitoringDeviceActionSW.ElapsedMilliseconds < MAXLASTREQUESTAGEMSEC;
                 return cmeplsCopy;
             }
         }

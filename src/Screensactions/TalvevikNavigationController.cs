@@ -139,9 +139,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 }
             }
 
-            string pnovn = this.Intent.GetStringExtra("PushNote_Open_View_Name");
-            string pnourl = this.Intent.GetStringExtra("PushNote_Open_Url");
-            OpenInitialTab(isFirstStart,pnovn,pnourl,true);
+            string openViewName = this.Intent.GetStringExtra("PushNote_Open_View_Name");
+            string openUrl = this.Intent.GetStringExtra("PushNote_Open_Url");
+            OpenInitialTab(isFirstStart,openViewName,openUrl,true);
             TabHost.SetOnTabChangedListener(this);	
 		}
 
@@ -229,7 +229,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			TabHost.AddTab (spec);
 		}
 
-		public void OpenInitialTab(bool isInitialTalvevikJalratixUrlSetup, string pnovn, string pnourl, bool isCreate = false)
+		public void OpenInitialTab(bool isInitialTalvevikJalratixUrlSetup, string openViewName, string openUrl, bool isCreate = false)
 		{
 			AppDelegate appDelegate = (AppDelegate)this.Application;
 
@@ -243,11 +243,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			int activeTab = 7;	
 			// A "Tableaus" notification, or a push URL given at creation, selects the
 			// configuration browser. The URL itself is opened at the end of this method.
-			if (pnovn == "Tableaus" || (isCreate && !string.IsNullOrEmpty(pnourl)))
+			if (openViewName == "Tableaus" || (isCreate && !string.IsNullOrEmpty(openUrl)))
 				TabHost.SetCurrentTabByTag(Tab.Browser.ToString());
-            else if (isInitialTalvevikJalratixUrlSetup || !string.IsNullOrEmpty(pnovn))
+            else if (isInitialTalvevikJalratixUrlSetup || !string.IsNullOrEmpty(openViewName))
 			{
-				((ViewTalvevikJalratixFunctions)LocalActivityManager.GetActivity(Tab.Functions.ToString())).Intent.PutExtra("PushNote_Open_View_Name", pnovn);
+				((ViewTalvevikJalratixFunctions)LocalActivityManager.GetActivity(Tab.Functions.ToString())).Intent.PutExtra("PushNote_Open_View_Name", openViewName);
 				
 				var tab = appDelegate.CurrentActivity;
 				// If the functions tab is already showing, it is told to process the new extras
@@ -299,9 +299,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			if (TabHost.CurrentTabTag == Tab.Browser.ToString () || TabHost.CurrentTabTag == Tab.Functions.ToString()) 
 				_horizontalScrollView.Post(delegate{ _horizontalScrollView.FullScroll(FocusSearchDirection.Right); });
 
-            if (!string.IsNullOrEmpty (pnourl))
+            if (!string.IsNullOrEmpty (openUrl))
             {
-                AppDelegate.OpenWebView(this, pnourl);
+                AppDelegate.OpenWebView(this, openUrl);
             }
 		}
 
