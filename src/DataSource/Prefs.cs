@@ -12,7 +12,7 @@ namespace talvevik.jalratix.mobile.android.DataSource
         public const string STANDARDUSERDEFAULTS_SECONDTABLEAUID = "SecondTableauId";
         public const string STANDARDUSERDEFAULTS_THIRDTABLEAUGROUPNAME = "ThirdTableauGroupName";
         public const string STANDARDUSERDEFAULTS_THIRDTABLEAUID = "ThirdTableauId";
-        public const string STANDARDUSERDEFAULTS_TOURTHTABLEAUGROUPNAME = "FourthTableauGroupName";
+        public const string STANDARDUSERDEFAULTS_FOURTHTABLEAUGROUPNAME = "FourthTableauGroupName";
         public const string STANDARDUSERDEFAULTS_FOURTHTABLEAUID = "FourthTableauId";
         public const string STANDARDUSERDEFAULTS_FIFTHTABLEAUGROUPNAME = "FifthTableauGroupName";
         public const string STANDARDUSERDEFAULTS_FIFTHTABLEAUID = "FifthTableauId";

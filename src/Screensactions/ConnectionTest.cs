@@ -13,14 +13,14 @@ namespace talvevik.jalratix.mobile.android.Screensactions {
   /// </summary>
   public class ConnectionTest : IDataLayerServiceDelegate {
     // Callback routine.
-    readonly IConnectionTestDummyCallback _callback;
+    readonly IConnectionTestCallback _callback;
 
     readonly Uri _uri;
     readonly Thread _thread;
     string _errorMessage;
     readonly ManualResetEvent _ev = new ManualResetEvent(false);
 
-    public ConnectionTest(IConnectionTestDummyCallback callback, Uri uri) {
+    public ConnectionTest(IConnectionTestCallback callback, Uri uri) {
       _callback = callback;
       _uri = uri;
       _thread = new Thread(ThreadMain);
@@ -62,7 +62,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions {
 
     #endregion
 
-    public interface IConnectionTestDummyCallback {
+    public interface IConnectionTestCallback {
       void ConnectionTestSucceeded();
 
       void ConnectionTestErrorOccured(string errorMessage);

@@ -102,7 +102,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			// A quarter of the portrait width is used in both orientations, so tab width does not
 			// change with rotation. About four tabs fit on screen and the rest scroll.
 			int quickWidth;
-            if (this.GetDisplayRotation() == Android.Content.Res.Orientation.Portrait)
+            if (this.GetDisplayOrientation() == Android.Content.Res.Orientation.Portrait)
                 quickWidth = displayMetrics.WidthPixels / 4;
 			else
                 quickWidth = displayMetrics.HeightPixels / 4;
@@ -249,12 +249,12 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			{
 				((ViewTalvevikJalratixFunctions)LocalActivityManager.GetActivity(Tab.Functions.ToString())).Intent.PutExtra("PushNote_Open_View_Name", openViewName);
 				
-				var tab = appDelegate.CurrentActivity;
+				var currentActivity = appDelegate.CurrentActivity;
 				// If the functions tab is already showing, it is told to process the new extras
 				// directly, because reselecting the current tab would not deliver them.
-				if (TabHost.CurrentTabTag == Tab.Functions.ToString() && tab != null && tab is ViewTalvevikJalratixFunctions)
+				if (TabHost.CurrentTabTag == Tab.Functions.ToString() && currentActivity != null && currentActivity is ViewTalvevikJalratixFunctions)
 				{
-					((ViewTalvevikJalratixFunctions)tab).ProcessPushNotificationExtras ();
+					((ViewTalvevikJalratixFunctions)currentActivity).ProcessPushNotificationExtras ();
 				}
 				else
 				{
@@ -309,7 +309,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		/// This maps the current rotation to a portrait or landscape result. On devices whose
 		/// natural orientation is landscape, a 90 or 270 rotation means portrait.
 		/// </summary>
-		private Android.Content.Res.Orientation GetDisplayRotation()
+		private Android.Content.Res.Orientation GetDisplayOrientation()
 		{
 			var rotation = this.WindowManager.DefaultDisplay.Rotation;
 			if (Helpers.DeviceDefaultOrientation(this) == Android.Content.Res.Orientation.Landscape) 

@@ -39,7 +39,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
         private bool _noReload;
 
-        private string _isInTableauLevel;
+        private string _openTableauGroup;
 
         private readonly List<TableauUri> _recentUris = new List<TableauUri>();
 
@@ -120,14 +120,14 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 }
 
                 // Stays inside the previously opened group if it still exists after the reload.
-                // Otherwise it falls back to the group list, which clears _isInTableauLevel.
-                if (_isInTableauLevel != null && LoadTableauLevel(_isInTableauLevel))
+                // Otherwise it falls back to the group list, which clears _openTableauGroup.
+                if (_openTableauGroup != null && LoadTableauLevel(_openTableauGroup))
                 {
-                    //_isInTableauLevel already setted by LoadTableauLevel
+                    //_openTableauGroup already setted by LoadTableauLevel
                 }
                 else
                 {
-                    LoadTableauGroupsLevel(); //_isInTableauLevel already setted by LoadTableauGroupsLevel
+                    LoadTableauGroupsLevel(); //_openTableauGroup already setted by LoadTableauGroupsLevel
                 }
             }
 
@@ -282,9 +282,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 if (scrollView != null)
                     scrollView.OverScrollMode = OverScrollMode.Never;
 
-                var scrollView1 = FindViewById<ScrollView>(Resource.Id.scrollViewTableaus);
-                if (scrollView1 != null)
-                    scrollView1.OverScrollMode = OverScrollMode.Never;
+                var scrollViewTableaus = FindViewById<ScrollView>(Resource.Id.scrollViewTableaus);
+                if (scrollViewTableaus != null)
+                    scrollViewTableaus.OverScrollMode = OverScrollMode.Never;
             }
 
             // Always sized for 12 slots, so that LoadViewRecentTableaus can index every slot up to
@@ -656,7 +656,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             }
             _listadapter.NotifyDataSetChanged();
             // A null value marks the group level. OnResume and the Back key rely on this.
-            _isInTableauLevel = null;
+            _openTableauGroup = null;
         }
 
         private bool LoadTableauLevel(string tableaugroup)
@@ -698,7 +698,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             _listadapter.NotifyDataSetChanged();
             // Remembered so that OnResume can restore this group, and so that Back returns to the
             // groups.
-            _isInTableauLevel = tableaugroup;
+            _openTableauGroup = tableaugroup;
             return true;
         }
 
@@ -713,7 +713,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
             // Back only steps out of a group, and only on key release. At group level it is
             // handled by the base class.
-            if (keyCode == Keycode.Back && _isInTableauLevel != null)
+            if (keyCode == Keycode.Back && _openTableauGroup != null)
             {
                 switch (e.Action)
                 {

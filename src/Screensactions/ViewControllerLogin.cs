@@ -388,7 +388,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 						if (!string.IsNullOrEmpty(QTGroupName3) && !string.IsNullOrEmpty(QTAlias3))
 							stringProperties.Add(new WebServiceAuthentification.StringProperty { name = "QuickTableauUri", Value = new TableauUri(QTGroupName3, QTAlias3).ToString() });
 
-						string QTGroupName4 = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString(Prefs.STANDARDUSERDEFAULTS_TOURTHTABLEAUGROUPNAME, string.Empty);
+						string QTGroupName4 = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString(Prefs.STANDARDUSERDEFAULTS_FOURTHTABLEAUGROUPNAME, string.Empty);
 						string QTAlias4 = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString(Prefs.STANDARDUSERDEFAULTS_FOURTHTABLEAUID, string.Empty);
 						if (!string.IsNullOrEmpty(QTGroupName4) && !string.IsNullOrEmpty(QTAlias4))
 							stringProperties.Add(new WebServiceAuthentification.StringProperty { name = "QuickTableauUri", Value = new TableauUri(QTGroupName4, QTAlias4).ToString() });
@@ -444,8 +444,8 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_THIRDTABLEAUGROUPNAME).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_THIRDTABLEAUID))
 									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_THIRDTABLEAUID).Commit();
-								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_TOURTHTABLEAUGROUPNAME))
-									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_TOURTHTABLEAUGROUPNAME).Commit();
+								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_FOURTHTABLEAUGROUPNAME))
+									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FOURTHTABLEAUGROUPNAME).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_FOURTHTABLEAUID))
 									PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().Remove(Prefs.STANDARDUSERDEFAULTS_FOURTHTABLEAUID).Commit();
 								if (PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Contains(Prefs.STANDARDUSERDEFAULTS_FIFTHTABLEAUGROUPNAME))

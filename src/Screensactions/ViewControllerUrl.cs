@@ -24,7 +24,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
   /// OnPause is the last chance to store the typed address.
   /// </summary>
   [Activity(Theme = "@style/CustomTheme", NoHistory = true, ConfigurationChanges = ConfigChanges.Orientation, ScreenOrientation = ScreenOrientation.User)]
-  public class ViewControllerUrl : TalvevikActivity, ConnectionTest.IConnectionTestDummyCallback
+  public class ViewControllerUrl : TalvevikActivity, ConnectionTest.IConnectionTestCallback
   {
     #region Attributes
 
