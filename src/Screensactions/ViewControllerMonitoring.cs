@@ -69,10 +69,10 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			// Header and footer rows take their own taps (GetView), so only rule rows reach here;
 			// this passes the row's rule id as the id extra.
 			ViewControllerMonitoring_TableItem item = _tableItems[e.Position];
-			Intent inte = new Intent (this, typeof(ViewControllerMonitoringDetails));
-			inte.PutExtra ("monitoringid", item.MonitoringEvent.id);
-			inte.PutExtra ("monitoringedit", true);
-			StartActivityForResult (inte, 0);
+			Intent intent = new Intent (this, typeof(ViewControllerMonitoringDetails));
+			intent.PutExtra ("monitoringid", item.MonitoringEvent.id);
+			intent.PutExtra ("monitoringedit", true);
+			StartActivityForResult (intent, 0);
 		}
 
 		void Click_toggle(object sender, EventArgs e) {

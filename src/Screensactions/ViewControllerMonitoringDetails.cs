@@ -492,9 +492,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
         private void OnMonitoringEditTagLongClick(object sender, EventArgs e)
         {
-            TextView dd = sender as TextView;
+            TextView tagView = sender as TextView;
             EditText monitoringeventedittext = new EditText(this);
-            monitoringeventedittext.SetText(dd.Text, TextView.BufferType.Editable);
+            monitoringeventedittext.SetText(tagView.Text, TextView.BufferType.Editable);
 
             AlertDialog alertDialog = new AlertDialog.Builder(this).Create();
             alertDialog.SetTitle(GetString(Resource.String.view_controller_monitoring_id));
@@ -558,25 +558,25 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
             // The dialog labels act as commands: ListEditItemClicked compares the chosen label
             // text with these strings. Two entries with the same text would be ambiguous.
-            List<string> _alerts = new List<string> { };
+            List<string> dialogItems = new List<string> { };
 
             // "Edit name" is only offered once a name exists, and "load" only when the server
             // returned at least one action.
             if (!String.IsNullOrEmpty(StoreAction.Instance.StoreName))
             {
-                _alerts.Add(GetString(Resource.String.view_controller_monitoring_edit_name));
+                dialogItems.Add(GetString(Resource.String.view_controller_monitoring_edit_name));
             }
 
-            _alerts.Add(GetString(Resource.String.view_controller_monitoring_new_action));
+            dialogItems.Add(GetString(Resource.String.view_controller_monitoring_new_action));
 
             if (aMonitoringAction != null && aMonitoringAction.Length > 0)
             {
-                _alerts.Add(GetString(Resource.String.view_controller_monitoring_load_actions));
+                dialogItems.Add(GetString(Resource.String.view_controller_monitoring_load_actions));
             }
 
-            _alerts.Add(GetString(Resource.String.view_controller_monitoring_cancel));
+            dialogItems.Add(GetString(Resource.String.view_controller_monitoring_cancel));
 
-            _alertdialogitems = _alerts.ToArray();
+            _alertdialogitems = dialogItems.ToArray();
 
             AlertDialog.Builder builder = new AlertDialog.Builder(this);
             builder.SetTitle(GetString(Resource.String.view_controller_monitoring_choose));
@@ -595,7 +595,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             {
                 // The current event is kept and put back after the reset, so the new action stays
                 // attached to the same event.
-                MonitoringEvent mecloned = StoreAction.Instance.StoreMonitoringEvent;
+                MonitoringEvent keptEvent = StoreAction.Instance.StoreMonitoringEvent;
 
                 // This reset block also appears in LoadOrNew; the copies have to be kept the same.
                 // StoreEditAction is cleared first so that NewAction sets up default values again.
@@ -604,7 +604,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 StoreAction.Instance.StoreEditAction = false;
                 StoreAction.Instance.StoreHasAction = false;
                 StoreAction.Instance.StoreAMonitoringAction = null;
-                StoreAction.Instance.StoreMonitoringEvent = mecloned;
+                StoreAction.Instance.StoreMonitoringEvent = keptEvent;
 
                 NewAction();
 
@@ -754,14 +754,14 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 });
                 alertDialog.SetButton2(GetString(Resource.String.view_controller_monitoring_no), (s, ev) =>
                 {
-                    MonitoringEvent mecloned = StoreAction.Instance.StoreMonitoringEvent;
+                    MonitoringEvent keptEvent = StoreAction.Instance.StoreMonitoringEvent;
 
                     StoreAction.Instance.StoreClear = true;
                     StoreAction.Instance.StoreNewAction = true;
                     StoreAction.Instance.StoreEditAction = false;
                     StoreAction.Instance.StoreHasAction = false;
                     StoreAction.Instance.StoreAMonitoringAction = null;
-                    StoreAction.Instance.StoreMonitoringEvent = mecloned;
+                    StoreAction.Instance.StoreMonitoringEvent = keptEvent;
 
                     NewAction();
 
@@ -771,14 +771,14 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             }
             else
             {
-                MonitoringEvent mecloned = StoreAction.Instance.StoreMonitoringEvent;
+                MonitoringEvent keptEvent = StoreAction.Instance.StoreMonitoringEvent;
 
                 StoreAction.Instance.StoreClear = true;
                 StoreAction.Instance.StoreNewAction = true;
                 StoreAction.Instance.StoreEditAction = false;
                 StoreAction.Instance.StoreHasAction = false;
                 StoreAction.Instance.StoreAMonitoringAction = null;
-                StoreAction.Instance.StoreMonitoringEvent = mecloned;
+                StoreAction.Instance.StoreMonitoringEvent = keptEvent;
 
                 NewAction();
 

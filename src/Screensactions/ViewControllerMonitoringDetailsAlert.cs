@@ -48,7 +48,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 						imageback.PlaySoundEffect (SoundEffects.Click);
 						break;
 					case MotionEventActions.Up:
-						// SaveEditText always returns true in the code shown, so Up always closes
+						// SaveEditText always returns true, so Up always closes
 						// the screen after saving.
 						if (SaveEditText ())
 							Finish ();

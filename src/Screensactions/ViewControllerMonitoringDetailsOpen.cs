@@ -313,7 +313,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         private void MonitoringDetailsOpen_OnListItemClick(object sender, AdapterView.ItemClickEventArgs e) 
 		{
 		    // The header row takes its own taps (GetView), so only view rows reach here.
-		    var items = _tableItems[e.Position];
+		    var item = _tableItems[e.Position];
             StoreAction.Instance.StorePriority = GetString(Resource.String.MonitoringActionNone);
 
             StoreAction.Instance.StoreMonitoringActionOpenView = true;
@@ -322,7 +322,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
             // The stored name must match the constants RefreshData compares against, such as
             // "Administration" or "Tableaus", or no row will show a checkmark on return.
-            StoreAction.Instance.StoreViewName = AppDelegate.GetOpenViewName2Const(items.Firsttext);
+            StoreAction.Instance.StoreViewName = AppDelegate.GetOpenViewName2Const(item.Firsttext);
             StoreAction.Instance.StoreEditAction = true;
 
             Finish ();

@@ -155,9 +155,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		/// </summary>
 		private void MonitoringDetailsPriority_OnListItemClick(object sender, AdapterView.ItemClickEventArgs e) 
 		{
-		    var items = _tableItems[e.Position];
+		    var item = _tableItems[e.Position];
 
-		    if (items.Firsttext.Equals (GetString (Resource.String.AppMonitoringActionNone)))
+		    if (item.Firsttext.Equals (GetString (Resource.String.AppMonitoringActionNone)))
 		    {
                 // Choosing "none" clears every stored target (view name, URL, tableau group and
                 // id) and marks the action as edited.
@@ -173,7 +173,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 StoreAction.Instance.StoreTableauId = string.Empty;
                 StoreAction.Instance.StoreEditAction = true;
 		    }
-		    else if (items.Firsttext.Equals (GetString (Resource.String.AppMonitoringActionOpenView))) {
+		    else if (item.Firsttext.Equals (GetString (Resource.String.AppMonitoringActionOpenView))) {
                         
                 // Open-view and open-URL both use the same detail screen, differing only in the
                 // extra that selects the mode.
@@ -183,14 +183,14 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 // state arrives through StoreAction and OnResume.
                 StartActivityForResult(intent, 0);
 		    }
-		    else if (items.Firsttext.Equals (GetString (Resource.String.AppMonitoringActionOpenViewTableau))) {
+		    else if (item.Firsttext.Equals (GetString (Resource.String.AppMonitoringActionOpenViewTableau))) {
                     
                 // The tableau choice is made in the browser screen in its configuration mode.
                 Intent intent = new Intent(this, typeof(ViewBrowser));		    
                 intent.PutExtra("actionOpenTableauConfig", true);
                 StartActivityForResult(intent, 0);
 		    }
-		    else if (items.Firsttext.Equals (GetString (Resource.String.AppMonitoringActionOpenViewUrl))) {
+		    else if (item.Firsttext.Equals (GetString (Resource.String.AppMonitoringActionOpenViewUrl))) {
 
                 Intent intent = new Intent(this, typeof(ViewControllerMonitoringDetailsOpen));
                 intent.PutExtra("openUrl", true);

@@ -59,11 +59,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             Window.SetFeatureInt(WindowFeatures.CustomTitle, Resource.Layout.title);
 
             ImageView imageback = FindViewById<ImageView>(Resource.Id.button_back);
-            RelativeLayout layboutback = FindViewById<RelativeLayout>(Resource.Id.button_back_layout);
+            RelativeLayout layoutBack = FindViewById<RelativeLayout>(Resource.Id.button_back_layout);
 
             // Tint on Down, then on Up clear it and close the screen. Cancel only clears the tint,
             // so a drag off the button does not close the screen.
-            layboutback.Touch += (object sender, View.TouchEventArgs args) =>
+            layoutBack.Touch += (object sender, View.TouchEventArgs args) =>
                 {
                     switch (args.Event.Action)
                     {
@@ -102,10 +102,10 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             _pushNotification_ToggleButton = FindViewById<ToggleButton>(Resource.Id.ActionSettingsPushNotificationToggleButton);
             _pushNotification_ToggleButton.Enabled = IsPushClientReady;
             // A ToggleButton has already flipped Checked when Click fires, so
-            // PushNotificationDeRegister sees the state the user asked for, not the previous one.
+            // PushNotificationChangeRegistration sees the state the user asked for, not the previous one.
             _pushNotification_ToggleButton.Click += (s, ev) =>
             {
-                PushNotificationDeRegister();
+                PushNotificationChangeRegistration();
             };
 
             _listView = FindViewById<ListView>(Resource.Id.monitoringpushnotelist);
@@ -352,7 +352,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             _text_Firstrow.Selected = true;
             return;
         }
-        private void PushNotificationDeRegister()
+        private void PushNotificationChangeRegistration()
         {
             DeviceIdentifier deviceIdentifier = (!String.IsNullOrEmpty(GlobalSettings.PushDeviceIdentifier)) ? Helpers.StringToAndroidDeviceIdentifier(GlobalSettings.PushDeviceIdentifier) : null;
             if (deviceIdentifier == null)
