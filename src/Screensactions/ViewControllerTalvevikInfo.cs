@@ -29,7 +29,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		private ImageView _pushNotesSetup;
 		private ImageView _monitoringSetup;
 		private CustomBadgeView _badge;
-		private EventHandler<Android.Views.View.TouchEventArgs> _relativeLayout_imageview_TouchHadler;
+		private EventHandler<Android.Views.View.TouchEventArgs> _relativeLayout_imageview_TouchHandler;
 		private EventHandler<Android.Views.View.TouchEventArgs> _pushNotesSetup_TouchHandler;
 		private EventHandler<Android.Views.View.TouchEventArgs> _pushNotes_TouchHandler;
 		private EventHandler<Android.Views.View.TouchEventArgs> _monitoringSetup_TouchHandler;
@@ -89,7 +89,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		    var containerRelativeLayout = FindViewById<RelativeLayout>(Resource.Id.custom_title_container_relative_layout);
 
             containerRelativeLayout.Touch += 
-		        _relativeLayout_imageview_TouchHadler;
+		        _relativeLayout_imageview_TouchHandler;
 		    _pushNotesSetup.Touch += _pushNotesSetup_TouchHandler;
 		    _pushNotes.Touch += _pushNotes_TouchHandler;
 		    _monitoringSetup.Touch += _monitoringSetup_TouchHandler;
@@ -99,7 +99,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		{
 		    var containerRelativeLayout = FindViewById<RelativeLayout>(Resource.Id.custom_title_container_relative_layout);
 
-            containerRelativeLayout.Touch -= _relativeLayout_imageview_TouchHadler;
+            containerRelativeLayout.Touch -= _relativeLayout_imageview_TouchHandler;
             _pushNotesSetup.Touch -= _pushNotesSetup_TouchHandler;
 		    _pushNotes.Touch -= _pushNotes_TouchHandler;
             _monitoringSetup.Touch -= _monitoringSetup_TouchHandler;
@@ -162,7 +162,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			var imageback = FindViewById<ImageView> (Resource.Id.backarrow);
 		    // Down tints the arrow and clicks, Up closes the screen, and Move or Cancel only
 		    // clears the tint. Any movement therefore drops the tint, but Up still closes.
-		    _relativeLayout_imageview_TouchHadler = (sender, args) =>
+		    _relativeLayout_imageview_TouchHandler = (sender, args) =>
 		    {
 		        switch (args.Event.Action)
 		        {

@@ -160,7 +160,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		private Thread _pollThread;
 
 		string _errortext;
-		Status _s;
+		Status _status;
 		DateTime _lastUpdate;
 
 		
@@ -231,16 +231,16 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		{
 			// A null result keeps the previous status and time, so the list shows stale data
 			// instead of going blank.
-			var s = DataServiceLayer.GetStatus(noCache);
-			if(s != null)
+			var status = DataServiceLayer.GetStatus(noCache);
+			if(status != null)
 			{
 				// Sorts the server array in place before publishing it, so the UI thread never
 				// sees it unsorted.
 				Array.Sort(
-					s.TalvevikBusConnectionStates, 
+					status.TalvevikBusConnectionStates, 
 					new DeviceUtils.Comparer.TalvevikBusConnectionStatesComparer()
 				);
-				_s = s;
+				_status = status;
 				_lastUpdate = DateTime.Now;
 			}
 		}
@@ -253,9 +253,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 					Headertext = GetString(Resource.String.lcnstatus_header),
 				}
 			);
-			if ( _s != null )
+			if ( _status != null )
 			{
-				foreach (var bus in _s.TalvevikBusConnectionStates) {
+				foreach (var bus in _status.TalvevikBusConnectionStates) {
 					_tableItems.Add(
 						new ViewControllerTalvevikStatus_TableItem {
 							ImageResource = GetDrawable ((bus.isConnected) ? Resource.Drawable.talvevik_active : Resource.Drawable.talvevik_not_active),
@@ -268,7 +268,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			}
 			_tableItems.Add (
 				new ViewControllerTalvevikStatus_TableItem {
-					Footertext = string.Format("{0}: {1}",GetString(Resource.String.lcnstatus_last_refresh),(_s != null) ? _lastUpdate.ToLongTimeString() : "-"),
+					Footertext = string.Format("{0}: {1}",GetString(Resource.String.lcnstatus_last_refresh),(_status != null) ? _lastUpdate.ToLongTimeString() : "-"),
 				}
 			);
 			_listadapter.NotifyDataSetChanged ();

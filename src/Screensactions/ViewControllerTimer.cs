@@ -263,34 +263,34 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		/// </summary>
 		private void Click_toggle(object sender, System.EventArgs e)
 		{
-			var toogle = sender as ToggleButton;
+			var toggle = sender as ToggleButton;
 			ShowProgress(GetString(Resource.String.Common_WaitMessage), false);
 			new Thread(() => {
 				Thread.Sleep(100);
 				this.AppDelegate.RunOnUiThreadAsync(() => {
 					foreach(var te in _tes)
 					{
-						if(toogle.Tag.Equals(te.id))
+						if(toggle.Tag.Equals(te.id))
 						{
 							// The server gets a clone, so the cached timer keeps its old state
 							// until the call succeeds. On failure the switch is set back from that
 							// old state.
-							var te3 = Helpers.UniversalClone(te);
-							te3.enabled = toogle.Checked;
+							var timerEventToPost = Helpers.UniversalClone(te);
+							timerEventToPost.enabled = toggle.Checked;
 							new Thread(() => {
 								// The server call runs off the UI thread. Result handling and
 								// dialogs go back through RunOnUiThreadAsync.
-								bool sucess = DataServiceLayer.AddOrReplaceTimer(te3, -1);
+								bool success = DataServiceLayer.AddOrReplaceTimer(timerEventToPost, -1);
 								this.AppDelegate.RunOnUiThreadAsync(() => {
 									CancelProgress();
-									if(sucess)
+									if(success)
 									{
-										te.enabled = te3.enabled;
+										te.enabled = timerEventToPost.enabled;
 										RefreshData();
 									}
 									else
 									{
-										toogle.Checked = te.enabled;
+										toggle.Checked = te.enabled;
 										var a = new AlertDialog.Builder(this).Create();
                         				a.SetTitle(GetString(Resource.String.Common_Error_Title));
                         				a.SetMessage(GetString(Resource.String.Common_Error) + "\r" + GetString(Resource.String.Common_Error_Webserver));
@@ -322,19 +322,19 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 				this._tableItems.Add(new ViewControllerTimer_TableItem(){Headertext = GetString(Resource.String.Timer_Header)});
 				foreach(var te in _tes)
 				{
-					string counter = string.Empty;
+					string timesText = string.Empty;
 					// A timer with no times still gets a row, with a placeholder text.
 					if(te.Times.Length == 0)
 					{
-						counter = GetString(Resource.String.Timer_No_Times_Text);
+						timesText = GetString(Resource.String.Timer_No_Times_Text);
 					}
 					else
 					{
 						foreach(var t in te.Times)
 						{
-							if(counter != string.Empty)
+							if(timesText != string.Empty)
 							{
-								counter += ",";
+								timesText += ",";
 							}
 							// A "hh:mm:ss" value drops its seconds, so "08:30:00" becomes "08:30".
 							// Any other format is shown as it is. Times are joined with commas, as
@@ -342,18 +342,18 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 							string[] ts = t.time.Split(new char[]{':'}, StringSplitOptions.RemoveEmptyEntries);
 							if(ts.Length == 3)
 							{
-								counter += string.Format("{0}:{1}", ts[0], ts[1]);
+								timesText += string.Format("{0}:{1}", ts[0], ts[1]);
 							}
 							else
 							{
-								counter += t.time;
+								timesText += t.time;
 							}
 						}
 					}
 					this._tableItems.Add(new ViewControllerTimer_TableItem()
 					{
 						Firsttext = te.Description,
-						Secondtext = counter,
+						Secondtext = timesText,
 						Firsttag = te.id,
 						ToggleButtonTag = te.id,
 						ToggleButtonclick = Click_toggle,

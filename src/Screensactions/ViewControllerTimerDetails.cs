@@ -40,9 +40,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         private TimerEvent _te;
 
         /// <summary>
-        /// The _tim
+        /// The _times
         /// </summary>
-        private Time[] _tim;
+        private Time[] _times;
 
         /// <summary>
         /// The _list view
@@ -219,11 +219,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                         // without a timer.
                         if (this._te == null)
                         {
-                            AlertDialog alert2 = new AlertDialog.Builder(this).Create();
-                            alert2.SetTitle(this.GetString(Resource.String.Note));
-                        alert2.SetMessage(this.GetString(Resource.String.NoTimerExistForID));
-                        alert2.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
-                        alert2.Show();
+                            AlertDialog alert = new AlertDialog.Builder(this).Create();
+                            alert.SetTitle(this.GetString(Resource.String.Note));
+                        alert.SetMessage(this.GetString(Resource.String.NoTimerExistForID));
+                        alert.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
+                        alert.Show();
                     }
                 }
 
@@ -335,14 +335,14 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         /// <summary>
         /// Updates the name of the timer.
         /// </summary>
-        /// <param name="edittext">The edittext.</param>
-        private void UpdateTimerName(string edittext)
+        /// <param name="newName">The new name.</param>
+        private void UpdateTimerName(string newName)
         {            
             // The progress is shown before the worker starts and is cancelled on both the success
             // and failure paths.
             this.AppDelegate.RunOnUiThreadAsync(() => this.ShowProgress(this.GetString(Resource.String.Wait), false));
             
-            this._time_name.Text = edittext;
+            this._time_name.Text = newName;
             // A clone is posted so that _te keeps the old name until the backend accepts the
             // change; on failure the label is set back from it.
             TimerEvent timerEventToPost = Helpers.UniversalClone<TimerEvent>(this._te);
@@ -368,11 +368,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 {
                     this.AppDelegate.RunOnUiThreadAsync(() =>
                     {
-                        AlertDialog alert2 = new AlertDialog.Builder(this).Create();
-                        alert2.SetTitle(this.GetString(Resource.String.Failed));
-                        alert2.SetMessage(this.GetString(Resource.String.TimerUpdateFailed));
-                        alert2.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
-                        alert2.Show();
+                        AlertDialog alert = new AlertDialog.Builder(this).Create();
+                        alert.SetTitle(this.GetString(Resource.String.Failed));
+                        alert.SetMessage(this.GetString(Resource.String.TimerUpdateFailed));
+                        alert.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
+                        alert.Show();
                         this.CancelProgress();
                         // Failed revert back data shown
                         this._time_name.Text = this._te.Description;
@@ -389,11 +389,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         {            
             // Builds an hour:minute string with the minute padded to two digits, so hour 7 and
             // minute 5 become "7:05". Parsing it gives today's date at that time.
-            DateTime timerextet = DateTime.Parse(string.Format("{0}:{1}", this._hour, this._minute.ToString().PadLeft(2, '0'))); 
+            DateTime pickedTime = DateTime.Parse(string.Format("{0}:{1}", this._hour, this._minute.ToString().PadLeft(2, '0'))); 
             var item = this._tableItems[this._positionsupdate];
             // The row text is rewritten before the post. If the post fails, RefreshData shows the
             // old time again from _te.
-            item.Firsttext = string.Format("{0} {1}", timerextet.ToShortTimeString(), this.GetString(Resource.String.Timerstringlocation)); // Send to device in correct format
+            item.Firsttext = string.Format("{0} {1}", pickedTime.ToShortTimeString(), this.GetString(Resource.String.Timerstringlocation)); // Send to device in correct format
             
             // A clone is posted so that _te keeps the old times until the backend accepts the
             // change.
@@ -407,7 +407,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             timerEventToPost.Times[this._positionsupdate - 1].Description = item.Secoundtext;
             // The stored time uses a 24-hour form whatever the display setting, so 7:05 PM is
             // stored as "19:05:00".
-            timerEventToPost.Times[this._positionsupdate - 1].time = XmlConvert.ToString(timerextet, "HH:mm:ss");
+            timerEventToPost.Times[this._positionsupdate - 1].time = XmlConvert.ToString(pickedTime, "HH:mm:ss");
             
             // As for the rename and the switch, the post runs on a worker thread while the
             // progress is shown, and the result is handled back on the UI thread.
@@ -431,11 +431,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                         // Failed revert back data shown
                         this.RefreshData();
 
-                        AlertDialog alert2 = new AlertDialog.Builder(this).Create();
-                        alert2.SetTitle(this.GetString(Resource.String.Failed));
-                        alert2.SetMessage(this.GetString(Resource.String.TimerUpdateFailed));
-                        alert2.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
-                        alert2.Show();
+                        AlertDialog alert = new AlertDialog.Builder(this).Create();
+                        alert.SetTitle(this.GetString(Resource.String.Failed));
+                        alert.SetMessage(this.GetString(Resource.String.TimerUpdateFailed));
+                        alert.SetButton(this.GetString(Resource.String.OK), (s, ev) =>{ });
+                        alert.Show();
                     }
                 });
             })).Start();
@@ -522,11 +522,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                                     // because the tap has already flipped it.
                                     toggleButton.Checked = this._te.enabled; // Default backup
 
-                                    AlertDialog alert2 = new AlertDialog.Builder(this).Create();
-                                    alert2.SetTitle(this.GetString(Resource.String.FailedUpdateTimer));
-                                    alert2.SetMessage(this.GetString(Resource.String.TimerCouldNotBeUpdated) + "\r" + this.GetString(Resource.String.TryLater));
-                                    alert2.SetButton(this.GetString(Resource.String.OK), (s, ev) => { });
-                                    alert2.Show();
+                                    AlertDialog alert = new AlertDialog.Builder(this).Create();
+                                    alert.SetTitle(this.GetString(Resource.String.FailedUpdateTimer));
+                                    alert.SetMessage(this.GetString(Resource.String.TimerCouldNotBeUpdated) + "\r" + this.GetString(Resource.String.TryLater));
+                                    alert.SetButton(this.GetString(Resource.String.OK), (s, ev) => { });
+                                    alert.Show();
                                     this.CancelProgress();
                                 });
                         }
@@ -542,11 +542,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             // notified.
             if (this._te != null)
             {
-                // _tim is the same array as _te.Times, not a copy. The sort below therefore
+                // _times is the same array as _te.Times, not a copy. The sort below therefore
                 // reorders the timer's own Times, which is the order UpdateDisplay relies on when
                 // it maps a row back to an index.
-                this._tim = this._te.Times;
-                Array.Sort(this._tim, new TimerEventTimeComparer());
+                this._times = this._te.Times;
+                Array.Sort(this._times, new TimerEventTimeComparer());
 
                 this._tableItems.Clear();
 
@@ -554,14 +554,14 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 // For example, 3 times give 5 rows. Click handling and UpdateDisplay depend on
                 // this layout.
                 this._tableItems.Add(new ViewControllerTimerDetails_TableItem() { Headertext = this.GetString(Resource.String.TimerDetailHeader) });
-                foreach (var resulttime in this._tim)
+                foreach (var resulttime in this._times)
                 {                    
                     this._tableItems.Add(new ViewControllerTimerDetails_TableItem() { Firsttext = string.Format("{0} {1}", DateTime.Parse(resulttime.time).ToShortTimeString(), this.GetString(Resource.String.Timerstringlocation)), Secoundtext = resulttime.Description });
                 }
 
                 // The footer text is a format string that receives the number of times, for
                 // example "3".
-                this._tableItems.Add(new ViewControllerTimerDetails_TableItem() { Footertext = string.Format(this.GetString(Resource.String.TimerDetailFoot), this._tim.Length.ToString()) });        
+                this._tableItems.Add(new ViewControllerTimerDetails_TableItem() { Footertext = string.Format(this.GetString(Resource.String.TimerDetailFoot), this._times.Length.ToString()) });        
             }
 
             // Adapter notifications are posted to the UI thread.

@@ -138,17 +138,17 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		/// </summary>
 		void LoadView()
 		{			
-			var orientation = WindowManager.DefaultDisplay.Rotation;				
+			var rotation = WindowManager.DefaultDisplay.Rotation;				
 
 			//Layoutpick...
 			if (Helpers.DeviceDefaultOrientation (this) == Android.Content.Res.Orientation.Portrait) {				
-				if (orientation == SurfaceOrientation.Rotation90 || orientation == SurfaceOrientation.Rotation270) {
+				if (rotation == SurfaceOrientation.Rotation90 || rotation == SurfaceOrientation.Rotation270) {
 					SetContentView (Resource.Layout.ViewTalvevikJalratixFunctions_Landscape_2rowsmenue);
 				} else {
 					SetContentView (Resource.Layout.ViewTalvevikJalratixFunctions_Portrait_1rowsmenue);
 				}	
 			} else {
-				if (orientation == SurfaceOrientation.Rotation0 || orientation == SurfaceOrientation.Rotation180) {
+				if (rotation == SurfaceOrientation.Rotation0 || rotation == SurfaceOrientation.Rotation180) {
 					SetContentView (Resource.Layout.ViewTalvevikJalratixFunctions_Landscape_2rowsmenue);
 				} else {
 					SetContentView (Resource.Layout.ViewTalvevikJalratixFunctions_Portrait_1rowsmenue);
@@ -262,7 +262,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
 			// Stored last, so that an exception above leaves the old rotation in place and forces
 			// a rebuild on the next resume.
-			_currentRotation = orientation;
+			_currentRotation = rotation;
 		}
 
 		#region Stuff
@@ -307,23 +307,23 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 				// Sind überhaupt tableaus konfiguriert? 
 				if (this.DataServiceLayer.HasCurrentUserCustomDataChange ()) {					
 					if (typeFound) {
-						var dialog3 = new AlertDialog.Builder (this).Create ();
-						dialog3.SetTitle (this.Resources.GetString (Resource.String.tableau_quick_menue_message_title));
-						dialog3.SetMessage (this.Resources.GetString (Resource.String.tableau_quick_menue_message));
-						dialog3.SetButton (this.Resources.GetString (Resource.String.alert_confirm), (s, ev) => {   });
-						dialog3.SetButton2 (this.Resources.GetString (Resource.String.alert_edit), (s, ev) => {
+						var dialog = new AlertDialog.Builder (this).Create ();
+						dialog.SetTitle (this.Resources.GetString (Resource.String.tableau_quick_menue_message_title));
+						dialog.SetMessage (this.Resources.GetString (Resource.String.tableau_quick_menue_message));
+						dialog.SetButton (this.Resources.GetString (Resource.String.alert_confirm), (s, ev) => {   });
+						dialog.SetButton2 (this.Resources.GetString (Resource.String.alert_edit), (s, ev) => {
 							_updateQuickTabs = true;
 							var myIntent = new Intent (this, typeof (ViewBrowser));
 							myIntent.PutExtra ("quickConfigOnly", true);
 							StartActivityForResult (myIntent, 0);
 						});
-						dialog3.Show ();
+						dialog.Show ();
 					} else {						
-						var dialog4 = new AlertDialog.Builder (this).Create ();
-						dialog4.SetTitle (this.Resources.GetString (Resource.String.tableau_quick_menue_message_title));
-						dialog4.SetMessage (this.Resources.GetString (Resource.String.tableau_quick_menue_message_no_quick_f));
-						dialog4.SetButton (this.Resources.GetString (Resource.String.alert_ok), (s, ev) => {   });
-						dialog4.Show ();
+						var dialog = new AlertDialog.Builder (this).Create ();
+						dialog.SetTitle (this.Resources.GetString (Resource.String.tableau_quick_menue_message_title));
+						dialog.SetMessage (this.Resources.GetString (Resource.String.tableau_quick_menue_message_no_quick_f));
+						dialog.SetButton (this.Resources.GetString (Resource.String.alert_ok), (s, ev) => {   });
+						dialog.Show ();
 					}
 				}
 			}
