@@ -23,7 +23,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
         
         /// <summary>
         /// One list row. Headertext or Footertext marks a section row. Otherwise Firsttext is the
-        /// action label and Secoundtext shows the stored target of the selected action.
+        /// action label and Secondtext shows the stored target of the selected action.
         /// </summary>
         private class ViewControllerMonitoringDetailsPriority_TableItem
         {
@@ -31,7 +31,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             public string Footertext { get; set; }
             public int ImageResourceId { get; set; }
             public string Firsttext { get; set; }
-            public string Secoundtext { get; set; }
+            public string Secondtext { get; set; }
             public bool IsSelected { get; set; }
         }	
 		
@@ -88,7 +88,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 		            view = _context.LayoutInflater.Inflate(Resource.Layout.CellDualstate, null);
 		            view.FindViewById<ImageView>(Resource.Id.CellDualstateImage).SetImageResource (item.ImageResourceId);
 		            view.FindViewById<TextView>(Resource.Id.CellDualstateLine1Text).Text = item.Firsttext;
-		            view.FindViewById<TextView>(Resource.Id.CellDualstateLine2Text).Text = item.Secoundtext;
+		            view.FindViewById<TextView>(Resource.Id.CellDualstateLine2Text).Text = item.Secondtext;
 		        }
 		        return view;
 		    }
@@ -210,9 +210,9 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
             this._tableItems.Add(new ViewControllerMonitoringDetailsPriority_TableItem() { Headertext = GetString(Resource.String.MonitoringActionSection) });
             this._tableItems.Add(new ViewControllerMonitoringDetailsPriority_TableItem() { Firsttext = GetString(Resource.String.AppMonitoringActionNone), ImageResourceId = (StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) ? Resource.Drawable.icon_checked : Android.Resource.Color.Transparent), IsSelected = StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) });
-            this._tableItems.Add(new ViewControllerMonitoringDetailsPriority_TableItem() { Firsttext = GetString(Resource.String.AppMonitoringActionOpenViewTableau), Secoundtext = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenTableau) ? StoreAction.Instance.StoreTableauId : string.Empty), ImageResourceId = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenTableau) ? Resource.Drawable.icon_checked : Android.Resource.Color.Transparent), IsSelected = (!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenTableau) });
-            this._tableItems.Add(new ViewControllerMonitoringDetailsPriority_TableItem() { Firsttext = GetString(Resource.String.AppMonitoringActionOpenViewUrl), Secoundtext = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenUrl) ? StoreAction.Instance.StoreUrl : string.Empty), ImageResourceId = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenUrl) ? Resource.Drawable.icon_checked : Android.Resource.Color.Transparent), IsSelected = (!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenUrl) });
-            this._tableItems.Add(new ViewControllerMonitoringDetailsPriority_TableItem() { Firsttext = GetString(Resource.String.AppMonitoringActionOpenView), Secoundtext = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenView) ? StoreAction.Instance.StoreViewName : string.Empty), ImageResourceId = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenView) ? Resource.Drawable.icon_checked : Android.Resource.Color.Transparent), IsSelected = (!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenView) });
+            this._tableItems.Add(new ViewControllerMonitoringDetailsPriority_TableItem() { Firsttext = GetString(Resource.String.AppMonitoringActionOpenViewTableau), Secondtext = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenTableau) ? StoreAction.Instance.StoreTableauId : string.Empty), ImageResourceId = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenTableau) ? Resource.Drawable.icon_checked : Android.Resource.Color.Transparent), IsSelected = (!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenTableau) });
+            this._tableItems.Add(new ViewControllerMonitoringDetailsPriority_TableItem() { Firsttext = GetString(Resource.String.AppMonitoringActionOpenViewUrl), Secondtext = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenUrl) ? StoreAction.Instance.StoreUrl : string.Empty), ImageResourceId = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenUrl) ? Resource.Drawable.icon_checked : Android.Resource.Color.Transparent), IsSelected = (!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenUrl) });
+            this._tableItems.Add(new ViewControllerMonitoringDetailsPriority_TableItem() { Firsttext = GetString(Resource.String.AppMonitoringActionOpenView), Secondtext = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenView) ? StoreAction.Instance.StoreViewName : string.Empty), ImageResourceId = ((!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenView) ? Resource.Drawable.icon_checked : Android.Resource.Color.Transparent), IsSelected = (!StoreAction.Instance.StorePriority.Equals(GetString(Resource.String.AppMonitoringActionNone)) && StoreAction.Instance.StoreMonitoringActionOpenView) });
 
             _listadapter.NotifyDataSetChanged();
         }

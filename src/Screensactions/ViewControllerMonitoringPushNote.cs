@@ -327,7 +327,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                     _tableItems.Add(new ViewControllerMonitoringPushNote_TableItem()
                     {
                         Firsttext = pushnote.Description,
-                        Secoundtext = pushnote.Description,
+                        Secondtext = pushnote.Description,
                         ImageResourceId = (isRegistered) ? Resource.Drawable.icon_monitoring_switchon : global::Android.Resource.Color.Transparent,
                         MonitoringEvent = pushnote,
                         AMonitoringAction = actionItem
@@ -557,7 +557,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             public int ImageResourceId { get; set; }
 
             public String Firsttext { get; set; }
-            public String Secoundtext { get; set; }
+            public String Secondtext { get; set; }
 
             public MonitoringEvent MonitoringEvent { get; set; }
             public AMonitoringAction AMonitoringAction { get; set; }
@@ -684,7 +684,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                         //Set the instance values of the content
                         viewholder.ImageView_Row.SetImageResource(item.ImageResourceId);
                         viewholder.FirstRowText.Text = item.Firsttext;
-                        viewholder.SecondRowText.Text = item.Secoundtext;
+                        viewholder.SecondRowText.Text = item.Secondtext;
                         break;
                 }
                 return convertView;

@@ -404,7 +404,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
             // Times is indexed by row minus one because row 0 is the header. This only lines up
             // because RefreshData sorts _te.Times in place and builds rows in that same order. For
             // example, row 1 edits Times[0] and row 3 edits Times[2].
-            timerEventToPost.Times[this._positionsupdate - 1].Description = item.Secoundtext;
+            timerEventToPost.Times[this._positionsupdate - 1].Description = item.Secondtext;
             // The stored time uses a 24-hour form whatever the display setting, so 7:05 PM is
             // stored as "19:05:00".
             timerEventToPost.Times[this._positionsupdate - 1].time = XmlConvert.ToString(pickedTime, "HH:mm:ss");
@@ -556,7 +556,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 this._tableItems.Add(new ViewControllerTimerDetails_TableItem() { Headertext = this.GetString(Resource.String.TimerDetailHeader) });
                 foreach (var resulttime in this._times)
                 {                    
-                    this._tableItems.Add(new ViewControllerTimerDetails_TableItem() { Firsttext = string.Format("{0} {1}", DateTime.Parse(resulttime.time).ToShortTimeString(), this.GetString(Resource.String.Timerstringlocation)), Secoundtext = resulttime.Description });
+                    this._tableItems.Add(new ViewControllerTimerDetails_TableItem() { Firsttext = string.Format("{0} {1}", DateTime.Parse(resulttime.time).ToShortTimeString(), this.GetString(Resource.String.Timerstringlocation)), Secondtext = resulttime.Description });
                 }
 
                 // The footer text is a format string that receives the number of times, for
@@ -579,7 +579,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 
             public string Firsttext { get; set; }
 
-            public string Secoundtext { get; set; }
+            public string Secondtext { get; set; }
         }
 
         /// <summary>
@@ -684,7 +684,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 {
                     view = this._context.LayoutInflater.Inflate(Resource.Layout.ViewControllerTimerDetailsFieldFramet, null);                    
                     view.FindViewById<TextView>(Resource.Id.textView_time).Text = item.Firsttext;
-                    view.FindViewById<TextView>(Resource.Id.textView_name).Text = item.Secoundtext;
+                    view.FindViewById<TextView>(Resource.Id.textView_name).Text = item.Secondtext;
                 }
 
                 return view;

@@ -107,7 +107,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 			_tableItems.Clear ();
 			_tableItems.Add (new ViewTalvevikPushIdentifierInStore_TableItem () { Headertext = "GCM Tokens" });
 			foreach (var identifier in DataSource.GlobalSettings.PushDeviceIdentifierStore)
-				_tableItems.Add (new ViewTalvevikPushIdentifierInStore_TableItem { Firsttext = identifier.DeviceToken, Secoundtext = identifier.LastGCMRegistered.ToString () });
+				_tableItems.Add (new ViewTalvevikPushIdentifierInStore_TableItem { Firsttext = identifier.DeviceToken, Secondtext = identifier.LastGCMRegistered.ToString () });
 			_tableItems.Add (new ViewTalvevikPushIdentifierInStore_TableItem{ Footertext = string.Format ("Registered on GCM {0}", DataSource.GlobalSettings.PushDeviceIdentifierStore.Length) });
 			// The adapter is notified through the UI thread after the list has changed.
 			this.AppDelegate.RunOnUiThreadAsync (() => {
@@ -226,7 +226,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 					text1.Selected = true; // auf selected damit das marquee basierte Laufen geht
 
 					var text2 = view.FindViewById<TextView> (Resource.Id.TextView_Text2);
-					text2.Text = item.Secoundtext;
+					text2.Text = item.Secondtext;
 				}
 		       
 		        return view;
@@ -250,7 +250,7 @@ namespace talvevik.jalratix.mobile.android.Screensactions
 				set;
 			}
 
-			public string Secoundtext {
+			public string Secondtext {
 				get;
 				set;
 			}
