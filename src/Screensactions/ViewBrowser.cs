@@ -612,11 +612,11 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                 // foundQt records whether any AppQuick tableau exists. In quick-config mode, the
                 // inner loop stops only at an AppQuick tableau, so the flag is reliable there.
                 var foundQt = false;
-                bool addQt;
+                bool addGroup;
                 foreach (TableauGroupInfo t in _tgs)
                 {
                     // only show lock tableau groups, which contains at last one visualization
-                    addQt = false;
+                    addGroup = false;
                     foreach (TableauInfo s in t.Tableaus)
                     {
                         var isAppQuick = (s.type == "AppQuick");
@@ -629,12 +629,12 @@ namespace talvevik.jalratix.mobile.android.Screensactions
                         // AppQuick tableau.
                         if (!_quickConfigOnly || isAppQuick)
                         {
-                            addQt = true;
+                            addGroup = true;
                             break;
                         }
                     }
 
-                    if (addQt)
+                    if (addGroup)
                         _tableItems.Add(new ViewBrowser_TableItem { ImageResource = GetDrawable(Resource.Drawable.icon_folder_generic_selector), Text = t.name, Type = TypeTableauGroups });
                 }
 
